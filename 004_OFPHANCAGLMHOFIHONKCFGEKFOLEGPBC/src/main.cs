@@ -9,7 +9,6 @@ using DevExpress.LookAndFeel;
 using DevExpress.Skins;
 using DevExpress.XtraEditors;
 using DevExpress.XtraSplashScreen;
-using time.track.Core;
 using time.track.framework;
 using time.track.IntellilockWS;
 using time.track.logic;

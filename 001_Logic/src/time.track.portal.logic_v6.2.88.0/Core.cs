@@ -12,6 +12,11 @@ namespace time.track.logic {
 
         private readonly Logic _logic;
 
+        public Core(Logic logic)
+        {
+            _logic = logic;
+        }
+
         #region [Core Schedule]
         private int idCoreSchedulesCount = 0;
 

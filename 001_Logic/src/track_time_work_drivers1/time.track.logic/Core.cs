@@ -1,9 +1,5 @@
-using ClosedXML.Excel;
 using DataLayer;
-using DevExpress.XtraReports;
-using DevExpress.XtraReports.UI;
 using log4net;
-using Microsoft.ApplicationBlocks.Data;
 using Newtonsoft.Json;
 using System;
 using System.Collections;
@@ -13,7 +9,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Net.Http;
 using System.Timers;
-using System.Windows.Forms;
 using System.Xml.Serialization;
 using time.track.logic.Dtos;
 using time.track.utils;

@@ -7,7 +7,7 @@ using DataLayer.Repositories;
 
 namespace DataLayer
 {
-    public class DataLayerDtos
+    public partial class DataLayerDtos
     {
         public GenericRepository GenericRepository { get; set; }
         public string ConnectionString { get; }

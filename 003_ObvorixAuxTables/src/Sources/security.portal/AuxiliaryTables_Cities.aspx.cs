@@ -7,7 +7,6 @@ using time.track.logic.Resources.Localization;
 using time.track.utils.Shared;
 using DevExpress.Web;
 using DevExpress.Web.Data;
-using DevExpress.Web.ASPxTreeList;
 
 public partial class AuxiliaryTables_Cities : BasePageExtended
 {

@@ -77,7 +77,7 @@ namespace time.track.logic
                                     if (employeeAutomaticInOut.OnlyAddIfHaveMovements)
                                     {
                                         addMovements = false;
-                                        var movsDto = _logic.Datatabase.GetMovementListDto(new List<Guid> { employeeAutomaticInOut.IdEmployee }, employeeAutomaticInOut.LastRun.Date, employeeAutomaticInOut.LastRun, onlyMine: true);
+                                        var movsDto = _logic.Datatabase.GetMovementListDto(new List<Guid> { employeeAutomaticInOut.IdEmployee }, employeeAutomaticInOut.LastRun.Date, employeeAutomaticInOut.LastRun, onlyTimeMovements: true);
                                         if (movsDto != null && movsDto.Count > 0)
                                         {
                                             foreach (MovementDto movDto in movsDto)
@@ -127,7 +127,7 @@ namespace time.track.logic
                                                 if (_logic.Parameters.ParametersDto.AutomaticRecalcData)
                                                 {
                                                     string sDate = string.Empty;
-                                                    RecalcData(idEmployees: null, sDate, employeeAutomaticInOut.LastRun.Date, employeeAutomaticInOut.LastRun, true, idUser: null, new List<Guid> { employeeAutomaticInOut.IdEmployee });
+                                                    RecalcData(null, sDate, employeeAutomaticInOut.LastRun.Date, employeeAutomaticInOut.LastRun, true, null, new List<Guid> { employeeAutomaticInOut.IdEmployee });
                                                 }
                                             }
                                         }
@@ -145,7 +145,7 @@ namespace time.track.logic
                                                 if (_logic.Parameters.ParametersDto.AutomaticRecalcData)
                                                 {
                                                     string sDate = string.Empty;
-                                                    RecalcData(idEmployees: null, sDate, employeeAutomaticInOut.LastRun.Date, employeeAutomaticInOut.LastRun, true, idUser: null, new List<Guid> { employeeAutomaticInOut.IdEmployee });
+                                                    RecalcData(null, sDate, employeeAutomaticInOut.LastRun.Date, employeeAutomaticInOut.LastRun, true, null, new List<Guid> { employeeAutomaticInOut.IdEmployee });
                                                 }
                                             }
                                         }

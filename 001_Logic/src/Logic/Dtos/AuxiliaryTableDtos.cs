@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+
+namespace time.track.logic.Dtos
+{
+    public class AcademicDegreeDto
+    {
+        public Guid IdAcademicDegree { get; set; }
+        public string Name { get; set; }
+        public string Description { get; set; }
+    }
+
+    public class AptitudeExamDto
+    {
+    }
+
+    public class BreakTypeDto
+    {
+    }
+
+    public class CareerFunctionDto
+    {
+        public Guid IdCareerFunction { get; set; }
+        public string Name { get; set; }
+        public string Code { get; set; }
+    }
+
+    public class CityDto
+    {
+        public Guid IdCity { get; set; }
+        public string Name { get; set; }
+    }
+
+    public class ContingentDto
+    {
+        public Guid IdContingent { get; set; }
+        public string Name { get; set; }
+        public string Code { get; set; }
+        public string Description { get; set; }
+        public double FixedValue { get; set; }
+        public int CalcValues { get; set; }
+        public int DaysOrHours { get; set; }
+        public int Period { get; set; }
+    }
+
+    public class ContingentCalcValuesDto
+    {
+        public int CalcValues { get; set; }
+        public string Name { get; set; }
+
+        public static List<ContingentCalcValuesDto> GetData()
+        {
+            return new List<ContingentCalcValuesDto>
+            {
+                new ContingentCalcValuesDto { CalcValues = 1, Name = "Fixo" },
+                new ContingentCalcValuesDto { CalcValues = 2, Name = "Horas a mais (Dom)" },
+                new ContingentCalcValuesDto { CalcValues = 3, Name = "Horas a mais (2ª a 6ª ou Feriados)" },
+                new ContingentCalcValuesDto { CalcValues = 4, Name = "Horas a mais (Dia Útil)" },
+                new ContingentCalcValuesDto { CalcValues = 5, Name = "Horas a mais (Mês anterior)" },
+                new ContingentCalcValuesDto { CalcValues = 6, Name = "Fixo (até 90 dias)" }
+            };
+        }
+    }
+
+    public class ContingentPeriodDto
+    {
+        public int Period { get; set; }
+        public string Name { get; set; }
+
+        public static List<ContingentPeriodDto> GetData()
+        {
+            return new List<ContingentPeriodDto>
+            {
+                new ContingentPeriodDto { Period = 1, Name = "Mensalmente" },
+                new ContingentPeriodDto { Period = 2, Name = "Bimensalmente" },
+                new ContingentPeriodDto { Period = 3, Name = "Trimensalmente" },
+                new ContingentPeriodDto { Period = 4, Name = "Semestral" },
+                new ContingentPeriodDto { Period = 5, Name = "Anual" },
+                new ContingentPeriodDto { Period = 6, Name = "Sem validade" },
+                new ContingentPeriodDto { Period = 7, Name = "Personalizado" }
+            };
+        }
+    }
+
+    public class ContingentDaysOrHoursDto
+    {
+        public int DaysOrHours { get; set; }
+        public string Name { get; set; }
+
+        public static List<ContingentDaysOrHoursDto> GetData()
+        {
+            return new List<ContingentDaysOrHoursDto>
+            {
+                new ContingentDaysOrHoursDto { DaysOrHours = 1, Name = "Dias" },
+                new ContingentDaysOrHoursDto { DaysOrHours = 2, Name = "Horas" }
+            };
+        }
+    }
+
+    public class ContractDto
+    {
+        public Guid IdContract { get; set; }
+        public string Name { get; set; }
+    }
+
+    public class CostCenterDto
+    {
+    }
+
+    public class CountryDto
+    {
+    }
+
+    public class DepartmentDto
+    {
+    }
+
+    public class DeviceDto
+    {
+        public Guid? IdDevices { get; set; }
+        public bool IsTimeDevice { get; set; }
+        public Guid IdCostCenterAffectation { get; set; }
+    }
+
+    public class FunctionDto
+    {
+        public Guid IdFunctions { get; set; }
+    }
+
+    public class HolidayDto
+    {
+        public int Day { get; set; }
+        public int Month { get; set; }
+        public int Year { get; set; }
+        public bool Fixed { get; set; }
+    }
+
+    public class MovimentReasonDto
+    {
+    }
+
+    public class MovimentTypeDto
+    {
+    }
+
+    public class NationalityDto
+    {
+    }
+
+    public class OperationalRequirementDto
+    {
+        public Guid IdOperationalRequirements { get; set; }
+        public string Name { get; set; }
+    }
+
+    public class ParameterDto
+    {
+    }
+
+    public class ProfileDto
+    {
+    }
+
+    public class ReasonDto
+    {
+        public Guid IdReasons { get; set; }
+        public bool CountToEffectiveHours { get; set; }
+        public int NeedContingent { get; set; }
+    }
+
+    public class ReasonContingentDto
+    {
+        public Guid IdReasons { get; set; }
+    }
+
+    public class RoleDto
+    {
+        public Guid IdRoles { get; set; }
+        public bool IsAdmin { get; set; }
+        public int OnlyIsData { get; set; }
+        public bool OnlyIsDataBool { get; set; }
+    }
+
+    public class SkillDto
+    {
+        public Guid IdSkill { get; set; }
+        public string Name { get; set; }
+    }
+
+    public class TaskManagementProfileDto
+    {
+    }
+
+    public class TypeExtraHourDto
+    {
+    }
+
+    public class TypeExtraHourByCountryDto
+    {
+    }
+
+    public class AuditLogDto
+    {
+    }
+}

@@ -1,0 +1,285 @@
+using System;
+using System.Data;
+
+namespace DataLayer
+{
+    public class DataLayer
+    {
+        public string ConnectionString { get; set; }
+
+        public DataLayer(string clientID, string picturesLocation, string connectionString, bool useCloud)
+        {
+            throw new NotImplementedException("issue 3");
+        }
+
+        public void CheckDatabaseVersion(string path, string language, string appVersion)
+        {
+            throw new NotImplementedException("issue 3");
+        }
+
+        public DataTable getAllDepartments()
+        {
+            throw new NotImplementedException("issue 3");
+        }
+
+        public DataTable GetWorkResume(DateTime startDate, DateTime endDate, string idEmployees, string idDepartments, bool p4, bool p5, bool p6, bool p7, bool p8, bool p9)
+        {
+            throw new NotImplementedException("issue 5");
+        }
+
+        public DataTable GetWorkResumeExtraHoursDetails(string idWorkResume)
+        {
+            throw new NotImplementedException("issue 5");
+        }
+
+        public void AddWorkResumeExtraHours(string idWorkResume, DateTime extraStart, DateTime extraEnd, DateTime extraTime, bool aproved)
+        {
+            throw new NotImplementedException("issue 5");
+        }
+
+        public void DeleteWorkResumeExtraHours(string idWorkResume)
+        {
+            throw new NotImplementedException("issue 5");
+        }
+
+        public void DeleteWorkResumeExtraHoursById(string idWorkResumeExtraHours)
+        {
+            throw new NotImplementedException("issue 5");
+        }
+
+        public void AddEmployeesAbsences(string idEmployees, string idAbsences)
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public void AddVacationsResume(string idEmployee, int year, double total, int used, double older, string code, string notes, bool aproved = false)
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public void UpdateVacationsResume(string idVacationsResume, string idEmployee, int year, double total, double used, double older, string code, string notes)
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public DataTable GetEmployeeYearVacationsResume(string idEmployee, int year)
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public DataTable GetAllVacationsConfiguration()
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public DataTable GetEmployeeAbsencesDiscountVacationsNextYear(string idEmployee, int year)
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public DataTable GetEmployeeAbsencesFromDate(string idEmployee, DateTime startDate, DateTime endDate, DateTime date, bool isento, bool p5 = false, bool p6 = false)
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public DataTable GetEmployeeDatePeriodAbsencesByReason(string idEmployee, DateTime startDate, DateTime endDate, string idReason)
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public DataTable GetEmployeeVacationFromDate(string idEmployee, DateTime date)
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public DataTable getEmployee(string idEmployee, bool p1)
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public DataTable getEmployeeContingentValuesByDate(string idEmployee, DateTime date)
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public DataTable getReasonsContingent(string idReasons)
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public void updateEmployeeContingentValues(string idEmployeesContingentValues, double usedValue)
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public void updateAbsencesReason(string idAbsences, string idReason)
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public DataTable GetAllHoursPackageReasonsConfigurations()
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public DataTable GetHoursPackageResumeDay(string idEmployee, DateTime date)
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public void DeleteHoursPackageResumeById(string idHoursPackageResume)
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public void InsertHoursPackageResume(string idEmployee, int minutes, DateTime date, bool approved, string idReason, bool justificationByEmployee)
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public void UpdateHoursPackageResume(string idHoursPackageResume, int minutes)
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public DataTable GetTotalHoursPackageFromMonthOfEmployee(string idEmployee, int month, int year, int day)
+        {
+            throw new NotImplementedException("issue 6");
+        }
+
+        public DataTable GetStatisticsFromDate(DateTime date)
+        {
+            throw new NotImplementedException("issue 7");
+        }
+
+        public void addStatistic(DateTime date, string employeesIN, string employeesLATE, string employeesLATEOUT, string employeesONBREAK, string employeesFAULTS, string employeesVACANCIES, string employeesABCENSES, string employeesEXTRAHOURS, string connectedDevices, string employeesOthers)
+        {
+            throw new NotImplementedException("issue 7");
+        }
+
+        public void changeStatistics(string idStatistics, DateTime date, string employeesIN, string employeesLATE, string employeesLATEOUT, string employeesONBREAK, string employeesFAULTS, string employeesVACANCIES, string employeesABCENSES, string employeesEXTRAHOURS, string connectedDevices, string employeesOthers)
+        {
+            throw new NotImplementedException("issue 7");
+        }
+
+        public DataTable GetAllProfileEmployees(string idProfile, string idUsers, DateTime date)
+        {
+            throw new NotImplementedException("issue 7");
+        }
+
+        public DataTable GetSchedule(string idSchedule)
+        {
+            throw new NotImplementedException("issue 7");
+        }
+
+        public DataTable getSchedulesBreaks(string idSchedule)
+        {
+            throw new NotImplementedException("issue 7");
+        }
+
+        public DataTable GetLastEmployeeMovimentsWithoutWorkCodeFrominterval(string idEmployee, DateTime startDate, DateTime endDate, bool p3)
+        {
+            throw new NotImplementedException("issue 7");
+        }
+
+        public DataTable getAllEmployeesDetails(string idUsers, bool p1, bool p2)
+        {
+            throw new NotImplementedException("issue 7");
+        }
+
+        public DataTable GetEmployeeScheduleChangeFromDate(string idEmployee, DateTime date)
+        {
+            throw new NotImplementedException("issue 7");
+        }
+
+        public DataTable getAllTaskManagement(string p0, bool p1, string p2, bool p3, bool p4, bool p5)
+        {
+            throw new NotImplementedException("issue 8");
+        }
+
+        public DataTable GetEmployeesWithNewExitTaskMovsOnPeriod(string taskCode, DateTime startDate, DateTime endDate, bool byCreated, bool onlyNotSent, string taskCodes)
+        {
+            throw new NotImplementedException("issue 8");
+        }
+
+        public DataTable GetLastEmployeeMovimentsFromintervalWithWorkCode(string idEmployee, DateTime startDate, DateTime endDate, string workCode)
+        {
+            throw new NotImplementedException("issue 8");
+        }
+
+        public void UpdateMovimentsSentToEticadata(string idMoviments)
+        {
+            throw new NotImplementedException("issue 8");
+        }
+
+        public void UpdateTaskManagementClosedOnSgm(string idTaskManagement, bool closedOnSgm)
+        {
+            throw new NotImplementedException("issue 8");
+        }
+
+        public DataTable getAllAlarms(bool p0)
+        {
+            throw new NotImplementedException("issue 9");
+        }
+
+        public DataTable GetServicesToRun()
+        {
+            throw new NotImplementedException("issue 9");
+        }
+
+        public void UpdateServiceLastRun(string idCloudService, DateTime lastRun)
+        {
+            throw new NotImplementedException("issue 9");
+        }
+
+        public void UpdateServiceNextRun(string idCloudService, DateTime nextRun)
+        {
+            throw new NotImplementedException("issue 9");
+        }
+
+        public DataTable getAllDevices()
+        {
+            throw new NotImplementedException("issue 11");
+        }
+
+        public DataTable getAllRoles()
+        {
+            throw new NotImplementedException("issue 11");
+        }
+
+        public DataTable getDevicesByUser(string idUsers)
+        {
+            throw new NotImplementedException("issue 11");
+        }
+
+        public DataTable getUsersAdminApprovalInvalid()
+        {
+            throw new NotImplementedException("issue 11");
+        }
+
+        public bool isDatabaseEncrypted()
+        {
+            throw new NotImplementedException("issue 11");
+        }
+
+        public void UpdateAppsVersion(string app, string version, string hardwareId, string ipAddress)
+        {
+            throw new NotImplementedException("issue 11");
+        }
+
+        public void UpdateDeviceBrandAndModel(string idDevices, string brand, string model)
+        {
+            throw new NotImplementedException("issue 11");
+        }
+
+        public void changeRoles(string idRoles, string name, string description, bool p3, bool p4, bool p5)
+        {
+            throw new NotImplementedException("issue 11");
+        }
+
+        public void changeUserAdminApproval(string idUsers, int adminApproval)
+        {
+            throw new NotImplementedException("issue 11");
+        }
+    }
+}
