@@ -1,0 +1,7 @@
+// Stand-in for the Suprema terminals' server (SupremaServer).
+namespace SupremaServer
+{
+    public class SupremaServer
+    {
+    }
+}
