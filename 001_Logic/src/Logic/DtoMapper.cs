@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using time.track.logic.Dtos;
 
 namespace time.track.utils.Dtos.Helpers
@@ -8,7 +9,7 @@ namespace time.track.utils.Dtos.Helpers
     {
         public static List<EmployeeTypeExtraHourDto> ToEmployeeTypeExtraHourDtoList(List<TypeExtraHourDto> typeExtraHours, Guid idEmployees)
         {
-            throw new NotImplementedException("issue 3");
+            return typeExtraHours.Select(t => new EmployeeTypeExtraHourDto { IdEmployees = idEmployees, IdTypeExtraHours = t.IdTypeExtraHours, Code = t.Code, Name = t.Name }).ToList();
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using DataLayer;
 using time.track.logic.Dtos;
 
@@ -37,14 +39,29 @@ namespace time.track.logic
             _logic = logic;
         }
 
+        /// <summary>
+        ///     Fills ParametersDto and the language from the parameter rows, each row named as the property it sets.
+        /// </summary>
         public Parameters LoadParameters(Parameters parameters, List<ParameterDto> parameterList)
         {
-            throw new NotImplementedException("issue 3");
+            parameters.ParametersDto = new ParametersDto();
+            foreach (ParameterDto parameter in parameterList)
+            {
+                var property = typeof(ParametersDto).GetProperty(parameter.Name);
+                if (property != null)
+                    property.SetValue(parameters.ParametersDto, Convert.ChangeType(parameter.Value, property.PropertyType, CultureInfo.InvariantCulture));
+                else if (parameter.Name == "Language")
+                    parameters.Language = (AppLanguage)Enum.Parse(typeof(AppLanguage), parameter.Value);
+            }
+            return parameters;
         }
 
+        /// <summary>
+        ///     Loads the tables that the programs keep in memory.
+        /// </summary>
         public void LoadConfigurationParametro(string picturesLocation)
         {
-            throw new NotImplementedException("issue 3");
+            AllAuxTab = new AllAuxTables(_logic.DbMethods.getAllDevices(), _logic.DbMethods.getAllRoles(), null, null, _logic.DbMethods.getAllDepartments(), null, true);
         }
     }
 }

@@ -1,6 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Web;
+using Newtonsoft.Json;
+using time.track.logic;
 using time.track.logic.Dtos;
 
 public static class SharedUtils
@@ -29,12 +36,12 @@ public static class SharedUtils
 
     public static string DateTimeToString(DateTime date, string format)
     {
-        throw new NotImplementedException("issue 3");
+        return date.ToString(format, CultureInfo.InvariantCulture);
     }
 
     public static string DateTimeNowToString(string format, bool utc)
     {
-        throw new NotImplementedException("issue 3");
+        return DateTimeToString(utc ? DateTime.UtcNow : DateTime.Now, format);
     }
 
     public static DateTime GetNextRunDate(bool repeat, DateTime date, string daysToRepeat, string time, bool repeatTime, string timeToRepeat, string repeatDuration, bool oneTimePerMonth, int dayOfMonth)
@@ -71,9 +78,12 @@ public static class SharedUtils
         throw new NotImplementedException("issue 6");
     }
 
+    /// <summary>
+    ///     The reasons of the absences that the software adds by itself, for an IN (...) clause.
+    /// </summary>
     public static string GetQuerySystemFault()
     {
-        throw new NotImplementedException("issue 3");
+        return ListGuidToStringSql(new List<Guid> { Oids.idReasonsLate, Oids.idReasonsEarlyExit, Oids.idReasonsMonthAbsence });
     }
 
     public static bool IsSystemFault(string idReason, bool includeMonthAbsence)
@@ -87,7 +97,9 @@ public static class SharedUtils
 
     public static bool GetBool(object value, bool defaultValue)
     {
-        throw new NotImplementedException("issue 3");
+        if (value == null || value == DBNull.Value)
+            return defaultValue;
+        return value is bool b ? b : Convert.ToInt64(value) != 0;
     }
 
     public static int GetInt(object value, int defaultValue)
@@ -102,22 +114,45 @@ public static class SharedUtils
 
     public static string GetMd5Hash(string input)
     {
-        throw new NotImplementedException("issue 3");
+        using (MD5 md5 = MD5.Create())
+        {
+            return string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(input)).Select(b => b.ToString("x2")));
+        }
     }
 
     public static string ListGuidToStringSql(List<Guid> list)
     {
-        throw new NotImplementedException("issue 3");
+        return list.Count == 0 ? "NULL" : string.Join(", ", list.Select(id => "'" + id + "'"));
     }
 
-    public static List<T> MapDataTableToList<T>(DataTable dataTable, bool ignoreMissingColumns) where T : new()
+    /// <summary>
+    ///     Maps each row to a T, column by property of the same name. A value that does not convert throws when throwOnError, else it is left out.
+    /// </summary>
+    public static List<T> MapDataTableToList<T>(DataTable dataTable, bool throwOnError) where T : new()
     {
-        throw new NotImplementedException("issue 3");
+        var list = new List<T>();
+        foreach (DataRow row in dataTable.Rows)
+        {
+            var item = new T();
+            foreach (var property in typeof(T).GetProperties().Where(p => p.CanWrite && dataTable.Columns.Contains(p.Name) && row[p.Name] != DBNull.Value))
+            {
+                try
+                {
+                    Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+                    property.SetValue(item, type == typeof(Guid) ? Guid.Parse(row[property.Name].ToString()) : Convert.ChangeType(row[property.Name], type, CultureInfo.InvariantCulture));
+                }
+                catch when (!throwOnError)
+                {
+                }
+            }
+            list.Add(item);
+        }
+        return list;
     }
 
     public static T DeepClone<T>(this T source)
     {
-        throw new NotImplementedException("issue 3");
+        return source == null ? default(T) : JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(source));
     }
 
     #endregion
@@ -126,12 +161,13 @@ public static class SharedUtils
 
     public static string GetBrowserInfo()
     {
-        throw new NotImplementedException("issue 3");
+        HttpBrowserCapabilities browser = HttpContext.Current?.Request.Browser;
+        return browser == null ? "" : browser.Browser + " " + browser.Version;
     }
 
     public static string GetDeviceInfo()
     {
-        throw new NotImplementedException("issue 3");
+        return HttpContext.Current?.Request.UserAgent ?? Environment.MachineName + " (" + Environment.OSVersion + ")";
     }
 
     #endregion

@@ -1,34 +1,56 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 
 namespace time.track.logic
 {
     public static class Utils
     {
-        public static DateTime appStartDate
-        {
-            get { throw new NotImplementedException("issue 3"); }
-        }
+        /// <summary>
+        ///     The period that filters start on: the current month, up to today.
+        /// </summary>
+        public static DateTime appStartDate => DateTime.Today.AddDays(1 - DateTime.Today.Day);
 
-        public static DateTime appEndDate
-        {
-            get { throw new NotImplementedException("issue 3"); }
-        }
+        public static DateTime appEndDate => DateTime.Today.AddDays(1).AddSeconds(-1);
 
         public static string LocalIPAddress()
         {
-            throw new NotImplementedException("issue 3");
+            try
+            {
+                return Dns.GetHostAddresses(Dns.GetHostName()).FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork)?.ToString() ?? "";
+            }
+            catch (SocketException)
+            {
+                return "";
+            }
         }
 
+        /// <summary>
+        ///     The departments' tree, and the same tree with each department's employees.
+        /// </summary>
         public static (List<object>, List<object>) GetDepartmentsEmployeesTree(Logic logic)
         {
-            throw new NotImplementedException("issue 3");
+            List<object> departments = logic.Parameters.AllAuxTab.Departments.AsEnumerable()
+                .Select(d => (object)new { Id = d["idDepartment"].ToString(), ParentId = d["idFather"].ToString(), Name = d["name"].ToString() }).ToList();
+            List<object> departmentsEmployees = departments.Concat(logic.AuxiliarTables.Employees
+                .Select(e => (object)new { Id = e.IdEmployees.ToString(), ParentId = e.IdDepartment.ToString(), e.Name })).ToList();
+            return (departments, departmentsEmployees);
         }
 
+        /// <summary>
+        ///     The cost centers, and the same list with each cost center's tasks.
+        /// </summary>
         public static (List<object>, List<object>) GetCostCenterTask(Logic logic)
         {
-            throw new NotImplementedException("issue 3");
+            List<object> costCenters = logic.AuxiliarTables.CostCenters
+                .Select(c => (object)new { Id = c.IdCostCenter.ToString(), ParentId = "", c.Name }).ToList();
+            List<object> costCentersTasks = costCenters.Concat(logic.DbMethods.getAllTaskManagement("", false, "", false, false, false).AsEnumerable()
+                .Select(t => (object)new { Id = t["idTaskManagement"].ToString(), ParentId = t["idCostCenter"].ToString(), Name = t["name"].ToString() })).ToList();
+            return (costCenters, costCentersTasks);
         }
 
         public static string DateTimeToString(DateTime date)

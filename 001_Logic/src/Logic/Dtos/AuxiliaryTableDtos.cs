@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace time.track.logic.Dtos
 {
+    [Table("AcademicDegree")]
     public class AcademicDegreeDto
     {
+        [Key]
         public Guid IdAcademicDegree { get; set; }
         public string Name { get; set; }
         public string Description { get; set; }
@@ -18,21 +22,27 @@ namespace time.track.logic.Dtos
     {
     }
 
+    [Table("CareerFunction")]
     public class CareerFunctionDto
     {
+        [Key]
         public Guid IdCareerFunction { get; set; }
         public string Name { get; set; }
         public string Code { get; set; }
     }
 
+    [Table("City")]
     public class CityDto
     {
+        [Key]
         public Guid IdCity { get; set; }
         public string Name { get; set; }
     }
 
+    [Table("Contingent")]
     public class ContingentDto
     {
+        [Key]
         public Guid IdContingent { get; set; }
         public string Name { get; set; }
         public string Code { get; set; }
@@ -97,14 +107,18 @@ namespace time.track.logic.Dtos
         }
     }
 
+    [Table("Contracts")]
     public class ContractDto
     {
+        [Key]
         public Guid IdContract { get; set; }
         public string Name { get; set; }
     }
 
     public class CostCenterDto
     {
+        public Guid IdCostCenter { get; set; }
+        public string Name { get; set; }
     }
 
     public class CountryDto
@@ -147,14 +161,19 @@ namespace time.track.logic.Dtos
     {
     }
 
+    [Table("OperationalRequirements")]
     public class OperationalRequirementDto
     {
+        [Key]
         public Guid IdOperationalRequirements { get; set; }
         public string Name { get; set; }
     }
 
     public class ParameterDto
     {
+        public Guid IdParameters { get; set; }
+        public string Name { get; set; }
+        public string Value { get; set; }
     }
 
     public class ProfileDto
@@ -181,8 +200,10 @@ namespace time.track.logic.Dtos
         public bool OnlyIsDataBool { get; set; }
     }
 
+    [Table("Skills")]
     public class SkillDto
     {
+        [Key]
         public Guid IdSkill { get; set; }
         public string Name { get; set; }
     }
@@ -193,6 +214,9 @@ namespace time.track.logic.Dtos
 
     public class TypeExtraHourDto
     {
+        public Guid IdTypeExtraHours { get; set; }
+        public string Code { get; set; }
+        public string Name { get; set; }
     }
 
     public class TypeExtraHourByCountryDto

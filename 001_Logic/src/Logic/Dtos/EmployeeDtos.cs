@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace time.track.logic.Dtos
 {
@@ -13,8 +15,10 @@ namespace time.track.logic.Dtos
         public bool FixedCostCenter { get; set; }
     }
 
+    [Table("Users")]
     public class UserDto
     {
+        [Key]
         public Guid IdUsers { get; set; }
         public Guid IdEmployees { get; set; }
         public string Username { get; set; }
@@ -75,8 +79,10 @@ namespace time.track.logic.Dtos
         public int Period { get; set; }
     }
 
+    [Table("EmployeesContingentValues")]
     public class EmployeeContingentValueDto
     {
+        [Key, Column("idEmployeesContingentValues")]
         public Guid IdEmployeeContingentValues { get; set; }
         public Guid IdEmployeesContingent { get; set; }
         public Guid IdEmployees { get; set; }
@@ -94,6 +100,10 @@ namespace time.track.logic.Dtos
 
     public class EmployeeTypeExtraHourDto
     {
+        public Guid IdEmployees { get; set; }
+        public Guid IdTypeExtraHours { get; set; }
+        public string Code { get; set; }
+        public string Name { get; set; }
     }
 
     public class EmployeeWorkCityDto
@@ -116,8 +126,11 @@ namespace time.track.logic.Dtos
         public Dictionary<DateTime, Guid> Schedule { get; set; } = new Dictionary<DateTime, Guid>();
     }
 
+    [Table("EmployeesAutomaticInsOuts")]
     public class EmployeeAutomaticInOutDto
     {
+        [Key]
+        public Guid IdEmployeesAutomaticInsOuts { get; set; }
         public Guid IdEmployee { get; set; }
         public DateTime BeginDate { get; set; }
         public DateTime EndDate { get; set; }

@@ -1,9 +1,14 @@
 using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace time.track.logic.Dtos
 {
+    [Table("Moviments")]
     public class MovementDto
     {
+        [Key]
+        public Guid IdMoviments { get; set; }
         public Guid IdEmployee { get; set; }
         public DateTime Date { get; set; }
         public DateTime DateAdd { get; set; }
@@ -55,8 +60,10 @@ namespace time.track.logic.Dtos
         public DeviceDto Device { get; set; }
     }
 
+    [Table("Absences")]
     public class AbsenceDto
     {
+        [Key]
         public Guid IdAbsences { get; set; }
         public Guid IdEmployees { get; set; }
         public DateTime DateOfProccess { get; set; }
@@ -78,8 +85,11 @@ namespace time.track.logic.Dtos
         public ReasonDto Reason { get; set; }
     }
 
+    [Table("AbsencesJustification")]
     public class AbsencesJustificationDto
     {
+        [Key]
+        public Guid IdAbsencesJustification { get; set; }
         public Guid IdAbsences { get; set; }
         public Guid IdEmployees { get; set; }
         public string JustificationName { get; set; }
@@ -104,8 +114,11 @@ namespace time.track.logic.Dtos
         public Guid? IdTaskManagement { get; set; }
     }
 
+    [Table("TaskManagementEmployeesOrMachinesMovements")]
     public class TaskManagementEmployeeOrMachineMovementDto
     {
+        [Key]
+        public Guid IdTaskManagementEmployeesOrMachinesMovements { get; set; }
         public Guid IdEmployees { get; set; }
         public Guid IdEmployeesThatFinished { get; set; }
         public DateTime EndDate { get; set; }

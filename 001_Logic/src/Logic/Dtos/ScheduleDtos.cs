@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace time.track.logic.Dtos
 {
-    [Serializable]
     public class ScheduleDto
     {
         public Guid IdSchedules { get; set; }
@@ -51,7 +52,6 @@ namespace time.track.logic.Dtos
         public List<BreakDto> BreaksList { get; set; }
     }
 
-    [Serializable]
     public class BreakDto
     {
         public Guid IdSchedules { get; set; }
@@ -87,8 +87,10 @@ namespace time.track.logic.Dtos
         public Guid IdSchedules { get; set; }
     }
 
+    [Table("WorkResume")]
     public class WorkResumeDto
     {
+        [Key]
         public Guid IdWorkResume { get; set; }
         public Guid IdEmployee { get; set; }
         public DateTime Date { get; set; }

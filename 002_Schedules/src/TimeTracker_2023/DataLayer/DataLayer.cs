@@ -1,5 +1,8 @@
 using System;
+using System.Configuration;
 using System.Data;
+using System.Data.Common;
+using System.IO;
 
 namespace DataLayer
 {
@@ -9,17 +12,84 @@ namespace DataLayer
 
         public DataLayer(string clientID, string picturesLocation, string connectionString, bool useCloud)
         {
-            throw new NotImplementedException("issue 3");
+            ConnectionString = connectionString ?? "";
         }
 
+        #region Connection
+
+        /// <summary>
+        ///     Opens a connection through the ADO.NET provider named beside the "TimeTrack" connection string of the program's .config.
+        /// </summary>
+        public static DbConnection OpenConnection(string connectionString)
+        {
+            ConnectionStringSettings settings = ConfigurationManager.ConnectionStrings["TimeTrack"];
+            DbProviderFactory factory = DbProviderFactories.GetFactory(string.IsNullOrEmpty(settings?.ProviderName) ? "System.Data.SqlClient" : settings.ProviderName);
+            DbConnection connection = factory.CreateConnection();
+            connection.ConnectionString = connectionString;
+            connection.Open();
+            return connection;
+        }
+
+        private DataTable GetDataTable(string sql, params object[] parameters)
+        {
+            using (DbConnection connection = OpenConnection(ConnectionString))
+            using (DbCommand command = CreateCommand(connection, sql, parameters))
+            {
+                DbDataAdapter adapter = DbProviderFactories.GetFactory(connection).CreateDataAdapter();
+                adapter.SelectCommand = command;
+                DataTable dataTable = new DataTable();
+                adapter.Fill(dataTable);
+                return dataTable;
+            }
+        }
+
+        private int ExecuteNonQuery(string sql, params object[] parameters)
+        {
+            using (DbConnection connection = OpenConnection(ConnectionString))
+            using (DbCommand command = CreateCommand(connection, sql, parameters))
+            {
+                return command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
+        ///     The parameters are given in pairs: name, value.
+        /// </summary>
+        private static DbCommand CreateCommand(DbConnection connection, string sql, object[] parameters)
+        {
+            DbCommand command = connection.CreateCommand();
+            command.CommandText = sql;
+            for (int i = 0; i < parameters.Length; i += 2)
+            {
+                DbParameter parameter = command.CreateParameter();
+                parameter.ParameterName = parameters[i].ToString();
+                parameter.Value = parameters[i + 1] ?? DBNull.Value;
+                command.Parameters.Add(parameter);
+            }
+            return command;
+        }
+
+        #endregion
+
+        /// <summary>
+        ///     Applies the schema script to an empty database.
+        /// </summary>
         public void CheckDatabaseVersion(string path, string language, string appVersion)
         {
-            throw new NotImplementedException("issue 3");
+            DataTable tables = GetDataTable("SELECT * FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Parameters'");
+            if (tables.Rows.Count > 0)
+                return;
+
+            using (Stream stream = typeof(DataLayer).Assembly.GetManifestResourceStream("Schema.sql"))
+            using (StreamReader reader = new StreamReader(stream))
+            {
+                ExecuteNonQuery(reader.ReadToEnd());
+            }
         }
 
         public DataTable getAllDepartments()
         {
-            throw new NotImplementedException("issue 3");
+            return GetDataTable("SELECT * FROM Department WHERE deletedAt IS NULL ORDER BY name");
         }
 
         public DataTable GetWorkResume(DateTime startDate, DateTime endDate, string idEmployees, string idDepartments, bool p4, bool p5, bool p6, bool p7, bool p8, bool p9)
@@ -192,9 +262,24 @@ namespace DataLayer
             throw new NotImplementedException("issue 7");
         }
 
-        public DataTable getAllTaskManagement(string p0, bool p1, string p2, bool p3, bool p4, bool p5)
+        /// <summary>
+        ///     The tasks, filtered by each argument that is given (an empty id or a false flag does not filter).
+        /// </summary>
+        public DataTable getAllTaskManagement(string idCostCenter, bool includeDeleted, string idTaskManagementProfile, bool onlyOpen, bool onlyNotClosedOnSgm, bool onlyWithCode)
         {
-            throw new NotImplementedException("issue 8");
+            string sql = @"
+                SET DATEFORMAT ymd;
+                SELECT t.*
+                FROM TaskManagement t
+                WHERE 1 = 1"
+                + (includeDeleted ? "" : " AND t.deletedAt IS NULL")
+                + (idCostCenter == "" ? "" : " AND t.idCostCenter = @IdCostCenter")
+                + (idTaskManagementProfile == "" ? "" : " AND t.idTaskManagementProfile = @IdTaskManagementProfile")
+                + (onlyOpen ? " AND t.done = 0" : "")
+                + (onlyNotClosedOnSgm ? " AND t.closedOnSgm = 0" : "")
+                + (onlyWithCode ? " AND t.code IS NOT NULL AND t.code <> ''" : "")
+                + " ORDER BY t.code";
+            return GetDataTable(sql, "@IdCostCenter", idCostCenter, "@IdTaskManagementProfile", idTaskManagementProfile);
         }
 
         public DataTable GetEmployeesWithNewExitTaskMovsOnPeriod(string taskCode, DateTime startDate, DateTime endDate, bool byCreated, bool onlyNotSent, string taskCodes)
@@ -239,12 +324,12 @@ namespace DataLayer
 
         public DataTable getAllDevices()
         {
-            throw new NotImplementedException("issue 11");
+            return GetDataTable("SELECT * FROM Devices WHERE deletedAt IS NULL ORDER BY name");
         }
 
         public DataTable getAllRoles()
         {
-            throw new NotImplementedException("issue 11");
+            return GetDataTable("SELECT * FROM Roles WHERE deletedAt IS NULL ORDER BY name");
         }
 
         public DataTable getDevicesByUser(string idUsers)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using time.track.logic.Dtos;
 
 namespace DataLayer
@@ -10,247 +11,247 @@ namespace DataLayer
 
         public List<AcademicDegreeDto> GetAllAcademicDegreeDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<AcademicDegreeDto>("SELECT * FROM AcademicDegree WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<AptitudeExamDto> GetAllAptitudeExamDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<AptitudeExamDto>("SELECT * FROM AptitudeExam WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<BreakDto> GetAllBreakDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<BreakDto>("SELECT * FROM Breaks WHERE deletedAt IS NULL ORDER BY exitHour").ToList();
         }
 
         public List<BreakTypeDto> GetAllBreakTypeDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<BreakTypeDto>("SELECT * FROM BreakType WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<CareerFunctionDto> GetAllCareerFunctionDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<CareerFunctionDto>("SELECT * FROM CareerFunction WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<CityDto> GetAllCityDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<CityDto>("SELECT * FROM City WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<ContingentDto> GetAllContingentDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<ContingentDto>("SELECT * FROM Contingent WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<ContractDto> GetAllContractDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<ContractDto>("SELECT * FROM Contracts WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<CostCenterDto> GetAllCostCenterDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<CostCenterDto>("SELECT * FROM CostCenter WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<CountryDto> GetAllCountryDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<CountryDto>("SELECT * FROM Country WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<DepartmentDto> GetAllDepartmentDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<DepartmentDto>("SELECT * FROM Department WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<DeviceDto> GetAllDeviceDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<DeviceDto>("SELECT * FROM Devices WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<EmployeeDto> GetAllEmployeeDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<EmployeeDto>("SELECT * FROM Employees WHERE deletedAt IS NULL ORDER BY number").ToList();
         }
 
         public List<EmployeeWorkCityDto> GetAllEmployeeWorkCityDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<EmployeeWorkCityDto>("SELECT * FROM EmployeeWorkCity WHERE deletedAt IS NULL ORDER BY idEmployees").ToList();
         }
 
         public List<FunctionDto> GetAllFunctionDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<FunctionDto>("SELECT * FROM Functions WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<HolidayDto> GetAllHolidayDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<HolidayDto>("SELECT * FROM Holidays WHERE deletedAt IS NULL ORDER BY month, day").ToList();
         }
 
         public List<MovimentReasonDto> GetAllMovimentReasonDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<MovimentReasonDto>("SELECT * FROM MovimentReason WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<MovimentTypeDto> GetAllMovimentTypeDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<MovimentTypeDto>("SELECT * FROM MovimentType WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<NationalityDto> GetAllNationalityDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<NationalityDto>("SELECT * FROM Nationality WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<OperationalRequirementDto> GetAllOperationalRequirementDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<OperationalRequirementDto>("SELECT * FROM OperationalRequirements WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<ParameterDto> GetAllParameterDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<ParameterDto>("SELECT * FROM Parameters WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<ProfileDto> GetAllProfileDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<ProfileDto>("SELECT * FROM Profile WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<ReasonDto> GetAllReasonDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<ReasonDto>("SELECT * FROM Reasons WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<RoleDto> GetAllRoleDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<RoleDto>("SELECT * FROM Roles WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<ScheduleDto> GetAllScheduleDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<ScheduleDto>("SELECT * FROM Schedules WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<SkillDto> GetAllSkillDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<SkillDto>("SELECT * FROM Skills WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<TaskManagementProfileDto> GetAllTaskManagementProfileDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<TaskManagementProfileDto>("SELECT * FROM TaskManagementProfile WHERE deletedAt IS NULL ORDER BY name").ToList();
         }
 
         public List<TypeExtraHourDto> GetAllTypeExtraHourDto()
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.QueryCustom<TypeExtraHourDto>("SELECT * FROM TypeExtraHours WHERE deletedAt IS NULL ORDER BY code").ToList();
         }
 
         public void AddSkillDto(SkillDto entity)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Add(entity);
         }
 
         public void UpdateSkillDto(SkillDto entity)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Update(entity);
         }
 
         public void DeleteSkillDto(Guid id)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Delete<SkillDto>(id);
         }
 
         public void AddAcademicDegreeDto(AcademicDegreeDto entity)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Add(entity);
         }
 
         public void UpdateAcademicDegreeDto(AcademicDegreeDto entity)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Update(entity);
         }
 
         public void DeleteAcademicDegreeDto(Guid id)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Delete<AcademicDegreeDto>(id);
         }
 
         public void AddCareerFunctionDto(CareerFunctionDto entity)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Add(entity);
         }
 
         public void UpdateCareerFunctionDto(CareerFunctionDto entity)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Update(entity);
         }
 
         public void DeleteCareerFunctionDto(Guid id)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Delete<CareerFunctionDto>(id);
         }
 
         public void AddOperationalRequirementDto(OperationalRequirementDto entity)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Add(entity);
         }
 
         public void UpdateOperationalRequirementDto(OperationalRequirementDto entity)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Update(entity);
         }
 
         public void DeleteOperationalRequirementDto(Guid id)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Delete<OperationalRequirementDto>(id);
         }
 
         public void AddCityDto(CityDto entity)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Add(entity);
         }
 
         public void UpdateCityDto(CityDto entity)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Update(entity);
         }
 
         public void DeleteCityDto(Guid id)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Delete<CityDto>(id);
         }
 
         public void AddContingentDto(ContingentDto entity)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Add(entity);
         }
 
         public void UpdateContingentDto(ContingentDto entity)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Update(entity);
         }
 
         public void DeleteContingentDto(Guid id)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Delete<ContingentDto>(id);
         }
 
         public void AddContractDto(ContractDto entity)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Add(entity);
         }
 
         public void UpdateContractDto(ContractDto entity)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Update(entity);
         }
 
         public void DeleteContractDto(Guid id)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Delete<ContractDto>(id);
         }
 
         #endregion
@@ -259,27 +260,32 @@ namespace DataLayer
 
         public List<EmployeeWorkCityDto> GetEmployeeWorkCityListDto(List<Guid> idEmployeesList)
         {
-            throw new NotImplementedException("issue 3");
+            string sql = $@"
+                SELECT ewc.*
+                FROM EmployeeWorkCity ewc
+                WHERE ewc.deletedAt IS NULL AND ewc.idEmployees IN ({SharedUtils.ListGuidToStringSql(idEmployeesList)})";
+            
+            return GenericRepository.QueryCustom<EmployeeWorkCityDto>(sql).ToList();
         }
 
         public void AddEmployeeContingentValueDto(EmployeeContingentValueDto employeeContingentValue)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Add(employeeContingentValue);
         }
 
         public void UpdateEmployeeContingentValueDto(EmployeeContingentValueDto employeeContingentValue)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Update(employeeContingentValue);
         }
 
         public void DeleteEmployeeContingentValueDto(Guid idEmployeeContingentValues)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Delete<EmployeeContingentValueDto>(idEmployeeContingentValues);
         }
 
         public void UpdateEmployeeAutomaticInOutDto(EmployeeAutomaticInOutDto employeeAutomaticInOut)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Update(employeeAutomaticInOut);
         }
 
         #endregion
@@ -288,37 +294,39 @@ namespace DataLayer
 
         public bool AddMovementDto(MovementDto movement)
         {
-            throw new NotImplementedException("issue 3");
+            if (movement.DateAdd == DateTime.MinValue)
+                movement.DateAdd = DateTime.Now;
+            return GenericRepository.Add(movement);
         }
 
         public bool AddAbsenceDto(AbsenceDto absence)
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.Add(absence);
         }
 
         public AbsenceDto GetAbsenceDto(Guid idAbsences)
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.Get<AbsenceDto>(idAbsences);
         }
 
         public bool UpdateAbsenceDto(AbsenceDto absence)
         {
-            throw new NotImplementedException("issue 3");
+            return GenericRepository.Update(absence);
         }
 
         public void AddAbsencesJustificationDto(AbsencesJustificationDto absencesJustification)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Add(absencesJustification);
         }
 
         public void UpdateWorkResumeDto(WorkResumeDto workResume)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Update(workResume);
         }
 
         public void UpdateTaskManagementEmployeeOrMachineMovementDto(TaskManagementEmployeeOrMachineMovementDto taskManagementEmployeeOrMachineMovement)
         {
-            throw new NotImplementedException("issue 3");
+            GenericRepository.Update(taskManagementEmployeeOrMachineMovement);
         }
 
         #endregion
