@@ -40,5 +40,20 @@ namespace time.track.tests
             Assert.Equal("../Common/Dashboard.aspx", logic.EmployeeDetails.HomeUrl);
             Assert.Equal("Administrador", logic.EmployeeDetails.HeaderName);
         }
+
+        [Fact]
+        public void EmployeeAggregateTakesTheDefaultTypesOfExtraHours()
+        {
+            Logic logic = TestDatabase.NewLogic();
+            Guid employee = TestDatabase.AddEmployee(logic, "Ana");
+            TestDatabase.Execute(logic, "INSERT INTO TypeExtraHours (idTypeExtraHours, code, name) VALUES (@Id, 'HE1', 'Primeira hora')", new { Id = Guid.NewGuid() });
+            logic.LoadParameters("");
+
+            var aggregate = logic.GetEmployeeAggregateDto(employee);
+
+            Assert.Equal("Ana", aggregate.Employee.Name);
+            Assert.Equal("HE1", aggregate.EmployeeTypeExtraHourList.Single().Code);
+            Assert.Equal(employee, aggregate.EmployeeTypeExtraHourList.Single().IdEmployees);
+        }
     }
 }

@@ -225,5 +225,10 @@ namespace time.track.logic.Dtos
 
     public class AuditLogDto
     {
+        public DateTime ActionDate { get; set; }
+        public string Action { get; set; }
+        public string TableName { get; set; }
+        public string RecordId { get; set; }
+        public Guid IdEmployees { get; set; }
     }
 }

@@ -292,7 +292,7 @@ namespace DataLayer
                 FROM Exceptions
                 {query}";
 
-            return GenericRepository.UpdateDeleteCustom(queryUpdate, columnName: "idExtraHours", "ExtraHours", queryGet, null, false);
+            return GenericRepository.UpdateDeleteCustom(queryUpdate, columnName: "idExceptions", "Exceptions", queryGet, null, false);
         }
 
         public MovementDto GetDuplicatedMovementDto(Guid idEmployees, DateTime date)
