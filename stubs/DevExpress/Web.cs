@@ -1,9 +1,16 @@
 // Stand-in for DevExpress.Web (ASPxGridView, ASPxButton): only the members time.track's pages call.
+// The grid renders a plain HTML table of its DataSource, with a selection check box on each row, the New, Edit
+// and Delete commands, and an edit row; it raises RowValidating, then RowInserting, RowUpdating or RowDeleting.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Linq;
+using System.Web;
+using System.Web.UI;
 using System.Web.UI.WebControls;
+using DevExpress.Web.Data;
 
 namespace DevExpress.Web
 {
@@ -18,16 +25,13 @@ namespace DevExpress.Web
         public string Caption { get; set; }
     }
 
-    public class GridViewDataColumn : GridViewColumn
+    public class GridViewDataTextColumn : GridViewColumn
     {
     }
 
-    public class GridViewDataTextColumn : GridViewDataColumn
+    public class GridViewDataComboBoxColumn : GridViewColumn
     {
-    }
-
-    public class GridViewDataComboBoxColumn : GridViewDataColumn
-    {
+        [PersistenceMode(PersistenceMode.InnerProperty)]
         public ComboBoxProperties PropertiesComboBox { get; } = new ComboBoxProperties();
     }
 
@@ -37,6 +41,9 @@ namespace DevExpress.Web
         public object DataSource { get; set; }
         public string ValueField { get; set; }
         public string TextField { get; set; }
+
+        internal IEnumerable<ListEditItem> AllItems => Items.Concat(((IEnumerable)DataSource ?? new object[0]).Cast<object>()
+            .Select(o => new ListEditItem { Value = ASPxGridView.Field(o, ValueField), Text = ASPxGridView.Field(o, TextField)?.ToString() }));
     }
 
     public class ListEditItem
@@ -51,10 +58,14 @@ namespace DevExpress.Web
 
     public class GridViewColumnCollection : List<GridViewColumn>
     {
-        public GridViewColumn this[string name]
-        {
-            get { return this.FirstOrDefault(c => c.FieldName == name); }
-        }
+        public GridViewColumn this[string name] => this.FirstOrDefault(c => c.FieldName == name);
+    }
+
+    public class GridViewDataSecurity
+    {
+        public bool AllowInsert { get; set; } = true;
+        public bool AllowEdit { get; set; } = true;
+        public bool AllowDelete { get; set; } = true;
     }
 
     public class ASPxGridViewTableRowEventArgs : EventArgs
@@ -66,33 +77,205 @@ namespace DevExpress.Web
 
     public delegate void ASPxGridViewTableRowEventHandler(object sender, ASPxGridViewTableRowEventArgs e);
 
-    public class ASPxGridView : WebControl
+    [ParseChildren(true), PersistChildren(false)]
+    public class ASPxGridView : WebControl, IPostBackEventHandler
     {
+        private string rowError;
+
         public string KeyFieldName { get; set; }
         public object DataSource { get; set; }
+
+        [PersistenceMode(PersistenceMode.InnerProperty)]
         public GridViewColumnCollection Columns { get; } = new GridViewColumnCollection();
 
-        public event EventHandler<Data.ASPxDataValidationEventArgs> RowValidating;
-        public event EventHandler<Data.ASPxDataInsertingEventArgs> RowInserting;
-        public event EventHandler<Data.ASPxDataUpdatingEventArgs> RowUpdating;
-        public event EventHandler<Data.ASPxDataDeletingEventArgs> RowDeleting;
+        public GridViewDataSecurity SettingsDataSecurity { get; } = new GridViewDataSecurity();
+
+        public event EventHandler<ASPxDataValidationEventArgs> RowValidating;
+        public event EventHandler<ASPxDataInsertingEventArgs> RowInserting;
+        public event EventHandler<ASPxDataUpdatingEventArgs> RowUpdating;
+        public event EventHandler<ASPxDataDeletingEventArgs> RowDeleting;
         public event ASPxGridViewTableRowEventHandler HtmlRowPrepared;
+
+        /// <summary>
+        ///     The key of the row being edited: "" for a new row, null when no row is.
+        /// </summary>
+        private string EditingKey
+        {
+            get { return (string)ViewState["EditingKey"]; }
+            set { ViewState["EditingKey"] = value; }
+        }
+
+        private IEnumerable<object> Rows => ((IEnumerable)DataSource ?? new object[0]).Cast<object>();
+
+        internal static object Field(object row, string field)
+        {
+            return row.GetType().GetProperty(field)?.GetValue(row);
+        }
+
+        private object Key(string key)
+        {
+            return Rows.Select(r => Field(r, KeyFieldName)).FirstOrDefault(k => k?.ToString() == key);
+        }
 
         public void CancelEdit()
         {
-            throw new NotImplementedException("issue 4");
+            EditingKey = null;
         }
 
         public List<object> GetSelectedFieldValues(params string[] fieldNames)
         {
-            throw new NotImplementedException("issue 4");
+            string[] keys = Page.Request.Form.GetValues(UniqueID + "$Select") ?? new string[0];
+            return Rows.Where(r => keys.Contains(Field(r, KeyFieldName)?.ToString())).Select(r => Field(r, fieldNames[0])).ToList();
         }
+
+        #region Commands
+
+        public void RaisePostBackEvent(string eventArgument)
+        {
+            string command = eventArgument.Split(':')[0];
+            string key = eventArgument.Substring(command.Length).TrimStart(':');
+            if (command == "New" || command == "Edit")
+                EditingKey = key;
+            else if (command == "Cancel")
+                CancelEdit();
+            else if (command == "Delete")
+            {
+                var deleting = new ASPxDataDeletingEventArgs();
+                deleting.Keys[KeyFieldName] = Key(key);
+                RowDeleting?.Invoke(this, deleting);
+            }
+            else if (command == "Update")
+                Update();
+        }
+
+        private void Update()
+        {
+            var validation = new ASPxDataValidationEventArgs();
+            foreach (GridViewColumn column in Columns)
+            {
+                string value = Page.Request.Form[UniqueID + "$Edit$" + column.FieldName];
+                validation.NewValues[column.FieldName] = string.IsNullOrEmpty(value) ? null : value;
+            }
+            RowValidating?.Invoke(this, validation);
+            if (validation.Errors.Count > 0 || !string.IsNullOrEmpty(validation.RowError))
+            {
+                rowError = validation.RowError;
+                return;
+            }
+
+            if (EditingKey == "")
+            {
+                var inserting = new ASPxDataInsertingEventArgs();
+                Copy(validation.NewValues, inserting.NewValues);
+                RowInserting?.Invoke(this, inserting);
+            }
+            else
+            {
+                var updating = new ASPxDataUpdatingEventArgs();
+                updating.Keys[KeyFieldName] = Key(EditingKey);
+                Copy(validation.NewValues, updating.NewValues);
+                RowUpdating?.Invoke(this, updating);
+            }
+        }
+
+        private static void Copy(OrderedDictionary from, OrderedDictionary to)
+        {
+            foreach (DictionaryEntry entry in from)
+                to[entry.Key] = entry.Value;
+        }
+
+        #endregion
+
+        #region Rendering
+
+        protected override HtmlTextWriterTag TagKey => HtmlTextWriterTag.Div;
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            var table = new Table();
+            var header = new TableHeaderRow();
+            header.Cells.Add(new TableHeaderCell());
+            foreach (GridViewColumn column in Columns)
+                header.Cells.Add(new TableHeaderCell { Text = HttpUtility.HtmlEncode(column.Caption ?? column.FieldName) });
+            header.Cells.Add(new TableHeaderCell { Text = SettingsDataSecurity.AllowInsert ? Command("New", "", "Novo") : "" });
+            table.Rows.Add(header);
+
+            if (EditingKey == "")
+                table.Rows.Add(EditRow(null));
+            foreach (object row in Rows)
+            {
+                string key = Field(row, KeyFieldName)?.ToString();
+                if (key == EditingKey)
+                {
+                    table.Rows.Add(EditRow(row));
+                    continue;
+                }
+                var tableRow = new TableRow();
+                tableRow.Cells.Add(new TableCell { Text = $"<input type=\"checkbox\" name=\"{UniqueID}$Select\" value=\"{key}\" />" });
+                foreach (GridViewColumn column in Columns)
+                    tableRow.Cells.Add(new TableCell { Text = HttpUtility.HtmlEncode(DisplayText(column, Field(row, column.FieldName))) });
+                tableRow.Cells.Add(new TableCell { Text = (SettingsDataSecurity.AllowEdit ? Command("Edit", key, "Editar") : "") + " " + (SettingsDataSecurity.AllowDelete ? Command("Delete", key, "Eliminar") : "") });
+                HtmlRowPrepared?.Invoke(this, new ASPxGridViewTableRowEventArgs { RowType = GridViewRowType.Data, KeyValue = Field(row, KeyFieldName), Row = tableRow });
+                table.Rows.Add(tableRow);
+            }
+            table.RenderControl(writer);
+        }
+
+        private TableRow EditRow(object row)
+        {
+            var tableRow = new TableRow();
+            tableRow.Cells.Add(new TableCell { Text = HttpUtility.HtmlEncode(rowError) });
+            foreach (GridViewColumn column in Columns)
+            {
+                string name = UniqueID + "$Edit$" + column.FieldName;
+                string value = row == null ? "" : Field(row, column.FieldName)?.ToString();
+                if (column is GridViewDataComboBoxColumn combo)
+                    tableRow.Cells.Add(new TableCell { Text = $"<select name=\"{name}\"><option value=\"\"></option>" + string.Concat(combo.PropertiesComboBox.AllItems.Select(i =>
+                        $"<option value=\"{HttpUtility.HtmlAttributeEncode(i.Value?.ToString())}\"{(i.Value?.ToString() == value ? " selected=\"selected\"" : "")}>{HttpUtility.HtmlEncode(i.Text)}</option>")) + "</select>" });
+                else
+                    tableRow.Cells.Add(new TableCell { Text = $"<input type=\"text\" name=\"{name}\" value=\"{HttpUtility.HtmlAttributeEncode(value)}\" />" });
+            }
+            tableRow.Cells.Add(new TableCell { Text = Command("Update", "", "Gravar") + " " + Command("Cancel", "", "Cancelar") });
+            return tableRow;
+        }
+
+        private static string DisplayText(GridViewColumn column, object value)
+        {
+            if (column is GridViewDataComboBoxColumn combo)
+                return combo.PropertiesComboBox.AllItems.FirstOrDefault(i => i.Value?.ToString() == value?.ToString())?.Text ?? value?.ToString();
+            return value?.ToString();
+        }
+
+        private string Command(string command, string key, string text)
+        {
+            string argument = key == "" ? command : command + ":" + key;
+            return $"<a href=\"{HttpUtility.HtmlAttributeEncode(Page.ClientScript.GetPostBackClientHyperlink(this, argument, true))}\">{text}</a>";
+        }
+
+        #endregion
     }
 
-    public class ASPxButton : WebControl
+    public class ASPxButton : WebControl, IPostBackEventHandler
     {
         public string Text { get; set; }
+
         public event EventHandler Click;
+
+        protected override HtmlTextWriterTag TagKey => HtmlTextWriterTag.Input;
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            Page.ClientScript.RegisterForEventValidation(UniqueID);
+            writer.AddAttribute(HtmlTextWriterAttribute.Type, "submit");
+            writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+            writer.AddAttribute(HtmlTextWriterAttribute.Value, Text);
+            base.AddAttributesToRender(writer);
+        }
+
+        public void RaisePostBackEvent(string eventArgument)
+        {
+            Click?.Invoke(this, EventArgs.Empty);
+        }
     }
 }
 

@@ -1,33 +1,54 @@
 using System;
+using System.Web;
+using System.Web.UI;
 using DevExpress.Web;
+using time.track.logic.Resources.Localization;
 
 /// <summary>
 ///     Base of the portal's pages: the session's logic, access checks, audit and messages.
 /// </summary>
-public class BasePageExtended : System.Web.UI.Page
+public class BasePageExtended : Page
 {
-    public TimeTrackLogic TimeTrackLogic
-    {
-        get { throw new NotImplementedException("issue 4"); }
-    }
+    public TimeTrackLogic TimeTrackLogic => (TimeTrackLogic)Session["TimeTrackLogic"];
 
+    /// <summary>
+    ///     Sends a visitor without a session to the sign-in page, and refuses a user without the page's function.
+    /// </summary>
     public bool ValidateUserAccess(Guid idFunction)
     {
-        throw new NotImplementedException("issue 4");
+        if (TimeTrackLogic == null)
+        {
+            Response.Redirect("~/Login.aspx?ReturnUrl=" + HttpUtility.UrlEncode(Request.RawUrl), false);
+            Context.ApplicationInstance.CompleteRequest();
+            return false;
+        }
+        if (!TimeTrackLogic.Logic.FunctionExists(idFunction))
+        {
+            Response.StatusCode = 403;
+            Response.SuppressContent = true;
+            Context.ApplicationInstance.CompleteRequest();
+            return false;
+        }
+        return true;
     }
 
     public void AddViewPageAudit(string pageName)
     {
-        throw new NotImplementedException("issue 4");
+        TimeTrackLogic.Logic.Datatabase.GenericRepository.Audit("View", pageName, null);
     }
 
+    /// <summary>
+    ///     Offers the grid's new, edit and delete commands to the user who holds their functions.
+    /// </summary>
     public void ConfigureGridResources(ASPxGridView grid, Guid idFunctionUpdate, Guid idFunctionDelete, Guid idFunctionCreate)
     {
-        throw new NotImplementedException("issue 4");
+        grid.SettingsDataSecurity.AllowEdit = TimeTrackLogic.Logic.FunctionExists(idFunctionUpdate);
+        grid.SettingsDataSecurity.AllowDelete = TimeTrackLogic.Logic.FunctionExists(idFunctionDelete);
+        grid.SettingsDataSecurity.AllowInsert = TimeTrackLogic.Logic.FunctionExists(idFunctionCreate);
     }
 
     public void ShowAlertBox(string message, string type, string title = "")
     {
-        throw new NotImplementedException("issue 4");
+        Form.Controls.Add(new LiteralControl($"<div class=\"alert alert-{type.ToLowerInvariant()}\">{HttpUtility.HtmlEncode(string.IsNullOrEmpty(title) ? message : title + ": " + message)}</div>"));
     }
 }

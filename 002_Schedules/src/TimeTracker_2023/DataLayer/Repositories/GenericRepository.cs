@@ -144,6 +144,17 @@ namespace DataLayer.Repositories
             }
         }
 
+        /// <summary>
+        ///     Audits an action of the session's user, such as viewing a page.
+        /// </summary>
+        public void Audit(string action, string tableName, object recordId)
+        {
+            using (DbConnection connection = DataLayer.OpenConnection(_connectionString))
+            {
+                Audit(connection, action, tableName, recordId);
+            }
+        }
+
         private void Audit(DbConnection connection, string action, string tableName, object recordId)
         {
             connection.Execute(@"INSERT INTO AuditLog (idAuditLog, actionDate, action, tableName, recordId, idEmployees, ipAddress, app, browserInfo, deviceInfo)
