@@ -25,11 +25,17 @@ public class BasePageExtended : Page
         if (!TimeTrackLogic.Logic.FunctionExists(idFunction))
         {
             Response.StatusCode = 403;
-            Response.SuppressContent = true;
-            Context.ApplicationInstance.CompleteRequest();
             return false;
         }
         return true;
+    }
+
+    protected override void Render(HtmlTextWriter writer)
+    {
+        if (Response.StatusCode == 403)
+            writer.Write(HttpUtility.HtmlEncode(Resx.YouDoNotHavePermissionToUseTheApplication));
+        else
+            base.Render(writer);
     }
 
     public void AddViewPageAudit(string pageName)

@@ -1,0 +1,141 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using time.track.logic;
+using time.track.logic.Dtos;
+using Xunit;
+
+namespace time.track.tests
+{
+    [CollectionDefinition("portal")]
+    public class PortalCollection : ICollectionFixture<PortalHost>
+    {
+    }
+
+    [Collection("portal")]
+    public class PortalTests
+    {
+        private const string Grid = "ASPxGridView1";
+        private readonly PortalHost host;
+
+        public PortalTests(PortalHost host)
+        {
+            this.host = host;
+        }
+
+        private static string[] Keys(Browser browser)
+        {
+            return Regex.Matches(browser.Html, "name=\"ASPxGridView1\\$Select\" value=\"([^\"]+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+        }
+
+        private static Browser Save(Browser browser, string command, params (string Field, string Value)[] values)
+        {
+            browser.Command(Grid, command);
+            return browser.Command(Grid, "Update", values.Select(v => (Grid + "$Edit$" + v.Field, v.Value)).ToArray());
+        }
+
+        /// <summary>
+        ///     Adds two rows, edits one, deletes one with its command and one through the selection, and returns the page.
+        /// </summary>
+        private Browser KeepTable(string page, string deletedMessage, params (string Field, string Value)[] row)
+        {
+            Browser browser = new Browser().SignIn(page, "admin", "admin");
+            Assert.Empty(Keys(browser));
+
+            Save(browser, "New", row);
+            Save(browser, "New", row.Select(v => v.Field == "Name" ? (v.Field, "Segunda") : v).ToArray());
+            string[] keys = Keys(browser);
+            Assert.Equal(2, keys.Length);
+            Assert.Contains("Segunda", browser.Html);
+
+            Save(browser, "Edit:" + keys[0], row.Select(v => v.Field == "Name" ? (v.Field, "Editada") : v).ToArray());
+            Assert.Contains("Editada", browser.Html);
+            browser.Command(Grid, "Delete:" + keys[1]);
+            Assert.Equal(new[] { keys[0] }, Keys(browser));
+
+            browser.Command("", "", (Grid + "$Select", keys[0]), ("ASPxButtonDelete", "Eliminar selecionados"));
+            Assert.Empty(Keys(browser));
+            Assert.Contains(deletedMessage, browser.Html);
+            return browser;
+        }
+
+        [Fact]
+        public void Skills()
+        {
+            Browser browser = KeepTable("/src/ObvorixAuxTables/Skills.aspx", "Competências: eliminado com sucesso.", ("Name", "Primeira"));
+            Save(browser, "New", ("Name", ""));
+            Assert.Contains("O campo 'Nome' é obrigatório.", browser.Html);
+        }
+
+        [Fact]
+        public void OperationalRequirements()
+        {
+            KeepTable("/src/ObvorixAuxTables/OperationalRequirements.aspx", "Requisito operacional: eliminado com sucesso.", ("Name", "Primeira"));
+        }
+
+        [Fact]
+        public void ProfessionalCategories()
+        {
+            KeepTable("/src/ObvorixAuxTables/ProfessionalCategory.aspx", "Categorias profissionais: eliminado com sucesso.", ("Code", "C1"), ("Name", "Primeira"));
+        }
+
+        [Fact]
+        public void Contracts()
+        {
+            KeepTable("/src/Sources/security.portal/AuxiliaryTables_Contracts.aspx", "Contratos: eliminado com sucesso.", ("Name", "Primeira"));
+        }
+
+        [Fact]
+        public void QualificationsKeepTheDefaultHidden()
+        {
+            Browser browser = KeepTable("/src/ObvorixAuxTables/Qualifications.aspx", "Habilitações: eliminado com sucesso.", ("Name", "Primeira"), ("Description", "D"));
+            browser.Command("", "", (Grid + "$Select", Oids.idAcademicDegree.ToString()), ("ASPxButtonDelete", "Eliminar selecionados"));
+            Assert.DoesNotContain(Oids.idAcademicDegree.ToString(), browser.Html);
+            Assert.Contains(host.Database().AuxiliarTables.AcademicDegrees, a => a.IdAcademicDegree == Oids.idAcademicDegree);
+        }
+
+        [Fact]
+        public void CitiesKeepTheDefaultHidden()
+        {
+            Browser browser = KeepTable("/src/Sources/security.portal/AuxiliaryTables_Cities.aspx", "Cidade de trabalho: eliminado com sucesso.", ("Name", "Primeira"));
+            browser.Command("", "", (Grid + "$Select", Oids.idCity.ToString()), ("ASPxButtonDelete", "Eliminar selecionados"));
+            Assert.DoesNotContain(Oids.idCity.ToString(), browser.Html);
+            Assert.Contains(host.Database().AuxiliarTables.Cities, c => c.IdCity == Oids.idCity);
+        }
+
+        [Fact]
+        public void ContingentsAskForTheirRequiredFields()
+        {
+            Browser browser = KeepTable("/src/Sources/security.portal/AuxiliaryTables_Contingents.aspx", "Contingentes: eliminado com sucesso.",
+                ("Name", "Primeira"), ("FixedValue", "2"), ("CalcValues", "1"), ("DaysOrHours", "1"), ("Period", "1"));
+            Save(browser, "New", ("Name", "Sem valores"));
+            foreach (string field in new[] { "Valor fixo", "Tipo cálculos", "Dias ou horas", "Periodo" })
+                Assert.Contains($"O campo '{field}' é obrigatório.", browser.Html);
+            Assert.Contains("<option value=\"6\">Sem validade</option>", browser.Html);
+        }
+
+        [Fact]
+        public void VisitorWithoutSessionIsSentToSignIn()
+        {
+            Browser browser = new Browser().Get("/src/ObvorixAuxTables/Skills.aspx");
+            Assert.EndsWith("/Login.aspx?ReturnUrl=%2fsrc%2fObvorixAuxTables%2fSkills.aspx", browser.Response.RequestMessage.RequestUri.ToString());
+        }
+
+        [Fact]
+        public void UserWithoutTheFunctionDoesNotGetTheTable()
+        {
+            Logic database = host.Database();
+            Guid employee = Guid.NewGuid();
+            TestDatabase.Execute(database, @"INSERT INTO Employees (idEmployees, number, name, idDepartment) VALUES (@E, 2, 'Ana', '623e6c22-5f51-469d-851e-818b95d5bf33');
+                INSERT INTO Users (idUsers, idEmployees, username, password) VALUES (@U, @E, 'ana', @P);
+                INSERT INTO UsersRoles (idUsersRoles, idUsers, idRoles) VALUES (@UR, @U, @R)",
+                new { E = employee, U = Guid.NewGuid(), P = SharedUtils.GetMd5Hash("ana"), UR = Guid.NewGuid(), R = Oids.idRolesEmployee });
+
+            Browser browser = new Browser().SignIn("/src/Sources/security.portal/AuxiliaryTables_Cities.aspx", "ana", "ana");
+
+            Assert.Equal(HttpStatusCode.Forbidden, browser.Response.StatusCode);
+            Assert.DoesNotContain(Grid, browser.Html);
+        }
+    }
+}
