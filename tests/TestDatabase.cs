@@ -30,6 +30,26 @@ namespace time.track.tests
             }
         }
 
+        /// <summary>
+        ///     A 09:00-18:00 schedule (entry tolerance 10 minutes, exit tolerance 10 minutes, extra hours counted from 1 hour
+        ///     before the entry and after the exit) with a one-hour break at 13:00, given to the employee for the days from start.
+        /// </summary>
+        public static Guid AddSchedule(Logic logic, Guid employee, DateTime start, int days)
+        {
+            Guid schedule = Guid.NewGuid();
+            Execute(logic, @"INSERT INTO Schedules (idSchedules, name, hourToChangeDay, entryHour, startEntryHour, stopEntryHour, exitHour, startExitHour, stopExitHour, minWorkHours, isentoBreakTime, notDiscountBreakIfWorkLessThan)
+                VALUES (@Id, '09-18', '1900-01-01 00:00:00', '1900-01-01 09:00:00', '1900-01-01 01:00:00', '1900-01-01 00:10:00', '1900-01-01 18:00:00', '1900-01-01 00:10:00', '1900-01-01 01:00:00',
+                    '1900-01-01 08:00:00', '1900-01-01 00:00:00', '1900-01-01 00:00:00');
+                INSERT INTO Breaks (idBreaks, idSchedules, exitHour, startExitHour, stopExitHour, entryHour, startEntryHour, stopEntryHour, duration)
+                VALUES (@Break, @Id, '1900-01-01 13:00:00', '1900-01-01 00:10:00', '1900-01-01 00:10:00', '1900-01-01 14:00:00', '1900-01-01 00:10:00', '1900-01-01 00:10:00', '1900-01-01 01:00:00')",
+                new { Id = schedule, Break = Guid.NewGuid() });
+            for (int day = 0; day < days; day++)
+                Execute(logic, "INSERT INTO Scale (idScale, idEmployees, date, idSchedules) VALUES (@Id, @Employee, @Date, @Schedule)",
+                    new { Id = Guid.NewGuid(), Employee = employee, Date = start.AddDays(day), Schedule = schedule });
+            logic.LoadParameters("");
+            return schedule;
+        }
+
         public static Guid AddEmployee(Logic logic, string name)
         {
             Guid id = Guid.NewGuid();

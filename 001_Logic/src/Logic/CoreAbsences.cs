@@ -1,14 +1,19 @@
 using System;
 using System.Data;
+using System.Linq;
 using time.track.logic.Dtos;
 
 namespace time.track.logic
 {
     public partial class Core
     {
+        /// <summary>
+        ///     A holiday of the whole country, or of one of the employee's work cities.
+        /// </summary>
         public bool VerifyHolidays(DateTime date, string idEmployee)
         {
-            throw new NotImplementedException("issue 6");
+            var cities = _logic.AuxiliarTables.EmployeeWorkCities.Where(x => x.IdEmployees == Guid.Parse(idEmployee)).Select(x => x.IdCity).ToList();
+            return _logic.AuxiliarTables.Holidays.Any(x => x.Day == date.Day && x.Month == date.Month && (x.Year == date.Year || x.Fixed) && (x.IdCity == null || cities.Contains(x.IdCity.Value)));
         }
 
         public bool IsEmployeeOnVacations(string idEmployee, DateTime date, out int dataAbsenceStatus)

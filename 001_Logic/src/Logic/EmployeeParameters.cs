@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using time.track.logic.Dtos;
 
 namespace time.track.logic
@@ -15,14 +16,22 @@ namespace time.track.logic
             _logic = logic;
         }
 
+        /// <summary>
+        ///     The employee's own parameters (the hours package), from the employee's row.
+        /// </summary>
         public void GetEmployeeParameters(EmployeeDto employee)
         {
-            throw new NotImplementedException("issue 5");
+            EmployeeParametersDto = _logic.Datatabase.GenericRepository.QueryCustom<EmployeeParametersDto>("SELECT * FROM Employees WHERE idEmployees = @Id", new { Id = employee.IdEmployees }).FirstOrDefault();
         }
 
-        public void GetEmployeeParameters(DataTable dtEmployee, string idEmployee, bool p2, bool p3)
+        /// <summary>
+        ///     The same from a row already read (getEmployee), read again when reload or when none is given.
+        /// </summary>
+        public void GetEmployeeParameters(DataTable dtEmployee, string idEmployee, bool reload, bool throwOnError)
         {
-            throw new NotImplementedException("issue 6");
+            if (reload || dtEmployee == null)
+                dtEmployee = _logic.DbMethods.getEmployee(idEmployee, false);
+            EmployeeParametersDto = SharedUtils.MapDataTableToList<EmployeeParametersDto>(dtEmployee, throwOnError).FirstOrDefault();
         }
     }
 }

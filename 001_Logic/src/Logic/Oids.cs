@@ -17,6 +17,7 @@ namespace time.track.logic
 
         public static readonly Guid idMovimentsDirectionEntryExit = new Guid("1ac88a65-5d96-4e8a-a931-f2778e74c84c");
         public static readonly Guid idMovimentsTypeEntryWork = new Guid("47dbbf47-5a16-4c7b-85eb-f85f88e83cce");
+        public static readonly Guid idMovimentsTypeEntryExtraHours = new Guid("efbee471-0088-4938-b963-2d3ef7b63a55");
         public static readonly Guid idMovimentsTypeEntryAfterBreak = new Guid("e1129b5a-e175-4e50-8a4c-01a4f89d5a53");
         public static readonly Guid idMovimentsTypeExitForBreak = new Guid("0570cc01-35b1-4060-a64b-dc047fcb5276");
         public static readonly Guid idMovimentsTypeExitWork = new Guid("15fdeb65-f005-4af2-bce3-b65007b2044a");
@@ -25,6 +26,7 @@ namespace time.track.logic
         public static readonly Guid idMovimentsTypeTaskStart = new Guid("84d060d0-e5a8-45f9-b867-5f3553d9418c");
         public static readonly Guid idMovimentsTypeTaskStop = new Guid("c7d29c98-20a2-4316-8604-1270242acd99");
 
+        public static readonly Guid idReasonsFault = new Guid("64696ecc-4ffd-4e76-b646-67b947444cbb");
         public static readonly Guid idReasonsLate = new Guid("de0032ab-357b-42e9-9188-d61592dbe2c5");
         public static readonly Guid idReasonsEarlyExit = new Guid("64696ecc-4ffd-4e76-b646-67b947444cbe");
         public static readonly Guid idReasonsMonthAbsence = new Guid("5550d629-5eb2-4fd6-8a2e-590f7653289c");

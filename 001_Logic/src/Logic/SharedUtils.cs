@@ -14,14 +14,18 @@ public static class SharedUtils
 {
     #region Dates
 
+    /// <summary>
+    ///     The moment of the working day (from startOfDay) that has the time of day of hour.
+    /// </summary>
     public static DateTime CorrectDate(DateTime hour, DateTime startOfDay, DateTime endOfDay)
     {
-        throw new NotImplementedException("issue 5");
+        DateTime date = startOfDay.Date.Add(hour.TimeOfDay);
+        return date < startOfDay ? date.AddDays(1) : date;
     }
 
     public static DateTime GetEndDay(this DateTime date)
     {
-        throw new NotImplementedException("issue 5");
+        return date.Date.AddDays(1).AddSeconds(-1);
     }
 
     public static DateTime GetMinimunDate()
@@ -60,17 +64,21 @@ public static class SharedUtils
 
     public static DateTime GetCorrectMovementDate(bool ignoreSeconds, MovementDto movement)
     {
-        throw new NotImplementedException("issue 5");
+        return ignoreSeconds ? movement.Date.AddSeconds(-movement.Date.Second).AddMilliseconds(-movement.Date.Millisecond) : movement.Date;
     }
 
     public static bool IsEntryMovement(this Guid? movimentType)
     {
-        throw new NotImplementedException("issue 5");
+        return movimentType == Oids.idMovimentsTypeEntryWork || movimentType == Oids.idMovimentsTypeEntryAfterBreak || movimentType == Oids.idMovimentsTypeEntryExtraHours;
     }
 
-    public static bool IsExitMovement(Guid? movimentType, bool includeBreaks = false)
+    /// <summary>
+    ///     An exit of work, of extra hours, to exterior work or, unless onlyWorkExit, for a break.
+    /// </summary>
+    public static bool IsExitMovement(Guid? movimentType, bool onlyWorkExit = false)
     {
-        throw new NotImplementedException("issue 5");
+        return movimentType == Oids.idMovimentsTypeExitWork || movimentType == Oids.idMovimentsTypeExitExtraHours || movimentType == Oids.idMovimentsTypeExitToExteriorWork
+            || (!onlyWorkExit && movimentType == Oids.idMovimentsTypeExitForBreak);
     }
 
     public static bool IsWorkCodeMovement(string workCode)
@@ -83,7 +91,7 @@ public static class SharedUtils
     /// </summary>
     public static string GetQuerySystemFault()
     {
-        return ListGuidToStringSql(new List<Guid> { Oids.idReasonsLate, Oids.idReasonsEarlyExit, Oids.idReasonsMonthAbsence });
+        return ListGuidToStringSql(new List<Guid> { Oids.idReasonsFault, Oids.idReasonsLate, Oids.idReasonsEarlyExit, Oids.idReasonsMonthAbsence });
     }
 
     public static bool IsSystemFault(string idReason, bool includeMonthAbsence)

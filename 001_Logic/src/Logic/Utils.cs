@@ -55,7 +55,7 @@ namespace time.track.logic
 
         public static string DateTimeToString(DateTime date)
         {
-            throw new NotImplementedException("issue 5");
+            return SharedUtils.DateTimeToString(date, "yyyy-MM-dd HH:mm:ss");
         }
 
         public static int CalculateYearsToDate(DateTime startDate, DateTime endDate)

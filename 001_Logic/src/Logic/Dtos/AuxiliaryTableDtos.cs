@@ -147,6 +147,7 @@ namespace time.track.logic.Dtos
         public int Month { get; set; }
         public int Year { get; set; }
         public bool Fixed { get; set; }
+        public Guid? IdCity { get; set; }
     }
 
     public class MovimentReasonDto

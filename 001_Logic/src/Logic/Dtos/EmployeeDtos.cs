@@ -108,6 +108,8 @@ namespace time.track.logic.Dtos
 
     public class EmployeeWorkCityDto
     {
+        public Guid IdEmployees { get; set; }
+        public Guid IdCity { get; set; }
     }
 
     public class EmployeeProfileDto

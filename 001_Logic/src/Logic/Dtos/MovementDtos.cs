@@ -99,6 +99,8 @@ namespace time.track.logic.Dtos
     public class VacationDto
     {
         public Guid IdEmployees { get; set; }
+        public DateTime StartDate { get; set; }
+        public DateTime EndDate { get; set; }
     }
 
     public class VacationResumeDto

@@ -101,11 +101,25 @@ namespace time.track.logic.Dtos
         public bool RemoveBreakHour { get; set; }
         public bool ExtraHoursAproved { get; set; }
         public string ExtraHoursToDisplay { get; set; }
+
+        #region Times, stored as times of day (DATETIME columns from 1900-01-01)
+
+        private static readonly DateTime Zero = new DateTime(1900, 1, 1);
+
         public TimeSpan EfectiveWorkHoursTimeSpan { get; set; }
         public TimeSpan FullEfectiveWorkHoursTimeSpan { get; set; }
         public TimeSpan MinWorkHoursTimeSpan { get; set; }
         public TimeSpan ExtraHoursTimeSpan { get; set; }
         public TimeSpan ExtraNightTimeSpan { get; set; }
         public TimeSpan LateTimeTimeSpan { get; set; }
+
+        public DateTime EfectiveWorkHours { get => Zero + EfectiveWorkHoursTimeSpan; set => EfectiveWorkHoursTimeSpan = value - Zero; }
+        public DateTime FullEfectiveWorkHours { get => Zero + FullEfectiveWorkHoursTimeSpan; set => FullEfectiveWorkHoursTimeSpan = value - Zero; }
+        public DateTime MinWorkHours { get => Zero + MinWorkHoursTimeSpan; set => MinWorkHoursTimeSpan = value - Zero; }
+        public DateTime ExtraHours { get => Zero + ExtraHoursTimeSpan; set => ExtraHoursTimeSpan = value - Zero; }
+        public DateTime ExtraNight { get => Zero + ExtraNightTimeSpan; set => ExtraNightTimeSpan = value - Zero; }
+        public DateTime LateTime { get => Zero + LateTimeTimeSpan; set => LateTimeTimeSpan = value - Zero; }
+
+        #endregion
     }
 }

@@ -3,6 +3,7 @@ using System.Configuration;
 using System.Data;
 using System.Data.Common;
 using System.IO;
+using System.Linq;
 
 namespace DataLayer
 {
@@ -69,6 +70,14 @@ namespace DataLayer
             return command;
         }
 
+        /// <summary>
+        ///     A list of ids ("id1, id2" or "'id1', 'id2'") for an IN (...) clause, each checked to be an id.
+        /// </summary>
+        private static string GuidList(string ids)
+        {
+            return string.Join(", ", ids.Split(',').Select(id => "'" + Guid.Parse(id.Trim().Trim('\'')) + "'"));
+        }
+
         #endregion
 
         /// <summary>
@@ -92,34 +101,60 @@ namespace DataLayer
             return GetDataTable("SELECT * FROM Department WHERE deletedAt IS NULL ORDER BY name");
         }
 
-        public DataTable GetWorkResume(DateTime startDate, DateTime endDate, string idEmployees, string idDepartments, bool p4, bool p5, bool p6, bool p7, bool p8, bool p9)
+        /// <summary>
+        ///     The work resumes of the period, of the employees and departments given (all when empty), with each flag that is set filtering.
+        /// </summary>
+        public DataTable GetWorkResume(DateTime startDate, DateTime endDate, string idEmployees, string idDepartments, bool onlyLate, bool onlyExtraHours,
+            bool onlyExtraHoursNotAproved, bool onlyHolidays, bool onlyVacations, bool onlyBreakRemoved)
         {
-            throw new NotImplementedException("issue 5");
+            string sql = @"
+                SET DATEFORMAT ymd;
+                SELECT w.*
+                FROM WorkResume w
+                JOIN Employees e ON e.idEmployees = w.idEmployee
+                WHERE w.deletedAt IS NULL AND w.date BETWEEN @StartDate AND @EndDate"
+                + (idEmployees == "" ? "" : " AND w.idEmployee IN (" + GuidList(idEmployees) + ")")
+                + (idDepartments == "" ? "" : " AND e.idDepartment IN (" + GuidList(idDepartments) + ")")
+                + (onlyLate ? " AND w.late = 1" : "")
+                + (onlyExtraHours ? " AND w.extraHours > '1900-01-01 00:00:00'" : "")
+                + (onlyExtraHoursNotAproved ? " AND w.extraHoursAproved = 0" : "")
+                + (onlyHolidays ? " AND w.isHoliday = 1" : "")
+                + (onlyVacations ? " AND w.isOnVacancies = 1" : "")
+                + (onlyBreakRemoved ? " AND w.removeBreakHour = 1" : "")
+                + " ORDER BY w.idEmployee, w.date";
+            return GetDataTable(sql, "@StartDate", startDate, "@EndDate", endDate);
         }
 
+        /// <summary>
+        ///     The extra-hours details of a work resume, each marked to be deleted ("toDelete" = "1") until the caller keeps it.
+        /// </summary>
         public DataTable GetWorkResumeExtraHoursDetails(string idWorkResume)
         {
-            throw new NotImplementedException("issue 5");
+            return GetDataTable("SELECT w.*, '1' AS toDelete FROM WorkResumeExtraHours w WHERE w.deletedAt IS NULL AND w.idWorkResume = @IdWorkResume ORDER BY w.extraStart",
+                "@IdWorkResume", Guid.Parse(idWorkResume));
         }
 
         public void AddWorkResumeExtraHours(string idWorkResume, DateTime extraStart, DateTime extraEnd, DateTime extraTime, bool aproved)
         {
-            throw new NotImplementedException("issue 5");
+            ExecuteNonQuery(@"INSERT INTO WorkResumeExtraHours (idWorkResumeExtraHours, idWorkResume, extraStart, extraEnd, extraTime, aproved)
+                VALUES (@Id, @IdWorkResume, @ExtraStart, @ExtraEnd, @ExtraTime, @Aproved)",
+                "@Id", Guid.NewGuid(), "@IdWorkResume", Guid.Parse(idWorkResume), "@ExtraStart", extraStart, "@ExtraEnd", extraEnd, "@ExtraTime", extraTime, "@Aproved", aproved);
         }
 
         public void DeleteWorkResumeExtraHours(string idWorkResume)
         {
-            throw new NotImplementedException("issue 5");
+            ExecuteNonQuery("UPDATE WorkResumeExtraHours SET deletedAt = @Now WHERE deletedAt IS NULL AND idWorkResume = @Id", "@Now", DateTime.Now, "@Id", Guid.Parse(idWorkResume));
         }
 
         public void DeleteWorkResumeExtraHoursById(string idWorkResumeExtraHours)
         {
-            throw new NotImplementedException("issue 5");
+            ExecuteNonQuery("UPDATE WorkResumeExtraHours SET deletedAt = @Now WHERE idWorkResumeExtraHours = @Id", "@Now", DateTime.Now, "@Id", Guid.Parse(idWorkResumeExtraHours));
         }
 
         public void AddEmployeesAbsences(string idEmployees, string idAbsences)
         {
-            throw new NotImplementedException("issue 6");
+            ExecuteNonQuery("INSERT INTO EmployeesAbsences (idEmployeesAbsences, idEmployees, idAbsences) VALUES (@Id, @IdEmployees, @IdAbsences)",
+                "@Id", Guid.NewGuid(), "@IdEmployees", Guid.Parse(idEmployees), "@IdAbsences", Guid.Parse(idAbsences));
         }
 
         public void AddVacationsResume(string idEmployee, int year, double total, int used, double older, string code, string notes, bool aproved = false)
@@ -162,9 +197,9 @@ namespace DataLayer
             throw new NotImplementedException("issue 6");
         }
 
-        public DataTable getEmployee(string idEmployee, bool p1)
+        public DataTable getEmployee(string idEmployee, bool includeDeleted)
         {
-            throw new NotImplementedException("issue 6");
+            return GetDataTable("SELECT * FROM Employees WHERE idEmployees = @Id" + (includeDeleted ? "" : " AND deletedAt IS NULL"), "@Id", Guid.Parse(idEmployee));
         }
 
         public DataTable getEmployeeContingentValuesByDate(string idEmployee, DateTime date)

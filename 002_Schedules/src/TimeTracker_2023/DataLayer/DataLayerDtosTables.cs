@@ -319,6 +319,11 @@ namespace DataLayer
             GenericRepository.Add(absencesJustification);
         }
 
+        public bool AddWorkResumeDto(WorkResumeDto workResume)
+        {
+            return GenericRepository.Add(workResume);
+        }
+
         public void UpdateWorkResumeDto(WorkResumeDto workResume)
         {
             GenericRepository.Update(workResume);

@@ -4,7 +4,19 @@ CREATE TABLE Parameters (idParameters UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, nam
 
 CREATE TABLE Department (idDepartment UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, name NVARCHAR(100), idFather UNIQUEIDENTIFIER, css NVARCHAR(100), deletedAt DATETIME);
 CREATE TABLE Employees (idEmployees UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, number INT, name NVARCHAR(100), idDepartment UNIQUEIDENTIFIER, idCostCenter UNIQUEIDENTIFIER, fixedCostCenter BIT NOT NULL DEFAULT 0,
-    enable BIT NOT NULL DEFAULT 1, typeOfApproval INT NOT NULL DEFAULT 0, joinDate NVARCHAR(100), publicFunctionJoinDate NVARCHAR(100), deletedAt DATETIME);
+    enable BIT NOT NULL DEFAULT 1, typeOfApproval INT NOT NULL DEFAULT 0, joinDate NVARCHAR(100), publicFunctionJoinDate NVARCHAR(100),
+    hoursPackage BIT NOT NULL DEFAULT 0, hoursPackageAutomaticallyApproved BIT NOT NULL DEFAULT 0, hoursPackageNegativeValues BIT NOT NULL DEFAULT 0, hoursPackagePercent INT NOT NULL DEFAULT 0,
+    hourPackageDayToUse NVARCHAR(20) NOT NULL DEFAULT '', hourPackageDayToUseNegative NVARCHAR(20) NOT NULL DEFAULT '',
+    hourPackageDaysToUseNumberOfMinutesToAccumulateForEachExtraHours NVARCHAR(20) NOT NULL DEFAULT '', hourPackageNumberOfMinutesToAccumulateForEachExtraHours INT NOT NULL DEFAULT 0,
+    hourPackageFirstHourPercentage INT NOT NULL DEFAULT 0, hourPackageSecondHourPercentage INT NOT NULL DEFAULT 0, hourPackageThirdHourPercentage INT NOT NULL DEFAULT 0,
+    hourPackageFirstToExtraHours INT NOT NULL DEFAULT 0, hourPackageFirstToPackageHours INT NOT NULL DEFAULT 0, hourPackageFullDayHoliday BIT NOT NULL DEFAULT 0,
+    hourPackageHolidayFixedValue INT NOT NULL DEFAULT 0, hourPackageHolidayMinTimeToUseFixedValue FLOAT NOT NULL DEFAULT 0, hourPackageHolidayPercentage INT NOT NULL DEFAULT 0,
+    hourPackageSaturdayPercentage INT NOT NULL DEFAULT 0, hourPackageSundayPercentage INT NOT NULL DEFAULT 0, hourPackageMaxDayMinutes INT NOT NULL DEFAULT 0,
+    hourPackageMaxDayMinutesNegative INT NOT NULL DEFAULT 0, hourPackageMaxMonthMinutes INT NOT NULL DEFAULT 0, hourPackageMaxMonthMinutesNegative INT NOT NULL DEFAULT 0,
+    hourPackageMaxMonthPass BIT NOT NULL DEFAULT 0, hourPackageMaxQuarterPass BIT NOT NULL DEFAULT 0, hourPackageMinDayMinutes INT NOT NULL DEFAULT 0,
+    hourPackageNeedEmployeeJustification BIT NOT NULL DEFAULT 0, hourPackageNotCountNightWork BIT NOT NULL DEFAULT 0, hourPackageOnlyUnroundedTimeOfExtraHoursCounts BIT NOT NULL DEFAULT 0,
+    hourPackagePermitDiscountEffectiveWorkLessThanExpectedWork BIT NOT NULL DEFAULT 0, hourPackagePermitDiscountFullDayOfAbsence BIT NOT NULL DEFAULT 0,
+    hourPackageUseAutomaticallyAbsences BIT NOT NULL DEFAULT 0, hourPackageUseAutomaticallyDelays BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
 CREATE TABLE Users (idUsers UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployees UNIQUEIDENTIFIER, username NVARCHAR(100), usernameAD NVARCHAR(100), password NVARCHAR(100),
     adminApproval INT NOT NULL DEFAULT -1, allReasonsAvailable BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
 CREATE TABLE Roles (idRoles UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, name NVARCHAR(100), description NVARCHAR(200), onlyIsData INT NOT NULL DEFAULT -1, deletedAt DATETIME);
@@ -30,7 +42,7 @@ CREATE TABLE MonthSchedules (idMonthSchedules UNIQUEIDENTIFIER NOT NULL PRIMARY 
 CREATE TABLE ProfileMonthSchedules (idProfileMonthSchedules UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idProfile UNIQUEIDENTIFIER, idMonthSchedules UNIQUEIDENTIFIER, year INT, month INT, deletedAt DATETIME);
 CREATE TABLE SchedulesChanges (idSchedulesChanges UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployee UNIQUEIDENTIFIER, date DATETIME, idScheduleBefore UNIQUEIDENTIFIER, idScheduleAfter UNIQUEIDENTIFIER, deletedAt DATETIME);
 CREATE TABLE Scale (idScale UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployees UNIQUEIDENTIFIER, date DATETIME, idSchedules UNIQUEIDENTIFIER, deletedAt DATETIME);
-CREATE TABLE Holidays (idHolidays UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, name NVARCHAR(100), day INT, month INT, year INT, fixed BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
+CREATE TABLE Holidays (idHolidays UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, name NVARCHAR(100), day INT, month INT, year INT, fixed BIT NOT NULL DEFAULT 0, idCity UNIQUEIDENTIFIER, deletedAt DATETIME);
 
 CREATE TABLE MovimentType (idMovimentType UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, name NVARCHAR(100), deletedAt DATETIME);
 CREATE TABLE Devices (idDevices UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, name NVARCHAR(100), type UNIQUEIDENTIFIER, isTimeDevice BIT NOT NULL DEFAULT 1, idCostCenterAffectation UNIQUEIDENTIFIER, deletedAt DATETIME);
@@ -53,13 +65,18 @@ CREATE TABLE Reasons (idReasons UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, name NVAR
 CREATE TABLE UsersReasons (idUsersReasons UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idUsers UNIQUEIDENTIFIER, idReasons UNIQUEIDENTIFIER, deletedAt DATETIME);
 CREATE TABLE Absences (idAbsences UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployees UNIQUEIDENTIFIER, dateOfProccess DATETIME, startDate DATETIME, endDate DATETIME, reason UNIQUEIDENTIFIER,
     comments NVARCHAR(MAX), approved BIT NOT NULL DEFAULT 1, approvedBySuperior BIT NOT NULL DEFAULT 1, hours INT, minutes INT, setBySoftware BIT NOT NULL DEFAULT 0, justify NVARCHAR(MAX), deletedAt DATETIME);
+CREATE TABLE EmployeesAbsences (idEmployeesAbsences UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployees UNIQUEIDENTIFIER, idAbsences UNIQUEIDENTIFIER, deletedAt DATETIME);
 CREATE TABLE AbsencesJustification (idAbsencesJustification UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idAbsences UNIQUEIDENTIFIER, idEmployees UNIQUEIDENTIFIER,
     justificationName NVARCHAR(200), justificationBytes VARBINARY(MAX), deletedAt DATETIME);
 CREATE TABLE Vacations (idVacations UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployees UNIQUEIDENTIFIER, startDate DATETIME, endDate DATETIME, dateOfProccess DATETIME,
     approved BIT NOT NULL DEFAULT 1, approvedBySuperior BIT NOT NULL DEFAULT 1, deletedAt DATETIME);
 CREATE TABLE VacationsResume (idVacationsResume UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployee UNIQUEIDENTIFIER, year INT, total FLOAT, used FLOAT, older FLOAT, deletedAt DATETIME);
 CREATE TABLE ExtraHours (idExtraHours UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployees UNIQUEIDENTIFIER, date DATETIME, dateOfProccess DATETIME, deletedAt DATETIME);
-CREATE TABLE WorkResume (idWorkResume UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployee UNIQUEIDENTIFIER, date DATETIME, deletedAt DATETIME);
+CREATE TABLE WorkResume (idWorkResume UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployee UNIQUEIDENTIFIER, date DATETIME, efectiveWorkHours DATETIME, fullEfectiveWorkHours DATETIME,
+    minWorkHours DATETIME, extraHours DATETIME, extraNight DATETIME, lateTime DATETIME, extraHoursToDisplay NVARCHAR(10), extraHoursAproved BIT NOT NULL DEFAULT 0,
+    isHoliday BIT NOT NULL DEFAULT 0, isOnVacancies BIT NOT NULL DEFAULT 0, late BIT NOT NULL DEFAULT 0, removeBreakHour BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
+CREATE TABLE WorkResumeExtraHours (idWorkResumeExtraHours UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idWorkResume UNIQUEIDENTIFIER, extraStart DATETIME, extraEnd DATETIME,
+    extraTime DATETIME, aproved BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
 CREATE TABLE HoursPackageResume (idHoursPackageResume UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployee UNIQUEIDENTIFIER, date DATETIME, minutes INT,
     approved BIT NOT NULL DEFAULT 0, justificationByEmployee BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
 
@@ -193,7 +210,7 @@ INSERT INTO MovimentType (idMovimentType, name) VALUES ('47dbbf47-5a16-4c7b-85eb
     ('c7d29c98-20a2-4316-8604-1270242acd99', 'Fim de tarefa');
 INSERT INTO Devices (idDevices, name, type) VALUES ('1b427d1e-48e0-43b4-b960-30020af78eaa', 'Software', NULL);
 INSERT INTO Doors (idDoors, name) VALUES ('1fe88d71-2e73-4b37-a992-d3e954dc214e', 'Porta');
-INSERT INTO Reasons (idReasons, name) VALUES ('de0032ab-357b-42e9-9188-d61592dbe2c5', 'Atraso'), ('64696ecc-4ffd-4e76-b646-67b947444cbe', 'Saída antecipada'),
+INSERT INTO Reasons (idReasons, name) VALUES ('64696ecc-4ffd-4e76-b646-67b947444cbb', 'Falta'), ('de0032ab-357b-42e9-9188-d61592dbe2c5', 'Atraso'), ('64696ecc-4ffd-4e76-b646-67b947444cbe', 'Saída antecipada'),
     ('5550d629-5eb2-4fd6-8a2e-590f7653289c', 'Falta mensal');
 INSERT INTO City (idCity, name) VALUES ('459b245b-cbfc-4dda-85a0-88709565884e', 'Sem cidade');
 INSERT INTO AcademicDegree (idAcademicDegree, name, description) VALUES ('b6076a1f-f6ae-45d4-bf3d-9f5077c37a2d', 'Sem habilitações', '');
