@@ -86,6 +86,7 @@ namespace time.track.logic
                 SaveWorkResumeExtraHoursDetails(true, workResume, schedule, todayTimeMovementsList);
                 workResume.IsNew = false;
 
+                ResumePackageHours(idEmployee.ToString(), date, null, null, null, employeesWorkResumeInformation.EmployeeParameters);
                 AddMonthAbsence(idEmployee, date);
             }
             catch (Exception ex)

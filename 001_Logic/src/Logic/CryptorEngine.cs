@@ -1,12 +1,24 @@
 using System;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace time.track.utils
 {
+    /// <summary>
+    ///     The product's encryption of the employees' private fields (Triple DES, Base64 text).
+    /// </summary>
     public static class CryptorEngine
     {
+        private const string SecurityKey = "time.track";
+
         public static string Decrypt(string text)
         {
-            throw new NotImplementedException("issue 6");
+            using (var md5 = MD5.Create())
+            using (var des = new TripleDESCryptoServiceProvider { Key = md5.ComputeHash(Encoding.UTF8.GetBytes(SecurityKey)), Mode = CipherMode.ECB, Padding = PaddingMode.PKCS7 })
+            {
+                byte[] data = Convert.FromBase64String(text);
+                return Encoding.UTF8.GetString(des.CreateDecryptor().TransformFinalBlock(data, 0, data.Length));
+            }
         }
     }
 }

@@ -29,6 +29,8 @@ namespace time.track.logic
         public static readonly Guid idReasonsFault = new Guid("64696ecc-4ffd-4e76-b646-67b947444cbb");
         public static readonly Guid idReasonsLate = new Guid("de0032ab-357b-42e9-9188-d61592dbe2c5");
         public static readonly Guid idReasonsEarlyExit = new Guid("64696ecc-4ffd-4e76-b646-67b947444cbe");
+        public static readonly Guid idReasonsHoursPackage = new Guid("ecc9338f-64ed-4ce0-84df-4be195cd4757");
+        public static readonly Guid idReasonsPackageExtraHours = new Guid("28e78659-e182-484f-9a16-3db0aaffd012");
         public static readonly Guid idReasonsMonthAbsence = new Guid("5550d629-5eb2-4fd6-8a2e-590f7653289c");
 
         public static readonly Guid idFunctionstimetrackPortalDashboard = new Guid("2ffadb3c-0845-45dc-a4fb-c8136cc7f584");

@@ -7,9 +7,12 @@ namespace time.track.logic
     {
         public ScheduleDto SchedulesDto { get; set; }
 
-        public Schedules(Logic logic, string idEmployee, DateTime date, bool loadBreaks = false, bool loadAbsences = false)
+        /// <summary>
+        ///     The employee's schedule on the date, with its times and breaks.
+        /// </summary>
+        public Schedules(Logic logic, string idEmployee, DateTime date)
         {
-            throw new NotImplementedException("issue 6");
+            SchedulesDto = logic.Core.GetSchedulesDictionary(Guid.Parse(idEmployee), date.Date, date.Date, false)[date.Date];
         }
     }
 }

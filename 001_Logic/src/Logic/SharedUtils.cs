@@ -28,14 +28,20 @@ public static class SharedUtils
         return date.Date.AddDays(1).AddSeconds(-1);
     }
 
+    /// <summary>
+    ///     The date that times of day are kept on (SQL Server's day zero).
+    /// </summary>
     public static DateTime GetMinimunDate()
     {
-        throw new NotImplementedException("issue 6");
+        return new DateTime(1900, 1, 1);
     }
 
+    /// <summary>
+    ///     The day's code in the days lists: 1 (Sunday) to 7 (Saturday), and 8 for a holiday.
+    /// </summary>
     public static string GetDayOhWeek(bool isHoliday, DateTime date)
     {
-        throw new NotImplementedException("issue 6");
+        return isHoliday ? "8" : ((int)date.DayOfWeek + 1).ToString();
     }
 
     public static string DateTimeToString(DateTime date, string format)
@@ -72,18 +78,18 @@ public static class SharedUtils
         return movimentType == Oids.idMovimentsTypeEntryWork || movimentType == Oids.idMovimentsTypeEntryAfterBreak || movimentType == Oids.idMovimentsTypeEntryExtraHours;
     }
 
-    /// <summary>
-    ///     An exit of work, of extra hours, to exterior work or, unless onlyWorkExit, for a break.
-    /// </summary>
-    public static bool IsExitMovement(Guid? movimentType, bool onlyWorkExit = false)
+    public static bool IsExitMovement(Guid? movimentType)
     {
-        return movimentType == Oids.idMovimentsTypeExitWork || movimentType == Oids.idMovimentsTypeExitExtraHours || movimentType == Oids.idMovimentsTypeExitToExteriorWork
-            || (!onlyWorkExit && movimentType == Oids.idMovimentsTypeExitForBreak);
+        return movimentType == Oids.idMovimentsTypeExitWork || movimentType == Oids.idMovimentsTypeExitForBreak || movimentType == Oids.idMovimentsTypeExitExtraHours
+            || movimentType == Oids.idMovimentsTypeExitToExteriorWork;
     }
 
+    /// <summary>
+    ///     A movement on a task: its work code is a task's code, not one of the codes 0 to 10.
+    /// </summary>
     public static bool IsWorkCodeMovement(string workCode)
     {
-        throw new NotImplementedException("issue 6");
+        return !string.IsNullOrEmpty(workCode) && (!int.TryParse(workCode, out int code) || code > 10);
     }
 
     /// <summary>
@@ -91,7 +97,7 @@ public static class SharedUtils
     /// </summary>
     public static string GetQuerySystemFault()
     {
-        return ListGuidToStringSql(new List<Guid> { Oids.idReasonsFault, Oids.idReasonsLate, Oids.idReasonsEarlyExit, Oids.idReasonsMonthAbsence });
+        return ListGuidToStringSql(new List<Guid> { Oids.idReasonsFault, Oids.idReasonsLate, Oids.idReasonsEarlyExit, Oids.idReasonsMonthAbsence, Oids.idReasonsHoursPackage });
     }
 
     public static bool IsSystemFault(string idReason, bool includeMonthAbsence)
@@ -112,12 +118,12 @@ public static class SharedUtils
 
     public static int GetInt(object value, int defaultValue)
     {
-        throw new NotImplementedException("issue 6");
+        return value == null || value == DBNull.Value ? defaultValue : Convert.ToInt32(value);
     }
 
     public static double GetDouble(this object value)
     {
-        throw new NotImplementedException("issue 6");
+        return value == null || value == DBNull.Value ? 0 : Convert.ToDouble(value, CultureInfo.InvariantCulture);
     }
 
     public static string GetMd5Hash(string input)

@@ -58,14 +58,26 @@ namespace time.track.logic
             return SharedUtils.DateTimeToString(date, "yyyy-MM-dd HH:mm:ss");
         }
 
+        /// <summary>
+        ///     The whole years from startDate to endDate.
+        /// </summary>
         public static int CalculateYearsToDate(DateTime startDate, DateTime endDate)
         {
-            throw new NotImplementedException("issue 6");
+            int years = endDate.Year - startDate.Year;
+            return startDate.AddYears(years) > endDate ? years - 1 : years;
         }
 
+        private static readonly Random random = new Random();
+
+        /// <summary>
+        ///     A random whole number from min to max.
+        /// </summary>
         public static double RandomInt(int min, int max)
         {
-            throw new NotImplementedException("issue 6");
+            lock (random)
+            {
+                return random.Next(min, max + 1);
+            }
         }
 
         public static string putIdEmployessOnString(ArrayList idEmployees)

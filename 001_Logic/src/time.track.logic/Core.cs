@@ -629,7 +629,7 @@ namespace time.track.logic
             DateTime stopDateTime_ = stop;
             timeOfAbsenceBlock = new TimeSpan(0, 0, 0);
 
-            System.Data.DataTable absenceProfilesForThatDay = _logic.DbMethods.GetEmployeeAbsencesFromDate(idEmployee, startDateTime_, stopDateTime_, date, isento, false, true);
+            System.Data.DataTable absenceProfilesForThatDay = _logic.DbMethods.GetEmployeeAbsencesFromDate(idEmployee, startDateTime_, stopDateTime_, date, isento);
             if (absenceProfilesForThatDay != null)
             {
                 if (absenceProfilesForThatDay.Rows.Count == 0)

@@ -45,11 +45,17 @@ namespace time.track.logic {
                 return null;
             }
 
-            return AddMovementDto(date, idEmployees, movimentType, device, photo, ignored, manuallyClassified, justification, idUser, workCode,
+            var movement = AddMovementDto(date, idEmployees, movimentType, device, photo, ignored, manuallyClassified, justification, idUser, workCode,
                 aprovmentLevel, idUserJust, justificationObs, insertType, latitude, longitude, automaticInOut, approved,
                 infoString, idDoor, idMovimentsDirection, doorID, isTimeMoviment, isAccessMoviment, approvedBySuperior, eventType,
                 descriptionA, descriptionB, descriptionC, descriptionD, descriptionE, ignoreToBreakTime,
                 streetName, sentToEticadata, idZones, driveMovement, exported, idTaskManagement);
+            if (movement != null)
+            {
+                var schedule = GetSchedulesDictionary(idEmployees, date.Date.AddDays(-1), date.Date, false).Values.Last(x => x.StartOfDay <= date);
+                CheckMovementsParametersDto(_logic.Datatabase.GetMovementListDto(new() { idEmployees }, schedule.StartOfDay, schedule.EndOfDay, false), movement, schedule);
+            }
+            return movement;
         }
 
         /// <summary>
@@ -312,7 +318,7 @@ namespace time.track.logic {
                         else
                         {
                             MovementDto lastlast = entriesWork[entriesWork.Count - 1];
-                            if (global::SharedUtils.IsExitMovement(lastlast.MovimentType, false))
+                            if (global::SharedUtils.IsExitMovement(lastlast.MovimentType))
                             {
                                 var lastMovimentDate = lastlast.Date;
                                 List<MovementDto> lastMovements = movementsOfDay.Where(x =>

@@ -159,42 +159,75 @@ namespace DataLayer
 
         public void AddVacationsResume(string idEmployee, int year, double total, int used, double older, string code, string notes, bool aproved = false)
         {
-            throw new NotImplementedException("issue 6");
+            ExecuteNonQuery(@"INSERT INTO VacationsResume (idVacationsResume, idEmployee, year, total, used, older, olderApproved, code, notes)
+                VALUES (@Id, @IdEmployee, @Year, @Total, @Used, @Older, @OlderApproved, @Code, @Notes)",
+                "@Id", Guid.NewGuid(), "@IdEmployee", Guid.Parse(idEmployee), "@Year", year, "@Total", total, "@Used", used, "@Older", older, "@OlderApproved", aproved, "@Code", code, "@Notes", notes);
         }
 
         public void UpdateVacationsResume(string idVacationsResume, string idEmployee, int year, double total, double used, double older, string code, string notes)
         {
-            throw new NotImplementedException("issue 6");
+            ExecuteNonQuery("UPDATE VacationsResume SET idEmployee = @IdEmployee, year = @Year, total = @Total, used = @Used, older = @Older, code = @Code, notes = @Notes WHERE idVacationsResume = @Id",
+                "@Id", Guid.Parse(idVacationsResume), "@IdEmployee", Guid.Parse(idEmployee), "@Year", year, "@Total", total, "@Used", used, "@Older", older, "@Code", code, "@Notes", notes);
         }
 
         public DataTable GetEmployeeYearVacationsResume(string idEmployee, int year)
         {
-            throw new NotImplementedException("issue 6");
+            return GetDataTable("SELECT * FROM VacationsResume WHERE deletedAt IS NULL AND idEmployee = @Id AND year = @Year", "@Id", Guid.Parse(idEmployee), "@Year", year);
         }
 
         public DataTable GetAllVacationsConfiguration()
         {
-            throw new NotImplementedException("issue 6");
+            return GetDataTable("SELECT * FROM VacationsConfiguration WHERE deletedAt IS NULL ORDER BY firstYear");
         }
 
+        /// <summary>
+        ///     The year's absences whose reason takes days from the next year's vacations.
+        /// </summary>
         public DataTable GetEmployeeAbsencesDiscountVacationsNextYear(string idEmployee, int year)
         {
-            throw new NotImplementedException("issue 6");
+            return GetDataTable(@"
+                SET DATEFORMAT ymd;
+                SELECT a.*
+                FROM Absences a
+                JOIN Reasons r ON r.idReasons = a.reason
+                WHERE a.deletedAt IS NULL AND r.discountVacationsNextYear = 1 AND a.idEmployees = @Id AND a.dateOfProccess BETWEEN @Start AND @End",
+                "@Id", Guid.Parse(idEmployee), "@Start", new DateTime(year, 1, 1), "@End", new DateTime(year, 12, 31, 23, 59, 59));
         }
 
-        public DataTable GetEmployeeAbsencesFromDate(string idEmployee, DateTime startDate, DateTime endDate, DateTime date, bool isento, bool p5 = false, bool p6 = false)
+        /// <summary>
+        ///     The approved absences of the employee within the period; for an exempt schedule, those of the day.
+        /// </summary>
+        public DataTable GetEmployeeAbsencesFromDate(string idEmployee, DateTime startDate, DateTime endDate, DateTime date, bool isento)
         {
-            throw new NotImplementedException("issue 6");
+            return GetDataTable(@"
+                SET DATEFORMAT ymd;
+                SELECT a.*, a.reason AS idReason, r.discountFromPackageHours, r.addToEffectiveHours
+                FROM Absences a
+                JOIN Reasons r ON r.idReasons = a.reason
+                WHERE a.deletedAt IS NULL AND a.approved = 1 AND a.approvedBySuperior = 1 AND a.idEmployees = @Id"
+                + (isento ? " AND a.dateOfProccess BETWEEN @DayStart AND @DayEnd" : " AND a.startDate < @End AND a.endDate > @Start")
+                + " ORDER BY a.startDate",
+                "@Id", Guid.Parse(idEmployee), "@Start", startDate, "@End", endDate, "@DayStart", date.Date, "@DayEnd", date.Date.AddDays(1).AddSeconds(-1));
         }
 
         public DataTable GetEmployeeDatePeriodAbsencesByReason(string idEmployee, DateTime startDate, DateTime endDate, string idReason)
         {
-            throw new NotImplementedException("issue 6");
+            return GetDataTable(@"
+                SET DATEFORMAT ymd;
+                SELECT a.*
+                FROM Absences a
+                WHERE a.deletedAt IS NULL AND a.idEmployees = @Id AND a.reason = @IdReason AND a.startDate BETWEEN @Start AND @End",
+                "@Id", Guid.Parse(idEmployee), "@IdReason", Guid.Parse(idReason), "@Start", startDate, "@End", endDate);
         }
 
         public DataTable GetEmployeeVacationFromDate(string idEmployee, DateTime date)
         {
-            throw new NotImplementedException("issue 6");
+            return GetDataTable(@"
+                SET DATEFORMAT ymd;
+                SELECT v.*
+                FROM Vacations v
+                WHERE v.deletedAt IS NULL AND v.approved = 1 AND v.approvedBySuperior = 1 AND v.idEmployees = @Id AND v.startDate <= @DayEnd AND v.endDate >= @Day",
+                "@Id", Guid.Parse(idEmployee), "@Day", date.Date, "@DayEnd", date.Date.AddDays(1).AddSeconds(-1));
         }
 
         public DataTable getEmployee(string idEmployee, bool includeDeleted)
@@ -202,54 +235,92 @@ namespace DataLayer
             return GetDataTable("SELECT * FROM Employees WHERE idEmployees = @Id" + (includeDeleted ? "" : " AND deletedAt IS NULL"), "@Id", Guid.Parse(idEmployee));
         }
 
+        /// <summary>
+        ///     The employee's contingent values whose period holds the date, with their contingent's days or hours.
+        /// </summary>
         public DataTable getEmployeeContingentValuesByDate(string idEmployee, DateTime date)
         {
-            throw new NotImplementedException("issue 6");
+            return GetDataTable(@"
+                SET DATEFORMAT ymd;
+                SELECT v.*, c.daysOrHours
+                FROM EmployeesContingentValues v
+                JOIN Contingent c ON c.idContingent = v.idContingent
+                WHERE v.deletedAt IS NULL AND v.idEmployees = @Id AND v.startDate <= @Date AND v.endDate >= @Date",
+                "@Id", Guid.Parse(idEmployee), "@Date", date);
         }
 
         public DataTable getReasonsContingent(string idReasons)
         {
-            throw new NotImplementedException("issue 6");
+            return GetDataTable("SELECT * FROM ReasonsContingent WHERE deletedAt IS NULL AND idReasons = @Id", "@Id", Guid.Parse(idReasons));
         }
 
+        /// <summary>
+        ///     Sets what is used of a contingent value: its days or its hours, as its contingent counts.
+        /// </summary>
         public void updateEmployeeContingentValues(string idEmployeesContingentValues, double usedValue)
         {
-            throw new NotImplementedException("issue 6");
+            ExecuteNonQuery(@"UPDATE EmployeesContingentValues
+                SET usedDays = CASE WHEN (SELECT c.daysOrHours FROM Contingent c WHERE c.idContingent = EmployeesContingentValues.idContingent) = 1 THEN @Used ELSE usedDays END,
+                    usedHours = CASE WHEN (SELECT c.daysOrHours FROM Contingent c WHERE c.idContingent = EmployeesContingentValues.idContingent) = 1 THEN usedHours ELSE @Used END
+                WHERE idEmployeesContingentValues = @Id", "@Id", Guid.Parse(idEmployeesContingentValues), "@Used", usedValue);
         }
 
         public void updateAbsencesReason(string idAbsences, string idReason)
         {
-            throw new NotImplementedException("issue 6");
+            ExecuteNonQuery("UPDATE Absences SET reason = @IdReason WHERE idAbsences = @Id", "@Id", Guid.Parse(idAbsences), "@IdReason", Guid.Parse(idReason));
         }
 
         public DataTable GetAllHoursPackageReasonsConfigurations()
         {
-            throw new NotImplementedException("issue 6");
+            return GetDataTable("SELECT * FROM HoursPackageReasonsConfigurations WHERE deletedAt IS NULL");
         }
 
         public DataTable GetHoursPackageResumeDay(string idEmployee, DateTime date)
         {
-            throw new NotImplementedException("issue 6");
+            return GetDataTable("SELECT * FROM HoursPackageResume WHERE deletedAt IS NULL AND idEmployee = @Id AND date BETWEEN @Day AND @DayEnd ORDER BY date",
+                "@Id", Guid.Parse(idEmployee), "@Day", date.Date, "@DayEnd", date.Date.AddDays(1).AddSeconds(-1));
         }
 
         public void DeleteHoursPackageResumeById(string idHoursPackageResume)
         {
-            throw new NotImplementedException("issue 6");
+            ExecuteNonQuery("UPDATE HoursPackageResume SET deletedAt = @Now WHERE idHoursPackageResume = @Id", "@Now", DateTime.Now, "@Id", Guid.Parse(idHoursPackageResume));
         }
 
         public void InsertHoursPackageResume(string idEmployee, int minutes, DateTime date, bool approved, string idReason, bool justificationByEmployee)
         {
-            throw new NotImplementedException("issue 6");
+            ExecuteNonQuery(@"INSERT INTO HoursPackageResume (idHoursPackageResume, idEmployee, date, minutes, approved, idReason, justificationByEmployee)
+                VALUES (@Id, @IdEmployee, @Date, @Minutes, @Approved, @IdReason, @JustificationByEmployee)",
+                "@Id", Guid.NewGuid(), "@IdEmployee", Guid.Parse(idEmployee), "@Date", date.Date, "@Minutes", minutes, "@Approved", approved,
+                "@IdReason", Guid.Parse(idReason), "@JustificationByEmployee", justificationByEmployee);
         }
 
         public void UpdateHoursPackageResume(string idHoursPackageResume, int minutes)
         {
-            throw new NotImplementedException("issue 6");
+            ExecuteNonQuery("UPDATE HoursPackageResume SET minutes = @Minutes WHERE idHoursPackageResume = @Id", "@Id", Guid.Parse(idHoursPackageResume), "@Minutes", minutes);
         }
 
+        /// <summary>
+        ///     The minutes of the month's hours package on the days before day.
+        /// </summary>
         public DataTable GetTotalHoursPackageFromMonthOfEmployee(string idEmployee, int month, int year, int day)
         {
-            throw new NotImplementedException("issue 6");
+            return GetDataTable("SELECT COALESCE(SUM(minutes), 0) FROM HoursPackageResume WHERE deletedAt IS NULL AND idEmployee = @Id AND date >= @Start AND date < @Day",
+                "@Id", Guid.Parse(idEmployee), "@Start", new DateTime(year, month, 1), "@Day", new DateTime(year, month, 1).AddDays(day - 1));
+        }
+
+        /// <summary>
+        ///     The employee's hours package, month by month.
+        /// </summary>
+        public DataTable GetHoursPackage(string idEmployee)
+        {
+            return GetDataTable("SELECT * FROM HoursPackage WHERE deletedAt IS NULL AND idEmployee = @Id ORDER BY year, month", "@Id", Guid.Parse(idEmployee));
+        }
+
+        public void UpdateHoursPackage(string idEmployee, int year, int month, int minutes)
+        {
+            ExecuteNonQuery(@"DELETE FROM HoursPackage WHERE idEmployee = @IdEmployee AND year = @Year AND month = @Month;
+                INSERT INTO HoursPackage (idHoursPackage, idEmployee, year, month, minutes) VALUES (@Id, @IdEmployee, @Year, @Month, @Minutes)",
+                "@Id", Guid.NewGuid(), "@IdEmployee", Guid.Parse(idEmployee), "@Year", year, "@Month", month, "@Minutes", minutes);
         }
 
         public DataTable GetStatisticsFromDate(DateTime date)

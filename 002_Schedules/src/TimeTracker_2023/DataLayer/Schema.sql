@@ -61,7 +61,8 @@ CREATE TABLE TaskManagementEmployeesOrMachinesMovements (idTaskManagementEmploye
     idEmployees UNIQUEIDENTIFIER, idEmployeesThatStarted UNIQUEIDENTIFIER, idEmployeesThatFinished UNIQUEIDENTIFIER, startDate DATETIME, endDate DATETIME,
     done BIT NOT NULL DEFAULT 0, onBreak BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
 
-CREATE TABLE Reasons (idReasons UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, name NVARCHAR(100), countToEffectiveHours BIT NOT NULL DEFAULT 0, needContingent INT NOT NULL DEFAULT 0, deletedAt DATETIME);
+CREATE TABLE Reasons (idReasons UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, name NVARCHAR(100), countToEffectiveHours BIT NOT NULL DEFAULT 0, needContingent INT NOT NULL DEFAULT 0,
+    discountFromPackageHours BIT NOT NULL DEFAULT 0, addToEffectiveHours BIT NOT NULL DEFAULT 0, discountVacationsNextYear BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
 CREATE TABLE UsersReasons (idUsersReasons UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idUsers UNIQUEIDENTIFIER, idReasons UNIQUEIDENTIFIER, deletedAt DATETIME);
 CREATE TABLE Absences (idAbsences UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployees UNIQUEIDENTIFIER, dateOfProccess DATETIME, startDate DATETIME, endDate DATETIME, reason UNIQUEIDENTIFIER,
     comments NVARCHAR(MAX), approved BIT NOT NULL DEFAULT 1, approvedBySuperior BIT NOT NULL DEFAULT 1, hours INT, minutes INT, setBySoftware BIT NOT NULL DEFAULT 0, justify NVARCHAR(MAX), deletedAt DATETIME);
@@ -70,7 +71,10 @@ CREATE TABLE AbsencesJustification (idAbsencesJustification UNIQUEIDENTIFIER NOT
     justificationName NVARCHAR(200), justificationBytes VARBINARY(MAX), deletedAt DATETIME);
 CREATE TABLE Vacations (idVacations UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployees UNIQUEIDENTIFIER, startDate DATETIME, endDate DATETIME, dateOfProccess DATETIME,
     approved BIT NOT NULL DEFAULT 1, approvedBySuperior BIT NOT NULL DEFAULT 1, deletedAt DATETIME);
-CREATE TABLE VacationsResume (idVacationsResume UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployee UNIQUEIDENTIFIER, year INT, total FLOAT, used FLOAT, older FLOAT, deletedAt DATETIME);
+CREATE TABLE VacationsResume (idVacationsResume UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployee UNIQUEIDENTIFIER, year INT, total FLOAT, used FLOAT, older FLOAT,
+    olderApproved BIT NOT NULL DEFAULT 0, manualyClassified BIT NOT NULL DEFAULT 0, code NVARCHAR(50), notes NVARCHAR(MAX), deletedAt DATETIME);
+CREATE TABLE VacationsConfiguration (idVacationsConfiguration UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, firstYear INT, lastYear INT, numberDaysToAdd INT NOT NULL DEFAULT 0,
+    twoDayForEachMonthOfWork BIT NOT NULL DEFAULT 0, oneDayForEachMonthOfWork BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
 CREATE TABLE ExtraHours (idExtraHours UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployees UNIQUEIDENTIFIER, date DATETIME, dateOfProccess DATETIME, deletedAt DATETIME);
 CREATE TABLE WorkResume (idWorkResume UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployee UNIQUEIDENTIFIER, date DATETIME, efectiveWorkHours DATETIME, fullEfectiveWorkHours DATETIME,
     minWorkHours DATETIME, extraHours DATETIME, extraNight DATETIME, lateTime DATETIME, extraHoursToDisplay NVARCHAR(10), extraHoursAproved BIT NOT NULL DEFAULT 0,
@@ -78,7 +82,9 @@ CREATE TABLE WorkResume (idWorkResume UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idE
 CREATE TABLE WorkResumeExtraHours (idWorkResumeExtraHours UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idWorkResume UNIQUEIDENTIFIER, extraStart DATETIME, extraEnd DATETIME,
     extraTime DATETIME, aproved BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
 CREATE TABLE HoursPackageResume (idHoursPackageResume UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployee UNIQUEIDENTIFIER, date DATETIME, minutes INT,
-    approved BIT NOT NULL DEFAULT 0, justificationByEmployee BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
+    approved BIT NOT NULL DEFAULT 0, justificationByEmployee BIT NOT NULL DEFAULT 0, locked BIT NOT NULL DEFAULT 0, idReason UNIQUEIDENTIFIER, deletedAt DATETIME);
+CREATE TABLE HoursPackage (idHoursPackage UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployee UNIQUEIDENTIFIER, year INT, month INT, minutes INT NOT NULL DEFAULT 0, deletedAt DATETIME);
+CREATE TABLE HoursPackageReasonsConfigurations (idHoursPackageReasonsConfigurations UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idReasons UNIQUEIDENTIFIER, numberMinutes INT NOT NULL DEFAULT 0, deletedAt DATETIME);
 
 CREATE TABLE Contingent (idContingent UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, name NVARCHAR(100), code NVARCHAR(50), description NVARCHAR(200), fixedValue FLOAT NOT NULL DEFAULT 0,
     calcValues INT NOT NULL DEFAULT 0, daysOrHours INT NOT NULL DEFAULT 0, period INT NOT NULL DEFAULT 0, deletedAt DATETIME);
@@ -86,7 +92,8 @@ CREATE TABLE ReasonsContingent (idReasonsContingent UNIQUEIDENTIFIER NOT NULL PR
 CREATE TABLE EmployeesContingent (idEmployeesContingent UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployees UNIQUEIDENTIFIER, idContingent UNIQUEIDENTIFIER, startDate DATETIME, endDate DATETIME,
     calcValues INT NOT NULL DEFAULT 0, fixedValue FLOAT NOT NULL DEFAULT 0, period INT NOT NULL DEFAULT 0, deletedAt DATETIME);
 CREATE TABLE EmployeesContingentValues (idEmployeesContingentValues UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployeesContingent UNIQUEIDENTIFIER, idEmployees UNIQUEIDENTIFIER,
-    idContingent UNIQUEIDENTIFIER, startDate DATETIME, endDate DATETIME, balanceDays FLOAT NOT NULL DEFAULT 0, balanceHours FLOAT NOT NULL DEFAULT 0, deletedAt DATETIME);
+    idContingent UNIQUEIDENTIFIER, startDate DATETIME, endDate DATETIME, balanceDays FLOAT NOT NULL DEFAULT 0, balanceHours FLOAT NOT NULL DEFAULT 0,
+    usedDays FLOAT NOT NULL DEFAULT 0, usedHours FLOAT NOT NULL DEFAULT 0, deletedAt DATETIME);
 CREATE TABLE EmployeesAutomaticInsOuts (idEmployeesAutomaticInsOuts UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployee UNIQUEIDENTIFIER, active BIT NOT NULL DEFAULT 1,
     beginDate DATETIME, endDate DATETIME, lastRun DATETIME, daysToRepeat NVARCHAR(20), accordingToSchedule INT NOT NULL DEFAULT 0, addEntryExitMovements BIT NOT NULL DEFAULT 0,
     addBreakMovements BIT NOT NULL DEFAULT 0, onlyAddIfHaveMovements BIT NOT NULL DEFAULT 0, randomTime INT NOT NULL DEFAULT 0, time NVARCHAR(10), movimentType UNIQUEIDENTIFIER, deletedAt DATETIME);
@@ -211,6 +218,7 @@ INSERT INTO MovimentType (idMovimentType, name) VALUES ('47dbbf47-5a16-4c7b-85eb
 INSERT INTO Devices (idDevices, name, type) VALUES ('1b427d1e-48e0-43b4-b960-30020af78eaa', 'Software', NULL);
 INSERT INTO Doors (idDoors, name) VALUES ('1fe88d71-2e73-4b37-a992-d3e954dc214e', 'Porta');
 INSERT INTO Reasons (idReasons, name) VALUES ('64696ecc-4ffd-4e76-b646-67b947444cbb', 'Falta'), ('de0032ab-357b-42e9-9188-d61592dbe2c5', 'Atraso'), ('64696ecc-4ffd-4e76-b646-67b947444cbe', 'Saída antecipada'),
-    ('5550d629-5eb2-4fd6-8a2e-590f7653289c', 'Falta mensal');
+    ('5550d629-5eb2-4fd6-8a2e-590f7653289c', 'Falta mensal'), ('ecc9338f-64ed-4ce0-84df-4be195cd4757', 'Bolsa de horas'),
+    ('28e78659-e182-484f-9a16-3db0aaffd012', 'Horas extra para a bolsa de horas');
 INSERT INTO City (idCity, name) VALUES ('459b245b-cbfc-4dda-85a0-88709565884e', 'Sem cidade');
 INSERT INTO AcademicDegree (idAcademicDegree, name, description) VALUES ('b6076a1f-f6ae-45d4-bf3d-9f5077c37a2d', 'Sem habilitações', '');

@@ -80,9 +80,9 @@ namespace time.track.logic
                             //Second, check if is worked Day to process employee package hours and calculate
                             if (schedule == null)
                             {
-                                schedule = new Schedules(_logic, idEmployee, date, true, true).SchedulesDto;
+                                schedule = new Schedules(_logic, idEmployee, date).SchedulesDto;
 
-                                List<Guid> lst = new List<Guid>();
+                                List<Guid> lst = new List<Guid> { Guid.Parse(idEmployee) };
 
                                 workResume = _logic.Datatabase.GetWorkResumeListDto(lst, date.Date, date.Date.AddDays(1).AddSeconds(-1)).FirstOrDefault();
 
@@ -110,7 +110,7 @@ namespace time.track.logic
                                 //Third, check if is saturday or sunday to do work package hours by week or month if employee have schedule and your work day is by week or month
                                 if (date.DayOfWeek == DayOfWeek.Saturday || date.DayOfWeek == DayOfWeek.Sunday)
                                 {
-                                    Schedules scheduleDays = new Schedules(_logic, idEmployee, date.DayOfWeek == DayOfWeek.Saturday ? date.AddDays(-1) : date.AddDays(-2), true, true);
+                                    Schedules scheduleDays = new Schedules(_logic, idEmployee, date.DayOfWeek == DayOfWeek.Saturday ? date.AddDays(-1) : date.AddDays(-2));
 
                                     if (scheduleDays.SchedulesDto.EmployeeHasSchedule && (scheduleDays.SchedulesDto.MonthIsento || scheduleDays.SchedulesDto.WeekSchedule))
                                     {
