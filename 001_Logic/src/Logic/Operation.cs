@@ -31,7 +31,8 @@ namespace time.track.logic
 
         public int Compare(object x, object y)
         {
-            throw new NotImplementedException("issue 7");
+            int order = ((CoreOperations)x).OperationTime.CompareTo(((CoreOperations)y).OperationTime);
+            return direction == SortDirection.Asc ? order : -order;
         }
     }
 }

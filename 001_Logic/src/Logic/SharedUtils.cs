@@ -100,9 +100,12 @@ public static class SharedUtils
         return ListGuidToStringSql(new List<Guid> { Oids.idReasonsFault, Oids.idReasonsLate, Oids.idReasonsEarlyExit, Oids.idReasonsMonthAbsence, Oids.idReasonsHoursPackage });
     }
 
+    /// <summary>
+    ///     An absence reason that the software sets by itself, the month absence counting only when includeMonthAbsence.
+    /// </summary>
     public static bool IsSystemFault(string idReason, bool includeMonthAbsence)
     {
-        throw new NotImplementedException("issue 7");
+        return GetQuerySystemFault().Contains(idReason.ToLowerInvariant()) && (includeMonthAbsence || Guid.Parse(idReason) != Oids.idReasonsMonthAbsence);
     }
 
     #endregion

@@ -82,7 +82,7 @@ namespace time.track.logic
 
         public static string putIdEmployessOnString(ArrayList idEmployees)
         {
-            throw new NotImplementedException("issue 7");
+            return string.Join(",", idEmployees.ToArray());
         }
 
         public static bool GetBoolFromString(string value)

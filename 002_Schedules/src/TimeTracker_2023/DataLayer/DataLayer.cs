@@ -325,47 +325,93 @@ namespace DataLayer
 
         public DataTable GetStatisticsFromDate(DateTime date)
         {
-            throw new NotImplementedException("issue 7");
+            return GetDataTable("SELECT * FROM Statistics WHERE date BETWEEN @Day AND @DayEnd", "@Day", date.Date, "@DayEnd", date.Date.AddDays(1).AddSeconds(-1));
         }
 
-        public void addStatistic(DateTime date, string employeesIN, string employeesLATE, string employeesLATEOUT, string employeesONBREAK, string employeesFAULTS, string employeesVACANCIES, string employeesABCENSES, string employeesEXTRAHOURS, string connectedDevices, string employeesOthers)
+        public void addStatistic(DateTime date, string employeesIN, string employeesLATE, string employeesLATEOUT, string employeesONBREAK, string employeesFAULTS, string employeesVACANCIES,
+            string employeesABCENSES, string employeesEXTRAHOURS, string connectedDevices, string employeesOthers)
         {
-            throw new NotImplementedException("issue 7");
+            ExecuteNonQuery(@"INSERT INTO Statistics (idStatistics, date, employeesIN, employeesLATE, employeesLATEOUT, employeesONBREAK, employeesFAULTS, employeesVACANCIES, employeesABCENSES, employeesEXTRAHOURS, connectedDevices, employeesOthers)
+                VALUES (@Id, @Date, @In, @Late, @LateOut, @OnBreak, @Faults, @Vacancies, @Abcenses, @ExtraHours, @ConnectedDevices, @Others)",
+                "@Id", Guid.NewGuid(), "@Date", date, "@In", employeesIN, "@Late", employeesLATE, "@LateOut", employeesLATEOUT, "@OnBreak", employeesONBREAK, "@Faults", employeesFAULTS,
+                "@Vacancies", employeesVACANCIES, "@Abcenses", employeesABCENSES, "@ExtraHours", employeesEXTRAHOURS, "@ConnectedDevices", connectedDevices, "@Others", employeesOthers);
         }
 
-        public void changeStatistics(string idStatistics, DateTime date, string employeesIN, string employeesLATE, string employeesLATEOUT, string employeesONBREAK, string employeesFAULTS, string employeesVACANCIES, string employeesABCENSES, string employeesEXTRAHOURS, string connectedDevices, string employeesOthers)
+        public void changeStatistics(string idStatistics, DateTime date, string employeesIN, string employeesLATE, string employeesLATEOUT, string employeesONBREAK, string employeesFAULTS,
+            string employeesVACANCIES, string employeesABCENSES, string employeesEXTRAHOURS, string connectedDevices, string employeesOthers)
         {
-            throw new NotImplementedException("issue 7");
+            ExecuteNonQuery(@"UPDATE Statistics SET date = @Date, employeesIN = @In, employeesLATE = @Late, employeesLATEOUT = @LateOut, employeesONBREAK = @OnBreak, employeesFAULTS = @Faults,
+                employeesVACANCIES = @Vacancies, employeesABCENSES = @Abcenses, employeesEXTRAHOURS = @ExtraHours, connectedDevices = @ConnectedDevices, employeesOthers = @Others
+                WHERE idStatistics = @Id",
+                "@Id", Guid.Parse(idStatistics), "@Date", date, "@In", employeesIN, "@Late", employeesLATE, "@LateOut", employeesLATEOUT, "@OnBreak", employeesONBREAK, "@Faults", employeesFAULTS,
+                "@Vacancies", employeesVACANCIES, "@Abcenses", employeesABCENSES, "@ExtraHours", employeesEXTRAHOURS, "@ConnectedDevices", connectedDevices, "@Others", employeesOthers);
         }
 
+        /// <summary>
+        ///     The enabled employees that hold the profile on the date.
+        /// </summary>
         public DataTable GetAllProfileEmployees(string idProfile, string idUsers, DateTime date)
         {
-            throw new NotImplementedException("issue 7");
+            return GetDataTable(@"
+                SET DATEFORMAT ymd;
+                SELECT e.*
+                FROM EmployeeProfile ep
+                JOIN Employees e ON e.idEmployees = ep.idEmployee
+                WHERE ep.deletedAt IS NULL AND e.deletedAt IS NULL AND e.enable = 1 AND ep.idProfile = @IdProfile AND ep.dataInit <= @Date AND ep.dataEnd >= @Date
+                ORDER BY e.number", "@IdProfile", Guid.Parse(idProfile), "@Date", date);
+        }
+
+        /// <summary>
+        ///     Each profile's schedule of the date (idProfile, idSchedule, isento).
+        /// </summary>
+        public DataTable GetProfilesSchedulesFromDate(DateTime date)
+        {
+            return GetDataTable($@"
+                SELECT pms.idProfile, s.idSchedules AS idSchedule, s.isento
+                FROM ProfileMonthSchedules pms
+                JOIN MonthSchedules ms ON ms.idMonthSchedules = pms.idMonthSchedules
+                JOIN Schedules s ON s.idSchedules = ms.day{date.Day}
+                WHERE pms.deletedAt IS NULL AND pms.year = @Year AND pms.month = @Month", "@Year", date.Year, "@Month", date.Month);
         }
 
         public DataTable GetSchedule(string idSchedule)
         {
-            throw new NotImplementedException("issue 7");
+            return GetDataTable("SELECT * FROM Schedules WHERE deletedAt IS NULL AND idSchedules = @Id", "@Id", Guid.Parse(idSchedule));
         }
 
         public DataTable getSchedulesBreaks(string idSchedule)
         {
-            throw new NotImplementedException("issue 7");
+            return GetDataTable("SELECT * FROM Breaks WHERE deletedAt IS NULL AND idSchedules = @Id ORDER BY exitHour", "@Id", Guid.Parse(idSchedule));
         }
 
-        public DataTable GetLastEmployeeMovimentsWithoutWorkCodeFrominterval(string idEmployee, DateTime startDate, DateTime endDate, bool p3)
+        /// <summary>
+        ///     The employee's attendance movements of the interval (no task work code), in order.
+        /// </summary>
+        public DataTable GetLastEmployeeMovimentsWithoutWorkCodeFrominterval(string idEmployee, DateTime startDate, DateTime endDate, bool includeIgnored)
         {
-            throw new NotImplementedException("issue 7");
+            return GetDataTable(@"
+                SET DATEFORMAT ymd;
+                SELECT m.*
+                FROM Moviments m
+                WHERE m.deletedAt IS NULL AND m.idEmployee = @Id AND m.date BETWEEN @Start AND @End
+                    AND (m.workCode IS NULL OR m.workCode IN ('', '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '10'))"
+                + (includeIgnored ? "" : " AND m.ignored = 0")
+                + " ORDER BY m.date", "@Id", Guid.Parse(idEmployee), "@Start", startDate, "@End", endDate);
         }
 
-        public DataTable getAllEmployeesDetails(string idUsers, bool p1, bool p2)
+        /// <summary>
+        ///     The employees, with their id also as "id".
+        /// </summary>
+        public DataTable getAllEmployeesDetails(string idUsers, bool includeDisabled, bool includeDeleted)
         {
-            throw new NotImplementedException("issue 7");
+            return GetDataTable("SELECT e.*, e.idEmployees AS id FROM Employees e WHERE 1 = 1"
+                + (includeDisabled ? "" : " AND e.enable = 1") + (includeDeleted ? "" : " AND e.deletedAt IS NULL") + " ORDER BY e.number");
         }
 
         public DataTable GetEmployeeScheduleChangeFromDate(string idEmployee, DateTime date)
         {
-            throw new NotImplementedException("issue 7");
+            return GetDataTable("SELECT * FROM SchedulesChanges WHERE deletedAt IS NULL AND idEmployee = @Id AND date BETWEEN @Day AND @DayEnd",
+                "@Id", Guid.Parse(idEmployee), "@Day", date.Date, "@DayEnd", date.Date.AddDays(1).AddSeconds(-1));
         }
 
         /// <summary>
