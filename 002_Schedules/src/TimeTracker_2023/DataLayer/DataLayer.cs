@@ -434,24 +434,45 @@ namespace DataLayer
             return GetDataTable(sql, "@IdCostCenter", idCostCenter, "@IdTaskManagementProfile", idTaskManagementProfile);
         }
 
+        /// <summary>
+        ///     The movements that stop a task (by its code, or by a list of quoted codes) in the period, by date or by date of creation,
+        ///     all or only those not yet sent.
+        /// </summary>
         public DataTable GetEmployeesWithNewExitTaskMovsOnPeriod(string taskCode, DateTime startDate, DateTime endDate, bool byCreated, bool onlyNotSent, string taskCodes)
         {
-            throw new NotImplementedException("issue 8");
+            return GetDataTable(@"
+                SET DATEFORMAT ymd;
+                SELECT m.*
+                FROM Moviments m
+                WHERE m.deletedAt IS NULL AND m.movimentType = @TaskStop"
+                + (byCreated ? " AND m.dateAdd BETWEEN @Start AND @End" : " AND m.date BETWEEN @Start AND @End")
+                + (onlyNotSent ? " AND m.sentToEticadata = 0" : "")
+                + (taskCode != "" ? " AND m.workCode = @TaskCode" : " AND m.workCode IN (" + taskCodes + ")")
+                + " ORDER BY m.date", "@TaskStop", time.track.logic.Oids.idMovimentsTypeTaskStop, "@Start", startDate, "@End", endDate, "@TaskCode", taskCode);
         }
 
+        /// <summary>
+        ///     The employee's movements of the interval on the work code, in order, with the employee's number and name.
+        /// </summary>
         public DataTable GetLastEmployeeMovimentsFromintervalWithWorkCode(string idEmployee, DateTime startDate, DateTime endDate, string workCode)
         {
-            throw new NotImplementedException("issue 8");
+            return GetDataTable(@"
+                SET DATEFORMAT ymd;
+                SELECT m.*, e.number, e.name
+                FROM Moviments m
+                JOIN Employees e ON e.idEmployees = m.idEmployee
+                WHERE m.deletedAt IS NULL AND m.idEmployee = @Id AND m.workCode = @WorkCode AND m.date BETWEEN @Start AND @End
+                ORDER BY m.date", "@Id", Guid.Parse(idEmployee), "@WorkCode", workCode, "@Start", startDate, "@End", endDate);
         }
 
         public void UpdateMovimentsSentToEticadata(string idMoviments)
         {
-            throw new NotImplementedException("issue 8");
+            ExecuteNonQuery("UPDATE Moviments SET sentToEticadata = 1 WHERE idMoviments IN (" + GuidList(idMoviments) + ")");
         }
 
         public void UpdateTaskManagementClosedOnSgm(string idTaskManagement, bool closedOnSgm)
         {
-            throw new NotImplementedException("issue 8");
+            ExecuteNonQuery("UPDATE TaskManagement SET closedOnSgm = @Closed WHERE idTaskManagement = @Id", "@Id", Guid.Parse(idTaskManagement), "@Closed", closedOnSgm);
         }
 
         public DataTable getAllAlarms(bool p0)

@@ -225,3 +225,4 @@ INSERT INTO Reasons (idReasons, name) VALUES ('64696ecc-4ffd-4e76-b646-67b947444
     ('28e78659-e182-484f-9a16-3db0aaffd012', 'Horas extra para a bolsa de horas');
 INSERT INTO City (idCity, name) VALUES ('459b245b-cbfc-4dda-85a0-88709565884e', 'Sem cidade');
 INSERT INTO AcademicDegree (idAcademicDegree, name, description) VALUES ('b6076a1f-f6ae-45d4-bf3d-9f5077c37a2d', 'Sem habilitações', '');
+INSERT INTO TaskManagementProfile (idTaskManagementProfile, name) VALUES ('4a4ba34f-3395-4544-843c-db227dd9c1fb', 'SGM');
