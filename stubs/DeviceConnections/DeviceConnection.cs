@@ -1,5 +1,7 @@
-// Stand-in for the attendance terminals' SDK (DeviceConnections): a connection to one terminal.
+// Stand-in for the attendance terminals' SDK (DeviceConnections): a connection to one terminal. It records what it is
+// asked (connect, unlock a relay, disconnect) in Requests and on the console, and reports success.
 using System;
+using System.Collections.Generic;
 
 namespace DeviceConnections
 {
@@ -7,6 +9,7 @@ namespace DeviceConnections
     {
         public enum TimeTrackDevicesType
         {
+            Other,
             KMTronic,
             ZkDevice1000,
             ZkiClockDevice,
@@ -20,25 +23,41 @@ namespace DeviceConnections
         public TimeTrackDevicesType TimeTrackDeviceType { get; set; }
         public bool Enable { get; set; }
         public bool Connected { get; set; }
+        public List<string> Requests { get; } = new List<string>();
+
+        public DeviceConnection(string idDevice, TimeTrackDevicesType type)
+        {
+            IdDevice = idDevice;
+            TimeTrackDeviceType = type;
+        }
+
+        private void Record(string request)
+        {
+            Requests.Add(request);
+            Console.WriteLine("device " + IdDevice + ": " + request);
+        }
 
         public void InitSDK()
         {
-            throw new NotImplementedException("issue 9");
+            Record("init SDK");
         }
 
         public void ConnectEthernet()
         {
-            throw new NotImplementedException("issue 9");
+            Record("connect");
+            Connected = true;
         }
 
         public bool UnlockDoor(int delay, int relay)
         {
-            throw new NotImplementedException("issue 9");
+            Record("unlock relay " + relay + " for " + delay + " s");
+            return true;
         }
 
         public void Disconnect()
         {
-            throw new NotImplementedException("issue 9");
+            Record("disconnect");
+            Connected = false;
         }
     }
 }

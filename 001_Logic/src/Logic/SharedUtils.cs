@@ -54,14 +54,37 @@ public static class SharedUtils
         return DateTimeToString(utc ? DateTime.UtcNow : DateTime.Now, format);
     }
 
+    /// <summary>
+    ///     The next run of a scheduled service after now: once on date; or on each day to repeat (1 = Sunday) or on the
+    ///     month's dayOfMonth, at time and, when repeatTime, every timeToRepeat for repeatDuration. A service with no more runs gets the last date.
+    /// </summary>
     public static DateTime GetNextRunDate(bool repeat, DateTime date, string daysToRepeat, string time, bool repeatTime, string timeToRepeat, string repeatDuration, bool oneTimePerMonth, int dayOfMonth)
     {
-        throw new NotImplementedException("issue 9");
+        DateTime now = DateTime.Now;
+        TimeSpan at = GetTimeSpanFromString(time);
+        if (!repeat)
+            return date.Date + at > now ? date.Date + at : DateTime.MaxValue.Date;
+
+        TimeSpan every = repeatTime ? GetTimeSpanFromString(timeToRepeat) : TimeSpan.Zero;
+        TimeSpan until = repeatTime ? at + GetTimeSpanFromString(repeatDuration) : at;
+        for (DateTime day = now.Date > date.Date ? now.Date : date.Date; day <= now.Date.AddDays(62); day = day.AddDays(1))
+        {
+            if (oneTimePerMonth ? day.Day != dayOfMonth : !daysToRepeat.Contains(((int)day.DayOfWeek + 1).ToString()))
+                continue;
+            for (TimeSpan run = at; run <= until; run += every)
+            {
+                if (day + run > now)
+                    return day + run;
+                if (every <= TimeSpan.Zero)
+                    break;
+            }
+        }
+        return DateTime.MaxValue.Date;
     }
 
     public static TimeSpan GetTimeSpanFromString(string value)
     {
-        throw new NotImplementedException("issue 9");
+        return string.IsNullOrEmpty(value) ? TimeSpan.Zero : TimeSpan.Parse(value, CultureInfo.InvariantCulture);
     }
 
     #endregion

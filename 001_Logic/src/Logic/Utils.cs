@@ -87,7 +87,7 @@ namespace time.track.logic
 
         public static bool GetBoolFromString(string value)
         {
-            throw new NotImplementedException("issue 9");
+            return bool.TryParse(value, out bool result) ? result : value == "1";
         }
     }
 }

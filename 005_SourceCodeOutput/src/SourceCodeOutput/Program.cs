@@ -6,6 +6,7 @@ namespace time.track
     {
         private static void Main()
         {
+            log4net.Config.XmlConfigurator.Configure();
             ServiceBase.Run(new timetrackService());
         }
     }

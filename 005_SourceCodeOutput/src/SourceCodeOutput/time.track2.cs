@@ -586,9 +586,9 @@ namespace time.track
                 string exePath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
 
                 string connectionString = "";
-                if (File.Exists(exePath + "\\AppSettings.txt"))
+                if (File.Exists(Path.Combine(exePath, "AppSettings.txt")))
                 {
-                    string txtFile = File.ReadAllText(exePath + "\\AppSettings.txt");
+                    string txtFile = File.ReadAllText(Path.Combine(exePath, "AppSettings.txt"));
                     string[] settings = time.track.logic.Globals.Decode(txtFile, exePath).Split('|');
 
                     connectionString = settings.Length > 2 ? settings[2] : "";

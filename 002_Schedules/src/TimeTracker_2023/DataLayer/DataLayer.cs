@@ -475,24 +475,27 @@ namespace DataLayer
             ExecuteNonQuery("UPDATE TaskManagement SET closedOnSgm = @Closed WHERE idTaskManagement = @Id", "@Id", Guid.Parse(idTaskManagement), "@Closed", closedOnSgm);
         }
 
-        public DataTable getAllAlarms(bool p0)
+        public DataTable getAllAlarms(bool onlyActive)
         {
-            throw new NotImplementedException("issue 9");
+            return GetDataTable("SELECT * FROM Alarms WHERE deletedAt IS NULL" + (onlyActive ? " AND active = 1" : ""));
         }
 
+        /// <summary>
+        ///     The active scheduled services that are due, and those that have no next run yet.
+        /// </summary>
         public DataTable GetServicesToRun()
         {
-            throw new NotImplementedException("issue 9");
+            return GetDataTable("SELECT * FROM CloudServices WHERE deletedAt IS NULL AND active = 1 AND (nextRun IS NULL OR nextRun <= @Now)", "@Now", DateTime.Now);
         }
 
         public void UpdateServiceLastRun(string idCloudService, DateTime lastRun)
         {
-            throw new NotImplementedException("issue 9");
+            ExecuteNonQuery("UPDATE CloudServices SET lastRun = @Date WHERE idCloudService = @Id", "@Id", Guid.Parse(idCloudService), "@Date", lastRun);
         }
 
         public void UpdateServiceNextRun(string idCloudService, DateTime nextRun)
         {
-            throw new NotImplementedException("issue 9");
+            ExecuteNonQuery("UPDATE CloudServices SET nextRun = @Date WHERE idCloudService = @Id", "@Id", Guid.Parse(idCloudService), "@Date", nextRun);
         }
 
         public DataTable getAllDevices()
