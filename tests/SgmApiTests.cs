@@ -26,7 +26,7 @@ namespace time.track.tests
             var api = new SgmApi(logic, "http://127.0.0.1:18090");
 
             string message;
-            using (new SgmServer.SgmServer("http://127.0.0.1:18090/", new[] { "1002" }))
+            using (new OutsideServices.OutsideServices("http://127.0.0.1:18090/", new[] { "1002" }))
                 message = api.ExportTasks(api.GetTasksToExport(null, Day, Day.AddDays(1), false, true)).Result;
 
             Assert.Contains("Resultado da tarefa 1001, funcionário 101, na data 2024-01-10: Tempo registado", message);

@@ -1,5 +1,5 @@
 // Stand-in for the attendance terminals' SDK (DeviceConnections): a connection to one terminal. It records what it is
-// asked (connect, unlock a relay, disconnect) in Requests and on the console, and reports success.
+// asked (connect, unlock a relay, delete a user, disconnect) in Requests and on the console, and reports success.
 using System;
 using System.Collections.Generic;
 
@@ -51,6 +51,12 @@ namespace DeviceConnections
         public bool UnlockDoor(int delay, int relay)
         {
             Record("unlock relay " + relay + " for " + delay + " s");
+            return true;
+        }
+
+        public bool DeleteUser(int number)
+        {
+            Record("delete user " + number);
             return true;
         }
 

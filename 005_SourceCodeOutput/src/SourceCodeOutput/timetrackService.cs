@@ -138,61 +138,6 @@ namespace time.track
                 Log.Info((this.UseCloud ? ClientId : "") + " SGM export: " + api.ExportTasks(tasks).Result);
         }
 
-        private void CheckFolderSAP()
-        {
-            throw new NotImplementedException("issue 10");
-        }
-
-        private void CheckAlerts()
-        {
-            throw new NotImplementedException("issue 10");
-        }
-
-        private void CheckEmails()
-        {
-            throw new NotImplementedException("issue 10");
-        }
-
-        private void CheckSMS()
-        {
-            throw new NotImplementedException("issue 10");
-        }
-
-        private void CheckEmployeesDeleted()
-        {
-            throw new NotImplementedException("issue 10");
-        }
-
-        private void CheckNotTratedMovements()
-        {
-            throw new NotImplementedException("issue 10");
-        }
-
-        private void CheckRensanexExcel()
-        {
-            throw new NotImplementedException("issue 10");
-        }
-
-        private void CheckSapWS()
-        {
-            throw new NotImplementedException("issue 10");
-        }
-
-        private void CheckNotTratedTaskMovements()
-        {
-            throw new NotImplementedException("issue 10");
-        }
-
-        private void CheckAutomaticalyAppovedTaskMovements()
-        {
-            throw new NotImplementedException("issue 10");
-        }
-
-        private void CheckImportEticadata()
-        {
-            throw new NotImplementedException("issue 10");
-        }
-
         #endregion
     }
 }

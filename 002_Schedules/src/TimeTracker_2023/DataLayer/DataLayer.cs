@@ -542,5 +542,143 @@ namespace DataLayer
         {
             throw new NotImplementedException("issue 11");
         }
+
+        #region Service tasks
+
+        /// <summary>
+        ///     The attendance movements not yet exported, with the employee's number.
+        /// </summary>
+        public DataTable GetMovimentsNotExported()
+        {
+            return GetDataTable(@"SELECT m.idMoviments, m.date, m.movimentType, e.number FROM Moviments m JOIN Employees e ON e.idEmployees = m.idEmployee
+                WHERE m.deletedAt IS NULL AND m.exported = 0 AND m.isTimeMoviment = 1 ORDER BY m.date");
+        }
+
+        public void UpdateMovimentsExported(string idMoviments)
+        {
+            ExecuteNonQuery("UPDATE Moviments SET exported = 1 WHERE idMoviments IN (" + GuidList(idMoviments) + ")");
+        }
+
+        public DataTable GetAlertsToRun()
+        {
+            return GetDataTable("SELECT * FROM Alerts WHERE deletedAt IS NULL AND active = 1 AND (lastRun IS NULL OR lastRun < @Today)", "@Today", DateTime.Today);
+        }
+
+        public void UpdateAlertLastRun(string idAlerts, DateTime lastRun)
+        {
+            ExecuteNonQuery("UPDATE Alerts SET lastRun = @Date WHERE idAlerts = @Id", "@Id", Guid.Parse(idAlerts), "@Date", lastRun);
+        }
+
+        /// <summary>
+        ///     The absences that the software set on the days of the period, with the employee's and the reason's names.
+        /// </summary>
+        public DataTable GetAbsencesSetBySoftware(DateTime startDate, DateTime endDate)
+        {
+            return GetDataTable(@"SELECT a.*, e.name AS employeeName, r.name AS reasonName FROM Absences a JOIN Employees e ON e.idEmployees = a.idEmployees JOIN Reasons r ON r.idReasons = a.reason
+                WHERE a.deletedAt IS NULL AND a.setBySoftware = 1 AND a.dateOfProccess BETWEEN @Start AND @End ORDER BY a.dateOfProccess, e.name", "@Start", startDate, "@End", endDate);
+        }
+
+        public void AddEmailToSend(string toAddress, string subject, string body)
+        {
+            ExecuteNonQuery("INSERT INTO EmailsToSend (idEmailsToSend, toAddress, subject, body) VALUES (@Id, @To, @Subject, @Body)", "@Id", Guid.NewGuid(), "@To", toAddress, "@Subject", subject, "@Body", body);
+        }
+
+        public DataTable GetEmailsToSend()
+        {
+            return GetDataTable("SELECT * FROM EmailsToSend WHERE sent = 0");
+        }
+
+        public void UpdateEmailSent(string idEmailsToSend)
+        {
+            ExecuteNonQuery("UPDATE EmailsToSend SET sent = 1, sentDate = @Now WHERE idEmailsToSend = @Id", "@Id", Guid.Parse(idEmailsToSend), "@Now", DateTime.Now);
+        }
+
+        public void AddSmsToSend(string phone, string text)
+        {
+            ExecuteNonQuery("INSERT INTO SmsToSend (idSmsToSend, phone, text) VALUES (@Id, @Phone, @Text)", "@Id", Guid.NewGuid(), "@Phone", phone, "@Text", text);
+        }
+
+        public DataTable GetSmsToSend()
+        {
+            return GetDataTable("SELECT * FROM SmsToSend WHERE sent = 0");
+        }
+
+        public void UpdateSmsSent(string idSmsToSend)
+        {
+            ExecuteNonQuery("UPDATE SmsToSend SET sent = 1, sentDate = @Now WHERE idSmsToSend = @Id", "@Id", Guid.Parse(idSmsToSend), "@Now", DateTime.Now);
+        }
+
+        public DataTable GetEmployeesDeletedNotRemovedFromDevices()
+        {
+            return GetDataTable("SELECT * FROM Employees WHERE deletedAt IS NOT NULL AND deletedFromDevices = 0");
+        }
+
+        public void UpdateEmployeeRemovedFromDevices(string idEmployees)
+        {
+            ExecuteNonQuery("UPDATE Employees SET deletedFromDevices = 1 WHERE idEmployees = @Id", "@Id", Guid.Parse(idEmployees));
+        }
+
+        public DataTable GetNotTreatedMoviments()
+        {
+            return GetDataTable("SELECT * FROM NotTreatedMoviments WHERE treated = 0 ORDER BY date");
+        }
+
+        public void UpdateNotTreatedMoviment(string idNotTreatedMoviments, string error)
+        {
+            ExecuteNonQuery("UPDATE NotTreatedMoviments SET treated = 1, error = @Error WHERE idNotTreatedMoviments = @Id", "@Id", Guid.Parse(idNotTreatedMoviments), "@Error", error);
+        }
+
+        public DataTable getEmployeeByNumber(int number)
+        {
+            return GetDataTable("SELECT * FROM Employees WHERE deletedAt IS NULL AND number = @Number", "@Number", number);
+        }
+
+        /// <summary>
+        ///     The movements that start or stop a task and are not yet in the tasks' records.
+        /// </summary>
+        public DataTable GetNotTreatedTaskMoviments()
+        {
+            return GetDataTable("SELECT * FROM Moviments WHERE deletedAt IS NULL AND taskTreated = 0 AND movimentType IN (@Start, @Stop) AND idTaskManagement IS NOT NULL ORDER BY date",
+                "@Start", time.track.logic.Oids.idMovimentsTypeTaskStart, "@Stop", time.track.logic.Oids.idMovimentsTypeTaskStop);
+        }
+
+        public void StartTaskManagementMovement(string idTaskManagement, string idEmployees, DateTime startDate)
+        {
+            ExecuteNonQuery(@"INSERT INTO TaskManagementEmployeesOrMachinesMovements (idTaskManagementEmployeesOrMachinesMovements, idTaskManagement, idEmployees, idEmployeesThatStarted, startDate)
+                VALUES (@Id, @IdTask, @IdEmployees, @IdEmployees, @Start)", "@Id", Guid.NewGuid(), "@IdTask", Guid.Parse(idTaskManagement), "@IdEmployees", Guid.Parse(idEmployees), "@Start", startDate);
+        }
+
+        public void StopTaskManagementMovement(string idTaskManagement, string idEmployees, DateTime endDate)
+        {
+            ExecuteNonQuery(@"UPDATE TaskManagementEmployeesOrMachinesMovements SET endDate = @End, done = 1, idEmployeesThatFinished = @IdEmployees
+                WHERE deletedAt IS NULL AND done = 0 AND idTaskManagement = @IdTask AND idEmployees = @IdEmployees AND startDate <= @End",
+                "@IdTask", Guid.Parse(idTaskManagement), "@IdEmployees", Guid.Parse(idEmployees), "@End", endDate);
+        }
+
+        public void UpdateMovimentTaskTreated(string idMoviments)
+        {
+            ExecuteNonQuery("UPDATE Moviments SET taskTreated = 1 WHERE idMoviments = @Id", "@Id", Guid.Parse(idMoviments));
+        }
+
+        /// <summary>
+        ///     Approves the finished records of the tasks approved automatically; returns how many.
+        /// </summary>
+        public int ApproveTaskManagementMovementsAutomatically()
+        {
+            return ExecuteNonQuery(@"UPDATE TaskManagementEmployeesOrMachinesMovements SET approved = 1
+                WHERE deletedAt IS NULL AND done = 1 AND approved = 0 AND idTaskManagement IN (SELECT t.idTaskManagement FROM TaskManagement t WHERE t.automaticApproval = 1)");
+        }
+
+        /// <summary>
+        ///     Adds the task with the code, or renames it.
+        /// </summary>
+        public void SaveTaskManagement(string code, string name)
+        {
+            ExecuteNonQuery(@"UPDATE TaskManagement SET name = @Name WHERE deletedAt IS NULL AND code = @Code;
+                INSERT INTO TaskManagement (idTaskManagement, code, name) SELECT @Id, @Code, @Name WHERE NOT EXISTS (SELECT 1 FROM TaskManagement WHERE deletedAt IS NULL AND code = @Code)",
+                "@Id", Guid.NewGuid(), "@Code", code, "@Name", name);
+        }
+
+        #endregion
     }
 }

@@ -16,7 +16,7 @@ CREATE TABLE Employees (idEmployees UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, numbe
     hourPackageMaxMonthPass BIT NOT NULL DEFAULT 0, hourPackageMaxQuarterPass BIT NOT NULL DEFAULT 0, hourPackageMinDayMinutes INT NOT NULL DEFAULT 0,
     hourPackageNeedEmployeeJustification BIT NOT NULL DEFAULT 0, hourPackageNotCountNightWork BIT NOT NULL DEFAULT 0, hourPackageOnlyUnroundedTimeOfExtraHoursCounts BIT NOT NULL DEFAULT 0,
     hourPackagePermitDiscountEffectiveWorkLessThanExpectedWork BIT NOT NULL DEFAULT 0, hourPackagePermitDiscountFullDayOfAbsence BIT NOT NULL DEFAULT 0,
-    hourPackageUseAutomaticallyAbsences BIT NOT NULL DEFAULT 0, hourPackageUseAutomaticallyDelays BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
+    hourPackageUseAutomaticallyAbsences BIT NOT NULL DEFAULT 0, hourPackageUseAutomaticallyDelays BIT NOT NULL DEFAULT 0, deletedFromDevices BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
 CREATE TABLE Users (idUsers UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployees UNIQUEIDENTIFIER, username NVARCHAR(100), usernameAD NVARCHAR(100), password NVARCHAR(100),
     adminApproval INT NOT NULL DEFAULT -1, allReasonsAvailable BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
 CREATE TABLE Roles (idRoles UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, name NVARCHAR(100), description NVARCHAR(200), onlyIsData INT NOT NULL DEFAULT -1, deletedAt DATETIME);
@@ -65,13 +65,13 @@ CREATE TABLE Moviments (idMoviments UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmp
     automaticInOut INT, approved BIT, infoString NVARCHAR(MAX), idDoor UNIQUEIDENTIFIER, idMovimentsDirection UNIQUEIDENTIFIER, doorID INT, isTimeMoviment BIT, isAccessMoviment BIT,
     approvedBySuperior BIT NOT NULL DEFAULT 1, eventType INT, descriptionA NVARCHAR(200), descriptionB NVARCHAR(200), descriptionC NVARCHAR(200), descriptionD NVARCHAR(200), descriptionE NVARCHAR(200),
     ignoreToBreakTime BIT NOT NULL DEFAULT 0, streetName NVARCHAR(200), sentToEticadata BIT NOT NULL DEFAULT 0, idZones UNIQUEIDENTIFIER, driveMovement BIT NOT NULL DEFAULT 0,
-    exported BIT NOT NULL DEFAULT 0, idTaskManagement UNIQUEIDENTIFIER, deletedAt DATETIME);
+    exported BIT NOT NULL DEFAULT 0, idTaskManagement UNIQUEIDENTIFIER, taskTreated BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
 CREATE TABLE Exceptions (idExceptions UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployee UNIQUEIDENTIFIER, date DATETIME, ignored BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
 CREATE TABLE TaskManagement (idTaskManagement UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, code NVARCHAR(50), name NVARCHAR(200), idCostCenter UNIQUEIDENTIFIER,
-    idTaskManagementProfile UNIQUEIDENTIFIER, done BIT NOT NULL DEFAULT 0, closedOnSgm BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
+    idTaskManagementProfile UNIQUEIDENTIFIER, done BIT NOT NULL DEFAULT 0, closedOnSgm BIT NOT NULL DEFAULT 0, automaticApproval BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
 CREATE TABLE TaskManagementEmployeesOrMachinesMovements (idTaskManagementEmployeesOrMachinesMovements UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idTaskManagement UNIQUEIDENTIFIER,
     idEmployees UNIQUEIDENTIFIER, idEmployeesThatStarted UNIQUEIDENTIFIER, idEmployeesThatFinished UNIQUEIDENTIFIER, startDate DATETIME, endDate DATETIME,
-    done BIT NOT NULL DEFAULT 0, onBreak BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
+    done BIT NOT NULL DEFAULT 0, onBreak BIT NOT NULL DEFAULT 0, approved BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
 
 CREATE TABLE Reasons (idReasons UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, name NVARCHAR(100), countToEffectiveHours BIT NOT NULL DEFAULT 0, needContingent INT NOT NULL DEFAULT 0,
     discountFromPackageHours BIT NOT NULL DEFAULT 0, addToEffectiveHours BIT NOT NULL DEFAULT 0, discountVacationsNextYear BIT NOT NULL DEFAULT 0, deletedAt DATETIME);
@@ -113,6 +113,11 @@ CREATE TABLE EmployeesAutomaticInsOuts (idEmployeesAutomaticInsOuts UNIQUEIDENTI
 CREATE TABLE Statistics (idStatistics UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, date DATETIME, employeesIN NVARCHAR(MAX), employeesLATE NVARCHAR(MAX), employeesLATEOUT NVARCHAR(MAX),
     employeesONBREAK NVARCHAR(MAX), employeesFAULTS NVARCHAR(MAX), employeesVACANCIES NVARCHAR(MAX), employeesABCENSES NVARCHAR(MAX), employeesEXTRAHOURS NVARCHAR(MAX),
     connectedDevices NVARCHAR(MAX), employeesOthers NVARCHAR(MAX));
+CREATE TABLE Alerts (idAlerts UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, name NVARCHAR(100), active BIT NOT NULL DEFAULT 1, email NVARCHAR(200), phone NVARCHAR(50), lastRun DATETIME, deletedAt DATETIME);
+CREATE TABLE EmailsToSend (idEmailsToSend UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, toAddress NVARCHAR(200), subject NVARCHAR(200), body NVARCHAR(MAX), sent BIT NOT NULL DEFAULT 0, sentDate DATETIME);
+CREATE TABLE SmsToSend (idSmsToSend UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, phone NVARCHAR(50), text NVARCHAR(MAX), sent BIT NOT NULL DEFAULT 0, sentDate DATETIME);
+CREATE TABLE NotTreatedMoviments (idNotTreatedMoviments UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, employeeNumber INT, date DATETIME, idDevice UNIQUEIDENTIFIER,
+    treated BIT NOT NULL DEFAULT 0, error NVARCHAR(200));
 CREATE TABLE CostCenter (idCostCenter UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, code NVARCHAR(50), name NVARCHAR(100), deletedAt DATETIME);
 CREATE TABLE EmployeesCostCenter (idEmployeesCostCenter UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, idEmployees UNIQUEIDENTIFIER, idCostCenter UNIQUEIDENTIFIER, deletedAt DATETIME);
 CREATE TABLE Contracts (idContract UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, name NVARCHAR(100), deletedAt DATETIME);

@@ -1,6 +1,10 @@
-// Stand-in for the SGM maintenance-management API: POST api/WorkOrderEmployeeTimes/Multiple takes a list of task times
-// (workOrderId, date, duration in hours, employeeCode) and answers each one: result 0 when registered, 5 when its work
-// order is closed, 1 when the time is not valid.
+// Stand-in for the outside systems that time.track reaches over HTTP, on one listener:
+// - SGM: POST api/WorkOrderEmployeeTimes/Multiple takes a list of task times (workOrderId, date, duration in hours,
+//   employeeCode) and answers each one: result 0 when registered, 5 when its work order is closed, 1 when not valid;
+// - SAP's web service: POST sap/movements takes the attendance movements;
+// - the SMS gateway: POST sms takes { phone, text };
+// - Eticadata: GET eticadata/workorders answers its work orders, [{ code, name }].
+// What it takes is kept in Received and written on the console.
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -11,16 +15,20 @@ using System.Net;
 using System.Text;
 using Newtonsoft.Json.Linq;
 
-namespace SgmServer
+namespace OutsideServices
 {
-    public sealed class SgmServer : IDisposable
+    public sealed class OutsideServices : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
         private readonly HashSet<string> closedWorkOrders;
+        private readonly Dictionary<string, string> workOrders;
 
-        public SgmServer(string url, IEnumerable<string> closedWorkOrders)
+        public List<string> Received { get; } = new List<string>();
+
+        public OutsideServices(string url, IEnumerable<string> closedWorkOrders, IDictionary<string, string> workOrders = null)
         {
             this.closedWorkOrders = new HashSet<string>(closedWorkOrders);
+            this.workOrders = new Dictionary<string, string>(workOrders ?? new Dictionary<string, string>());
             listener.Prefixes.Add(url);
             listener.Start();
             listener.BeginGetContext(Answer, null);
@@ -39,19 +47,25 @@ namespace SgmServer
                 return;
             }
 
-            string response;
-            if (context.Request.HttpMethod == "POST" && context.Request.Url.AbsolutePath.EndsWith("/api/WorkOrderEmployeeTimes/Multiple"))
+            string path = context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath;
+            string request = new StreamReader(context.Request.InputStream).ReadToEnd();
+            lock (Received)
+                Received.Add(path + " " + request);
+            Console.WriteLine(path + " " + request);
+
+            string response = "[]";
+            if (path.EndsWith("/api/WorkOrderEmployeeTimes/Multiple"))
             {
-                JArray times = JArray.Parse(new StreamReader(context.Request.InputStream).ReadToEnd());
+                JArray times = JArray.Parse(request);
                 foreach (JObject time in times)
                     time["responseData"] = Check(time);
                 response = times.ToString();
             }
-            else
-            {
+            else if (path.EndsWith("/eticadata/workorders"))
+                response = new JArray(workOrders.Select(w => new JObject { ["code"] = w.Key, ["name"] = w.Value })).ToString();
+            else if (!path.EndsWith("/sap/movements") && !path.EndsWith("/sms"))
                 context.Response.StatusCode = 404;
-                response = "[]";
-            }
+
             byte[] body = Encoding.UTF8.GetBytes(response);
             context.Response.ContentType = "application/json";
             context.Response.OutputStream.Write(body, 0, body.Length);
@@ -79,9 +93,12 @@ namespace SgmServer
         private static void Main()
         {
             string url = ConfigurationManager.AppSettings["Url"];
-            using (new SgmServer(url, ConfigurationManager.AppSettings["ClosedWorkOrders"].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim())))
+            var closed = ConfigurationManager.AppSettings["ClosedWorkOrders"].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim());
+            var workOrders = ConfigurationManager.AppSettings["WorkOrders"].Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Split('='))
+                .ToDictionary(x => x[0].Trim(), x => x[1].Trim());
+            using (new OutsideServices(url, closed, workOrders))
             {
-                Console.WriteLine("SGM stand-in on " + url);
+                Console.WriteLine("Outside services stand-in on " + url);
                 System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
             }
         }
