@@ -11,6 +11,8 @@ using DeviceConnections;
 using Newtonsoft.Json;
 using time.track.utils.Shared;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("time.track.tests")]
+
 namespace time.track
 {
     /// <summary>
@@ -33,7 +35,7 @@ namespace time.track
         /// <summary>
         ///     SAP reads the attendance movements from a folder (SapFolder): the movements not yet exported go to a new file there.
         /// </summary>
-        private void CheckFolderSAP()
+        internal void CheckFolderSAP()
         {
             DataTable movements = Logic.DbMethods.GetMovimentsNotExported();
             if (movements.Rows.Count == 0)
@@ -53,7 +55,7 @@ namespace time.track
         /// <summary>
         ///     Sends the movements not yet exported to each SAP web service device (its ipAddress holds the service's URL).
         /// </summary>
-        private void CheckSapWS()
+        internal void CheckSapWS()
         {
             var devices = Logic.Parameters.AllAuxTab.Devices.AsEnumerable().Where(d => d["type"].ToString() == SapWsDeviceType).ToList();
             DataTable movements = devices.Count == 0 ? null : Logic.DbMethods.GetMovimentsNotExported();
@@ -84,7 +86,7 @@ namespace time.track
         /// <summary>
         ///     Each active alert, once a day, tells its e-mail and phone the faults and lates that the software set since its last run.
         /// </summary>
-        private void CheckAlerts()
+        internal void CheckAlerts()
         {
             foreach (DataRow alert in Logic.DbMethods.GetAlertsToRun().Rows)
             {
@@ -103,25 +105,31 @@ namespace time.track
         }
 
         /// <summary>
-        ///     Sends the e-mails waiting, through the mail settings of the service's .config (system.net/mailSettings).
+        ///     Sends the e-mails waiting, through the mail server (SmtpHost, SmtpPort) or its pickup directory (MailPickupDirectory), from MailFrom.
         /// </summary>
-        private void CheckEmails()
+        internal void CheckEmails()
         {
             DataTable emails = Logic.DbMethods.GetEmailsToSend();
             if (emails.Rows.Count == 0)
                 return;
-            var smtp = new SmtpClient();
-            if (string.IsNullOrEmpty(smtp.Host) && smtp.DeliveryMethod == SmtpDeliveryMethod.Network)
+            string host = ConfigurationManager.AppSettings["SmtpHost"], pickup = ConfigurationManager.AppSettings["MailPickupDirectory"];
+            if (string.IsNullOrEmpty(host) && string.IsNullOrEmpty(pickup))
             {
-                Log.Debug(Prefix + " E-mails skipped: no mail settings");
+                Log.Debug(Prefix + " E-mails skipped: no SmtpHost nor MailPickupDirectory");
                 return;
             }
-            foreach (DataRow email in emails.Rows)
+            using (SmtpClient smtp = string.IsNullOrEmpty(pickup) ? new SmtpClient(host, int.Parse(ConfigurationManager.AppSettings["SmtpPort"] ?? "25"))
+                : new SmtpClient { DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory, PickupDirectoryLocation = pickup })
             {
-                var message = new MailMessage { Subject = email["subject"].ToString(), Body = email["body"].ToString() };
-                message.To.Add(email["toAddress"].ToString());
-                smtp.Send(message);
-                Logic.DbMethods.UpdateEmailSent(email["idEmailsToSend"].ToString());
+                foreach (DataRow email in emails.Rows)
+                {
+                    smtp.Send(new MailMessage(ConfigurationManager.AppSettings["MailFrom"] ?? "timetrack@localhost", email["toAddress"].ToString(), email["subject"].ToString(), email["body"].ToString())
+                    {
+                        BodyEncoding = Encoding.UTF8,
+                        SubjectEncoding = Encoding.UTF8
+                    });
+                    Logic.DbMethods.UpdateEmailSent(email["idEmailsToSend"].ToString());
+                }
             }
             Log.Info(Prefix + " E-mails sent: " + emails.Rows.Count);
         }
@@ -129,7 +137,7 @@ namespace time.track
         /// <summary>
         ///     Sends the SMS waiting through the SMS gateway (SmsGatewayUrl).
         /// </summary>
-        private void CheckSMS()
+        internal void CheckSMS()
         {
             DataTable messages = Logic.DbMethods.GetSmsToSend();
             if (messages.Rows.Count == 0)
@@ -159,7 +167,7 @@ namespace time.track
         /// <summary>
         ///     Removes the deleted employees from the devices, and marks them removed once every device connected.
         /// </summary>
-        private void CheckEmployeesDeleted()
+        internal void CheckEmployeesDeleted()
         {
             DataTable employees = Logic.DbMethods.GetEmployeesDeletedNotRemovedFromDevices();
             if (employees.Rows.Count == 0)
@@ -187,7 +195,7 @@ namespace time.track
         /// <summary>
         ///     Adds the movements that the devices gave by employee number, each to its employee.
         /// </summary>
-        private void CheckNotTratedMovements()
+        internal void CheckNotTratedMovements()
         {
             foreach (DataRow movement in Logic.DbMethods.GetNotTreatedMoviments().Rows)
             {
@@ -210,7 +218,7 @@ namespace time.track
         /// <summary>
         ///     Adds the movements of each Rensanex Excel file in RensanexExcelFolder (employee number, date and time, from the second row) and moves the file to Processed.
         /// </summary>
-        private void CheckRensanexExcel()
+        internal void CheckRensanexExcel()
         {
             string folder = ConfigurationManager.AppSettings["RensanexExcelFolder"];
             if (string.IsNullOrEmpty(folder))
@@ -242,7 +250,7 @@ namespace time.track
         /// <summary>
         ///     Records the task movements: a start opens the employee's record of the task, a stop closes it.
         /// </summary>
-        private void CheckNotTratedTaskMovements()
+        internal void CheckNotTratedTaskMovements()
         {
             foreach (DataRow movement in Logic.DbMethods.GetNotTreatedTaskMoviments().Rows)
             {
@@ -254,7 +262,7 @@ namespace time.track
             }
         }
 
-        private void CheckAutomaticalyAppovedTaskMovements()
+        internal void CheckAutomaticalyAppovedTaskMovements()
         {
             int approved = Logic.DbMethods.ApproveTaskManagementMovementsAutomatically();
             if (approved > 0)
@@ -264,7 +272,7 @@ namespace time.track
         /// <summary>
         ///     Imports Eticadata's work orders (EticadataUrl answers [{ code, name }]) as tasks.
         /// </summary>
-        private void CheckImportEticadata()
+        internal void CheckImportEticadata()
         {
             string url = ConfigurationManager.AppSettings["EticadataUrl"];
             if (string.IsNullOrEmpty(url))
