@@ -52,7 +52,7 @@ namespace time.track
                 Log.Info("Cloud accounts: " + string.Join(", ", clients));
             }
             Log.Info((this.UseCloud ? ClientId : "") + " Service started");
-            cycle = new Timer(_ => Cycle(), null, 0, int.Parse(ConfigurationManager.AppSettings["CycleSeconds"] ?? "20") * 1000);
+            cycle = new Timer(_ => Cycle(), null, 0, int.Parse(ConfigurationManager.AppSettings["CycleSeconds"] ?? "60") * 1000);
         }
 
         private void Cycle()
