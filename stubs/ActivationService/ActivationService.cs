@@ -1,21 +1,26 @@
 // Stand-in for the licence maker's activation web service (IntelliLock): it always refuses.
-using System;
 using System.Data;
 
 namespace time.track.IntellilockWS
 {
     public class ActivationService
     {
-        public string Url { get; set; }
+        public string Url { get; set; } = "";
 
+        /// <summary>
+        ///     Refused: no version is recorded.
+        /// </summary>
         public int UpdateCurrentVersion(string hardwareId, string licenceVersion, string assemblyVersion)
         {
-            throw new NotImplementedException("issue 11");
+            return 0;
         }
 
+        /// <summary>
+        ///     Refused: no licence is sent.
+        /// </summary>
         public byte[] GetCurrentLicenceVersionWithCompareKeys(string hardwareId, string licenceVersion, byte[] licenceFile, DataTable licenceKeys)
         {
-            throw new NotImplementedException("issue 11");
+            return new byte[0];
         }
     }
 }

@@ -27,9 +27,11 @@ namespace DevExpress.Skins
 {
     public static class SkinManager
     {
+        public static bool FormSkinsEnabled { get; private set; }
+
         public static void EnableFormSkins()
         {
-            throw new NotImplementedException("issue 11");
+            FormSkinsEnabled = true;
         }
     }
 }
@@ -40,30 +42,55 @@ namespace DevExpress.XtraEditors
     {
         public static DialogResult Show(string text, string caption = "", MessageBoxButtons buttons = MessageBoxButtons.OK, MessageBoxIcon icon = MessageBoxIcon.None)
         {
-            throw new NotImplementedException("issue 11");
+            return MessageBox.Show(text, caption, buttons, icon);
         }
     }
 }
 
 namespace DevExpress.XtraSplashScreen
 {
+    /// <summary>
+    ///     A splash form; SplashScreenManager hands it the commands that it is sent.
+    /// </summary>
+    public abstract class SplashScreen : Form
+    {
+        public abstract void ProcessCommand(Enum cmd, object arg);
+    }
+
+    /// <summary>
+    ///     Shows one splash form at a time, on the calling thread.
+    /// </summary>
     public class SplashScreenManager
     {
+        private readonly SplashScreen _form;
+
+        private SplashScreenManager(SplashScreen form)
+        {
+            _form = form;
+        }
+
         public static SplashScreenManager Default { get; private set; }
 
         public static void ShowForm(Type splashFormType)
         {
-            throw new NotImplementedException("issue 11");
+            CloseForm();
+            Default = new SplashScreenManager((SplashScreen)Activator.CreateInstance(splashFormType));
+            Default._form.Show();
+            Application.DoEvents();
         }
 
         public static void CloseForm()
         {
-            throw new NotImplementedException("issue 11");
+            if (Default == null)
+                return;
+            Default._form.Close();
+            Default = null;
         }
 
         public void SendCommand(Enum cmd, object arg)
         {
-            throw new NotImplementedException("issue 11");
+            _form.ProcessCommand(cmd, arg);
+            Application.DoEvents();
         }
     }
 }

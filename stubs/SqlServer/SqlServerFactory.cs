@@ -183,6 +183,7 @@ namespace SqlServer
         private static readonly Regex BitLiteral = new Regex(@"=\s*'(True|False)'", RegexOptions.IgnoreCase);
         private static readonly Regex UpdateFrom = new Regex(@"UPDATE\s+(\w+)\s+SET\s+(.*?)\s+FROM\s+(\w+)\s+(?:AS\s+)?\1\b(.*?)(;|$)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         private static readonly Regex Tables = new Regex(@"INFORMATION_SCHEMA\.TABLES\s+WHERE\s+TABLE_NAME", RegexOptions.IgnoreCase);
+        private static readonly Regex Databases = new Regex(@"sys\.databases\s+WHERE\s+name\s*=\s*DB_NAME\(\)", RegexOptions.IgnoreCase);
         private static readonly Regex Uniqueidentifier = new Regex(@"\bUNIQUEIDENTIFIER\b", RegexOptions.IgnoreCase);
 
         public static string ToSqlite(string sql)
@@ -197,6 +198,7 @@ namespace SqlServer
                 return $"UPDATE {m.Groups[3].Value} SET {set} WHERE rowid IN (SELECT {alias}.rowid FROM {m.Groups[3].Value} AS {alias} {m.Groups[4].Value}){m.Groups[5].Value}";
             });
             sql = Tables.Replace(sql, "sqlite_master WHERE type = 'table' AND name");
+            sql = Databases.Replace(sql, "(SELECT 0 AS is_encrypted)");
             sql = Uniqueidentifier.Replace(sql, "UNIQUEIDENTIFIER COLLATE NOCASE");
             return sql;
         }

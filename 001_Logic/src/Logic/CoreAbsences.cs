@@ -109,9 +109,12 @@ namespace time.track.logic
             _logic.DbMethods.UpdateHoursPackage(idEmployee, date.Year, date.Month, minutes);
         }
 
+        /// <summary>
+        ///     Records an event of the application, with its description in each language.
+        /// </summary>
         public void addSystemAudit(string action, string descriptionPt, string descriptionEn, string descriptionEs, string descriptionBr, string module, string application)
         {
-            throw new NotImplementedException("issue 11");
+            _logic.DbMethods.InsertSystemAudit(action, descriptionPt, descriptionEn, descriptionEs, descriptionBr, module, application, Utils.LocalIPAddress());
         }
     }
 }

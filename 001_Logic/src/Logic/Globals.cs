@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace time.track.logic
 {
@@ -14,12 +15,15 @@ namespace time.track.logic
 
         public static string GetApplicationName(bool brandConfig, string brandAppName)
         {
-            throw new NotImplementedException("issue 11");
+            return brandConfig ? brandAppName : "time.track";
         }
 
+        /// <summary>
+        ///     The resource texts by name.
+        /// </summary>
         public static object GetItensToTranslateOnResources()
         {
-            throw new NotImplementedException("issue 11");
+            return typeof(Resources.Localization.Resx).GetProperties().ToDictionary(property => property.Name, property => (string)property.GetValue(null));
         }
     }
 }

@@ -4,9 +4,12 @@ public static class Shared
 {
     public static object Translate { get; set; }
 
+    /// <summary>
+    ///     The resource text of that name in that language; the texts ship in pt-PT only, which every language falls back to.
+    /// </summary>
     public static string Rm_GetString(string name, string language)
     {
-        throw new NotImplementedException("issue 11");
+        return (string)typeof(time.track.logic.Resources.Localization.Resx).GetProperty(name).GetValue(null);
     }
 
     /// <summary>

@@ -508,39 +508,57 @@ namespace DataLayer
             return GetDataTable("SELECT * FROM Roles WHERE deletedAt IS NULL ORDER BY name");
         }
 
+        /// <summary>
+        ///     The devices that the user's desktop session works with.
+        /// </summary>
         public DataTable getDevicesByUser(string idUsers)
         {
-            throw new NotImplementedException("issue 11");
+            return getAllDevices();
         }
 
+        /// <summary>
+        ///     The users whose admin approval was never set, with their role.
+        /// </summary>
         public DataTable getUsersAdminApprovalInvalid()
         {
-            throw new NotImplementedException("issue 11");
+            return GetDataTable("SELECT u.idUsers, ur.idRoles FROM Users u LEFT JOIN UsersRoles ur ON ur.idUsers = u.idUsers AND ur.deletedAt IS NULL WHERE u.deletedAt IS NULL AND u.adminApproval = -1");
         }
 
         public bool isDatabaseEncrypted()
         {
-            throw new NotImplementedException("issue 11");
+            return Convert.ToBoolean(GetDataTable("SELECT is_encrypted FROM sys.databases WHERE name = DB_NAME()").Rows[0][0]);
         }
 
         public void UpdateAppsVersion(string app, string version, string hardwareId, string ipAddress)
         {
-            throw new NotImplementedException("issue 11");
+            object[] parameters = { "@App", app, "@Version", version, "@HardwareId", hardwareId, "@IpAddress", ipAddress, "@Date", DateTime.Now };
+            if (ExecuteNonQuery("UPDATE AppsVersion SET version = @Version, ipAddress = @IpAddress, updatedAt = @Date WHERE app = @App AND hardwareId = @HardwareId", parameters) == 0)
+                ExecuteNonQuery("INSERT INTO AppsVersion (idAppsVersion, app, version, hardwareId, ipAddress, updatedAt) VALUES (@Id, @App, @Version, @HardwareId, @IpAddress, @Date)", parameters.Concat(new object[] { "@Id", Guid.NewGuid() }).ToArray());
         }
 
         public void UpdateDeviceBrandAndModel(string idDevices, string brand, string model)
         {
-            throw new NotImplementedException("issue 11");
+            ExecuteNonQuery("UPDATE Devices SET brand = @Brand, model = @Model WHERE idDevices = @Id", "@Id", Guid.Parse(idDevices), "@Brand", brand, "@Model", model);
         }
 
-        public void changeRoles(string idRoles, string name, string description, bool p3, bool p4, bool p5)
+        /// <summary>
+        ///     Stores the role with its access to the desktop program, the portal and the mobile app.
+        /// </summary>
+        public void changeRoles(string idRoles, string name, string description, bool desktopAccess, bool portalAccess, bool appAccess)
         {
-            throw new NotImplementedException("issue 11");
+            ExecuteNonQuery("UPDATE Roles SET name = @Name, description = @Description, desktopAccess = @Desktop, portalAccess = @Portal, appAccess = @App WHERE idRoles = @Id",
+                "@Id", Guid.Parse(idRoles), "@Name", name, "@Description", description, "@Desktop", desktopAccess ? 1 : 0, "@Portal", portalAccess ? 1 : 0, "@App", appAccess ? 1 : 0);
         }
 
         public void changeUserAdminApproval(string idUsers, int adminApproval)
         {
-            throw new NotImplementedException("issue 11");
+            ExecuteNonQuery("UPDATE Users SET adminApproval = @AdminApproval WHERE idUsers = @Id", "@Id", Guid.Parse(idUsers), "@AdminApproval", adminApproval);
+        }
+
+        public void InsertSystemAudit(string action, string descriptionPt, string descriptionEn, string descriptionEs, string descriptionBr, string module, string application, string ipAddress)
+        {
+            ExecuteNonQuery("INSERT INTO SystemAudit (idSystemAudit, date, action, descriptionPt, descriptionEn, descriptionEs, descriptionBr, module, application, ipAddress) VALUES (@Id, @Date, @Action, @Pt, @En, @Es, @Br, @Module, @Application, @IpAddress)",
+                "@Id", Guid.NewGuid(), "@Date", DateTime.Now, "@Action", action, "@Pt", descriptionPt, "@En", descriptionEn, "@Es", descriptionEs, "@Br", descriptionBr, "@Module", module, "@Application", application, "@IpAddress", ipAddress);
         }
 
         #region Service tasks

@@ -19,11 +19,13 @@ namespace time.track.logic.Resources.Localization
         public static string InitialisingParameters => "A iniciar os parâmetros...";
         public static string InitialisingSoftware => "A iniciar o software...";
         public static string LicenseHasExpiredContactTheManufacturerToRenewTheLicense => "A licença expirou. Contacte o fabricante para renovar a licença.";
+        public static string LoginCancelled => "Início de sessão cancelado.";
         public static string OperationalRequirement => "Requisito operacional";
         public static string OperationalSkills => "Requisitos operacionais";
         public static string ProfessionalCategory => "Categorias profissionais";
         public static string Qualifications => "Habilitações";
         public static string TheApplicationIsAlreadyRunning => "A aplicação já está em execução.";
+        public static string TheLicenceWasNotActivated => "A licença não foi activada.";
         public static string TheSoftwareWillRestartForItComesIntoUse => "O software vai reiniciar para que entre em uso.";
         public static string ThereAreProblemsConnectingToTheDatabasePleaseTryAgainLater => "Há problemas na ligação à base de dados. Tente mais tarde.";
         public static string Warning => "Aviso";
