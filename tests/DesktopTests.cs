@@ -16,10 +16,7 @@ namespace time.track.tests
         [Fact]
         public void StartRunsTheStartUpStepsAndStopsAtTheLicence()
         {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "TimeTrack.sln")))
-                root = Path.GetDirectoryName(root);
-            string exe = Path.Combine(root, "004_OFPHANCAGLMHOFIHONKCFGEKFOLEGPBC", "bin", "Debug", "net48", "time.track.exe");
+            string exe = TestDatabase.RepositoryPath("004_OFPHANCAGLMHOFIHONKCFGEKFOLEGPBC", "bin", "Debug", "net48", "time.track.exe");
             string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "timetrack-desktop-" + Guid.NewGuid())).FullName;
             var logic = new time.track.logic.Logic("", "", "Data Source=" + Path.Combine(folder, "timetrack.db"), false, "", "pt_PT", "");
             TestDatabase.Execute(logic, @"INSERT INTO Devices (idDevices, name, type) VALUES ('11111111-1111-1111-1111-111111111111', 'Entrada', '8ee29a9c-3c15-434b-a35b-41405b338530');

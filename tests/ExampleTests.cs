@@ -18,10 +18,7 @@ namespace time.track.tests
         [Fact]
         public void ExamplePrintsTheWeeksResumesAndTheSameOnASecondRun()
         {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "TimeTrack.sln")))
-                root = Path.GetDirectoryName(root);
-            string exe = Path.Combine(root, "examples", "WorkResumeExample", "bin", "Debug", "net48", "WorkResumeExample.exe");
+            string exe = TestDatabase.RepositoryPath("examples", "WorkResumeExample", "bin", "Debug", "net48", "WorkResumeExample.exe");
             string database = Path.Combine(Path.GetTempPath(), "timetrack-example-" + Guid.NewGuid() + ".db");
 
             string first = Run(exe, database);

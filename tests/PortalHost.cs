@@ -21,10 +21,7 @@ namespace time.track.tests
 
         public PortalHost()
         {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "TimeTrack.sln")))
-                root = Path.GetDirectoryName(root);
-            webRoot = Path.Combine(root, "003_ObvorixAuxTables");
+            webRoot = TestDatabase.RepositoryPath("003_ObvorixAuxTables");
             Script("stop");
             File.Delete(Path.Combine(webRoot, "App_Data", "timetrack.db"));
             Script("");

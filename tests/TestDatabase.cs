@@ -1,6 +1,7 @@
 using System;
 using System.Data.Common;
 using System.IO;
+using System.Linq;
 using Dapper;
 using time.track.logic;
 
@@ -48,6 +49,17 @@ namespace time.track.tests
                     new { Id = Guid.NewGuid(), Employee = employee, Date = start.AddDays(day), Schedule = schedule });
             logic.LoadParameters("");
             return schedule;
+        }
+
+        /// <summary>
+        ///     A path under the repository's root, the folder of TimeTrack.sln.
+        /// </summary>
+        public static string RepositoryPath(params string[] parts)
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "TimeTrack.sln")))
+                root = Path.GetDirectoryName(root);
+            return Path.Combine(new[] { root }.Concat(parts).ToArray());
         }
 
         public static Guid AddEmployee(Logic logic, string name)
