@@ -16,7 +16,7 @@ namespace time.track.tests
             while (DateTime.Now.TimeOfDay.TotalSeconds < 2)
                 Thread.Sleep(500);
             DateTime today = DateTime.Today;
-            Guid onTime = TestDatabase.AddEmployee(logic, "A"), late = TestDatabase.AddEmployee(logic, "B"), missing = TestDatabase.AddEmployee(logic, "C"), onVacation = TestDatabase.AddEmployee(logic, "D");
+            Guid onTime = TestDatabase.AddEmployee(logic, "A"), late = TestDatabase.AddEmployee(logic, "B"), missing = TestDatabase.AddEmployee(logic, "C"), onVacation = TestDatabase.AddEmployee(logic, "D"), noSchedule = TestDatabase.AddEmployee(logic, "E");
             Guid profile = Guid.NewGuid(), month = Guid.NewGuid(), schedule = Guid.NewGuid();
             TestDatabase.Execute(logic, $@"INSERT INTO Schedules (idSchedules, name, hourToChangeDay, entryHour, startEntryHour, stopEntryHour, exitHour, startExitHour, stopExitHour, minWorkHours)
                     VALUES (@S, 'Dia', '1900-01-01 00:00:00', '1900-01-01 00:00:00', '1900-01-01 00:00:00', '1900-01-01 00:00:00', '1900-01-01 23:59:59', '1900-01-01 00:00:00', '1900-01-01 00:00:00', '1900-01-01 08:00:00');
@@ -30,6 +30,8 @@ namespace time.track.tests
                     new { Id = Guid.NewGuid(), E = employee, P = profile, Start = today.AddDays(-1), End = today.AddDays(1) });
             logic.Core.AddMovementDto(today, onTime, Oids.idMovimentsTypeEntryWork);
             logic.Core.AddMovementDto(DateTime.Now.AddSeconds(-1), late, Oids.idMovimentsTypeEntryWork);
+            logic.Core.AddMovementDto(today, noSchedule, Oids.idMovimentsTypeEntryWork);
+            logic.Core.AddMovementDto(today.AddSeconds(1), noSchedule, Oids.idMovimentsTypeExitWork);
 
             logic.Core.calcStatistics();
             logic.Core.calcStatistics();

@@ -553,9 +553,9 @@ namespace time.track.logic
                 {
                     if (movs.Rows.Count != 0)
                     {
-                        string movTypeLast = movs.Rows[0]["movimentType"].ToString();
+                        string movTypeLast = movs.Rows[movs.Rows.Count - 1]["movimentType"].ToString();
 
-                        var dateOfLastMovLoadActive = Convert.ToDateTime(movs.Rows[0]["date"]);
+                        var dateOfLastMovLoadActive = Convert.ToDateTime(movs.Rows[movs.Rows.Count - 1]["date"]);
                         if (dateOfLastMovLoadActive < (new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 0, 0, 0)).AddDays(-1))
                         {
                             employeesOthers.Add(idEmployee);
