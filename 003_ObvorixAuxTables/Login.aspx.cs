@@ -16,7 +16,7 @@ public partial class Login : System.Web.UI.Page
     protected void ButtonLogin_Click(object sender, EventArgs e)
     {
         var logic = new Logic("", "", ConfigurationManager.ConnectionStrings["TimeTrack"].ConnectionString, false, Server.MapPath("~"), "pt_PT", "");
-        UserDto user = logic.Datatabase.GetUserDto(null, TextBoxUsername.Text, TextBoxPassword.Text);
+        UserDto user = TextBoxUsername.Text == "" || TextBoxPassword.Text == "" ? null : logic.Datatabase.GetUserDto(null, TextBoxUsername.Text, TextBoxPassword.Text);
         if (user == null)
         {
             LabelMessage.Text = "Utilizador ou palavra-passe inválidos.";

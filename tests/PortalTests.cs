@@ -123,6 +123,17 @@ namespace time.track.tests
         }
 
         [Fact]
+        public void SignInRefusesAWrongOrEmptyPassword()
+        {
+            foreach (string password in new[] { "errada", "" })
+            {
+                Browser browser = new Browser().SignIn("/src/ObvorixAuxTables/Skills.aspx", "admin", password);
+                Assert.Contains("Utilizador ou palavra-passe inválidos.", browser.Html);
+                Assert.Contains("/Login.aspx", browser.Response.RequestMessage.RequestUri.ToString());
+            }
+        }
+
+        [Fact]
         public void UserWithoutTheFunctionDoesNotGetTheTable()
         {
             Logic database = host.Database();
