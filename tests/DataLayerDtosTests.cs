@@ -105,7 +105,7 @@ namespace time.track.tests
             Assert.Equal("Soldadura", logic.Datatabase.GetAllSkillDto().Single().Name);
             logic.Datatabase.DeleteSkillDto(skill.IdSkill);
             Assert.Empty(logic.Datatabase.GetAllSkillDto());
-            Assert.Equal(new[] { "Add", "Update", "Delete" }, logic.Datatabase.GetAuditLogDto().Select(a => a.Action));
+            Assert.Equal(new[] { "Add", "Update", "Delete" }.Select(a => a + " " + skill.IdSkill), logic.Datatabase.GetAuditLogDto().Select(a => a.Action + " " + a.RecordId));
         }
     }
 }

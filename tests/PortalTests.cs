@@ -134,19 +134,32 @@ namespace time.track.tests
         }
 
         [Fact]
-        public void UserWithoutTheFunctionDoesNotGetTheTable()
+        public void UserGetsOnlyThePagesAndCommandsOfItsRole()
         {
             Logic database = host.Database();
             Guid employee = Guid.NewGuid();
             TestDatabase.Execute(database, @"INSERT INTO Employees (idEmployees, number, name, idDepartment) VALUES (@E, 2, 'Ana', '623e6c22-5f51-469d-851e-818b95d5bf33');
                 INSERT INTO Users (idUsers, idEmployees, username, password) VALUES (@U, @E, 'ana', @P);
-                INSERT INTO UsersRoles (idUsersRoles, idUsers, idRoles) VALUES (@UR, @U, @R)",
-                new { E = employee, U = Guid.NewGuid(), P = SharedUtils.GetMd5Hash("ana"), UR = Guid.NewGuid(), R = Oids.idRolesEmployee });
+                INSERT INTO UsersRoles (idUsersRoles, idUsers, idRoles) VALUES (@UR, @U, @R);
+                INSERT INTO FunctionsRoles (idFunctionsRoles, idFunctions, idRoles) VALUES (@F1, @Read, @R), (@F2, @Create, @R), (@F3, @Update, @R)",
+                new { E = employee, U = Guid.NewGuid(), P = SharedUtils.GetMd5Hash("ana"), UR = Guid.NewGuid(), R = Oids.idRolesEmployee, F1 = Guid.NewGuid(), F2 = Guid.NewGuid(), F3 = Guid.NewGuid(),
+                    Read = Oids.idFunctionstimetrackPortalConfigurationsAuxiliaryTablesSkills, Create = Oids.idFunctionstimetrackPortalConfigurationsAuxiliaryTablesSkillsCreate, Update = Oids.idFunctionstimetrackPortalConfigurationsAuxiliaryTablesSkillsUpdate });
 
             Browser browser = new Browser().SignIn("/src/Sources/security.portal/AuxiliaryTables_Cities.aspx", "ana", "ana");
 
             Assert.Equal(HttpStatusCode.Forbidden, browser.Response.StatusCode);
             Assert.DoesNotContain(Grid, browser.Html);
+
+            browser = new Browser().SignIn("/src/ObvorixAuxTables/Skills.aspx", "ana", "ana");
+            Save(browser, "New", ("Name", "Da Ana"));
+            string key = Keys(browser).Single();
+            Save(browser, "Edit:" + key, ("Name", "Editada"));
+            Assert.Contains("Editada", browser.Html);
+            Assert.DoesNotContain("Eliminar", browser.Html);
+            browser.Command(Grid, "Delete:" + key);
+            browser.Get("/src/ObvorixAuxTables/Skills.aspx").Command("", "", (Grid + "$Select", key), ("ASPxButtonDelete", "Eliminar selecionados"));
+            Assert.Contains(host.Database().AuxiliarTables.Skills, s => s.IdSkill.ToString() == key);
+            TestDatabase.Execute(database, "DELETE FROM Skills");
         }
     }
 }

@@ -61,11 +61,21 @@ namespace DevExpress.Web
         public GridViewColumn this[string name] => this.FirstOrDefault(c => c.FieldName == name);
     }
 
+    /// <summary>
+    ///     The grid's rights, kept in its view state across postbacks.
+    /// </summary>
     public class GridViewDataSecurity
     {
-        public bool AllowInsert { get; set; } = true;
-        public bool AllowEdit { get; set; } = true;
-        public bool AllowDelete { get; set; } = true;
+        private readonly StateBag state;
+
+        internal GridViewDataSecurity(StateBag state)
+        {
+            this.state = state;
+        }
+
+        public bool AllowInsert { get { return (bool?)state["AllowInsert"] ?? true; } set { state["AllowInsert"] = value; } }
+        public bool AllowEdit { get { return (bool?)state["AllowEdit"] ?? true; } set { state["AllowEdit"] = value; } }
+        public bool AllowDelete { get { return (bool?)state["AllowDelete"] ?? true; } set { state["AllowDelete"] = value; } }
     }
 
     public class ASPxGridViewTableRowEventArgs : EventArgs
@@ -88,7 +98,7 @@ namespace DevExpress.Web
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public GridViewColumnCollection Columns { get; } = new GridViewColumnCollection();
 
-        public GridViewDataSecurity SettingsDataSecurity { get; } = new GridViewDataSecurity();
+        public GridViewDataSecurity SettingsDataSecurity => new GridViewDataSecurity(ViewState);
 
         public event EventHandler<ASPxDataValidationEventArgs> RowValidating;
         public event EventHandler<ASPxDataInsertingEventArgs> RowInserting;
@@ -132,13 +142,14 @@ namespace DevExpress.Web
 
         public void RaisePostBackEvent(string eventArgument)
         {
+            Page.ClientScript.ValidateEvent(UniqueID, eventArgument);
             string command = eventArgument.Split(':')[0];
             string key = eventArgument.Substring(command.Length).TrimStart(':');
-            if (command == "New" || command == "Edit")
+            if (command == "New" && SettingsDataSecurity.AllowInsert || command == "Edit" && SettingsDataSecurity.AllowEdit)
                 EditingKey = key;
             else if (command == "Cancel")
                 CancelEdit();
-            else if (command == "Delete")
+            else if (command == "Delete" && SettingsDataSecurity.AllowDelete)
             {
                 var deleting = new ASPxDataDeletingEventArgs();
                 deleting.Keys[KeyFieldName] = Key(key);
@@ -274,6 +285,7 @@ namespace DevExpress.Web
 
         public void RaisePostBackEvent(string eventArgument)
         {
+            Page.ClientScript.ValidateEvent(UniqueID, eventArgument);
             Click?.Invoke(this, EventArgs.Empty);
         }
     }

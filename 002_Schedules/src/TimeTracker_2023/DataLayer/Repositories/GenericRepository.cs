@@ -106,7 +106,7 @@ namespace DataLayer.Repositories
             {
                 using (DbConnection connection = DataLayer.OpenConnection(_connectionString))
                 {
-                    List<object> ids = connection.Query(queryGet, param).Select(row => ((IDictionary<string, object>)row)[columnName]).ToList();
+                    List<object> ids = connection.Query(queryGet, param).Select(row => ((IDictionary<string, object>)row).FirstOrDefault(c => string.Equals(c.Key, columnName, StringComparison.OrdinalIgnoreCase)).Value).ToList();
                     connection.Execute(queryUpdate, param);
                     foreach (object id in ids)
                         Audit(connection, isDelete ? "Delete" : "Update", tableName, id);
