@@ -1,1 +1,2 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="GenericExport" %>
+<asp:Button ID="ButtonExport" runat="server" Text="Exportar" OnClick="ButtonExport_Click" />

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
@@ -96,12 +97,17 @@ namespace time.track.tests
         }
 
         [Fact]
-        public void CitiesKeepTheDefaultHidden()
+        public void CitiesKeepTheDefaultHiddenAlsoInTheirExport()
         {
             Browser browser = KeepTable("/src/Sources/security.portal/AuxiliaryTables_Cities.aspx", "Cidade de trabalho: eliminado com sucesso.", ("Name", "Primeira"));
             browser.Command("", "", (Grid + "$Select", Oids.idCity.ToString()), ("ASPxButtonDelete", "Eliminar selecionados"));
             Assert.DoesNotContain(Oids.idCity.ToString(), browser.Html);
             Assert.Contains(host.Database().AuxiliarTables.Cities, c => c.IdCity == Oids.idCity);
+
+            Save(browser, "New", ("Name", "Exportada"));
+            browser.Post(new Dictionary<string, string> { ["btnExport$ButtonExport"] = "Exportar" });
+            Assert.Equal("attachment; filename=AuxiliaryTables_Cities.csv", browser.Response.Content.Headers.GetValues("Content-Disposition").Single());
+            Assert.Equal(new[] { "\"Nome\"", "\"Exportada\"" }, browser.Html.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
         }
 
         [Fact]

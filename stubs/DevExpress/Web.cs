@@ -127,6 +127,29 @@ namespace DevExpress.Web
             return Rows.Select(r => Field(r, KeyFieldName)).FirstOrDefault(k => k?.ToString() == key);
         }
 
+        /// <summary>
+        ///     The number of rows that the grid shows: those that HtmlRowPrepared leaves visible.
+        /// </summary>
+        public int VisibleRowCount => ShownRows().Count;
+
+        /// <summary>
+        ///     The text that the grid shows in the column of a row that it shows.
+        /// </summary>
+        public string GetRowDisplayText(int visibleIndex, GridViewColumn column)
+        {
+            return DisplayText(column, Field(ShownRows()[visibleIndex], column.FieldName));
+        }
+
+        private List<object> ShownRows()
+        {
+            return Rows.Where(r =>
+            {
+                var tableRow = new TableRow();
+                HtmlRowPrepared?.Invoke(this, new ASPxGridViewTableRowEventArgs { RowType = GridViewRowType.Data, KeyValue = Field(r, KeyFieldName), Row = tableRow });
+                return tableRow.Visible;
+            }).ToList();
+        }
+
         public void CancelEdit()
         {
             EditingKey = null;
