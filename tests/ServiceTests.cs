@@ -84,6 +84,48 @@ namespace time.track.tests
         }
 
         [Fact]
+        public void SmsGatewayDownIsLoggedAndTheCycleGoesOn()
+        {
+            var log = new MemoryAppender();
+            BasicConfigurator.Configure(log);
+            Guid employee = TestDatabase.AddEmployee(logic, "Ana");
+            TestDatabase.Execute(logic, @"UPDATE Employees SET number = 7, deletedAt = '2024-01-10 00:00:00' WHERE idEmployees = @Id;
+                INSERT INTO SmsToSend (idSmsToSend, phone, text) VALUES (@Sms, '910000000', 'Atraso')", new { Id = employee, Sms = Guid.NewGuid() });
+            AddDevice("2c15c7ac-8fbc-4f47-8f47-c18269bfcf03");
+
+            service.ProcessService();
+            Until(() => log.GetEvents().Any(e => e.RenderedMessage.Contains("End running thread")));
+
+            Assert.Contains(log.GetEvents(), e => e.Level == log4net.Core.Level.Error && e.RenderedMessage.Contains("Error sending SMS"));
+            Assert.True(Scalar<bool>("SELECT deletedFromDevices FROM Employees WHERE idEmployees = @Id", new { Id = employee }));
+        }
+
+        [Fact]
+        public void SgmGetsEachTimeOnceFromTheDueServiceAndTheWorker()
+        {
+            var log = new MemoryAppender();
+            BasicConfigurator.Configure(log);
+            Guid employee = TestDatabase.AddEmployee(logic, "Ana");
+            TestDatabase.Execute(logic, @"INSERT INTO TaskManagement (idTaskManagement, code, name, idTaskManagementProfile) VALUES (@Task, '1001', 'Bomba', '4a4ba34f-3395-4544-843c-db227dd9c1fb');
+                INSERT INTO CloudServices (idCloudService, name, task, date, time, repeat, daysToRepeat, nextRun) VALUES (@Service, 'SGM', 'ExportTasksSGM', '2024-01-01 00:00:00', '03:00', 1, '1234567', '2024-01-01 03:00:00')",
+                new { Task = Guid.NewGuid(), Service = Guid.NewGuid() });
+            logic.Core.AddMovementDto(DateTime.Today.AddDays(-1).AddHours(9), employee, Oids.idMovimentsTypeTaskStart, workCode: "1001");
+            logic.Core.AddMovementDto(DateTime.Today.AddDays(-1).AddHours(10), employee, Oids.idMovimentsTypeTaskStop, workCode: "1001");
+
+            using (var sgm = new OutsideServices.OutsideServices("http://127.0.0.1:18092/", new string[0]))
+            {
+                // the stand-in answers only after this lock: the first export waits there while the second caller comes
+                lock (sgm.Received)
+                {
+                    service.ProcessService();
+                    Until(() => log.GetEvents().Count(e => e.RenderedMessage.StartsWith("json")) > 1);
+                }
+                Until(() => log.GetEvents().Any(e => e.RenderedMessage.Contains("End running thread")) && Scalar<DateTime>("SELECT nextRun FROM CloudServices") > DateTime.Now);
+                Assert.Single(sgm.Received);
+            }
+        }
+
+        [Fact]
         public void CloudAccountsAreTheActiveOnes()
         {
             string file = Path.Combine(Path.GetTempPath(), "accounts-" + Guid.NewGuid() + ".db");

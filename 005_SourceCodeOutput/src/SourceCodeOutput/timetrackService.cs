@@ -30,6 +30,7 @@ namespace time.track
         private DateTime runningDate;
         private Timer cycle;
         private readonly object cycleLock = new object();
+        private readonly object sgmLock = new object();
 
         #endregion
 
@@ -46,6 +47,11 @@ namespace time.track
         protected override void OnStart(string[] args)
         {
             UseCloud = CheckCloud(out List<string> clients);
+            if (UseCloud && clients.Count == 0)
+            {
+                Log.Error("Cloud mode without an active account: the service runs no cycle");
+                return;
+            }
             if (UseCloud)
             {
                 ClientId = clients[0].Split('|')[0];
@@ -118,7 +124,14 @@ namespace time.track
 
         private void CheckAutomaticInsOuts()
         {
-            Logic.Core.CheckAutomaticInsOuts();
+            try
+            {
+                Logic.Core.CheckAutomaticInsOuts();
+            }
+            catch (Exception exc)
+            {
+                Log.Error((this.UseCloud ? ClientId : "") + " Error checking automatic ins and outs: " + exc.Message, exc);
+            }
         }
 
         /// <summary>
@@ -126,16 +139,26 @@ namespace time.track
         /// </summary>
         private void CheckExportTaksSGM()
         {
-            string url = ConfigurationManager.AppSettings["SgmApiUrl"];
-            if (string.IsNullOrEmpty(url))
+            try
             {
-                Log.Debug((this.UseCloud ? ClientId : "") + " SGM export skipped: no SgmApiUrl");
-                return;
+                string url = ConfigurationManager.AppSettings["SgmApiUrl"];
+                if (string.IsNullOrEmpty(url))
+                {
+                    Log.Debug((this.UseCloud ? ClientId : "") + " SGM export skipped: no SgmApiUrl");
+                    return;
+                }
+                var api = new SgmApi(Logic, url);
+                lock (sgmLock)
+                {
+                    DataTable tasks = api.GetTasksToExport(null, DateTime.Today.AddMonths(-1), DateTime.Now, false, true);
+                    if (tasks.Rows.Count > 0)
+                        Log.Info((this.UseCloud ? ClientId : "") + " SGM export: " + api.ExportTasks(tasks).Result);
+                }
             }
-            var api = new SgmApi(Logic, url);
-            DataTable tasks = api.GetTasksToExport(null, DateTime.Today.AddMonths(-1), DateTime.Now, false, true);
-            if (tasks.Rows.Count > 0)
-                Log.Info((this.UseCloud ? ClientId : "") + " SGM export: " + api.ExportTasks(tasks).Result);
+            catch (Exception exc)
+            {
+                Log.Error((this.UseCloud ? ClientId : "") + " Error exporting to SGM: " + exc.Message, exc);
+            }
         }
 
         #endregion

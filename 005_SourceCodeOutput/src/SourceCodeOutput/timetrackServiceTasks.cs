@@ -37,19 +37,26 @@ namespace time.track
         /// </summary>
         internal void CheckFolderSAP()
         {
-            DataTable movements = Logic.DbMethods.GetMovimentsNotExported();
-            if (movements.Rows.Count == 0)
-                return;
-            string folder = ConfigurationManager.AppSettings["SapFolder"];
-            if (string.IsNullOrEmpty(folder))
+            try
             {
-                Log.Debug(Prefix + " SAP folder skipped: no SapFolder");
-                return;
+                DataTable movements = Logic.DbMethods.GetMovimentsNotExported();
+                if (movements.Rows.Count == 0)
+                    return;
+                string folder = ConfigurationManager.AppSettings["SapFolder"];
+                if (string.IsNullOrEmpty(folder))
+                {
+                    Log.Debug(Prefix + " SAP folder skipped: no SapFolder");
+                    return;
+                }
+                File.WriteAllLines(Path.Combine(folder, "movements_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".csv"),
+                    movements.AsEnumerable().Select(m => m["number"] + ";" + ((DateTime)m["date"]).ToString("yyyy-MM-dd HH:mm:ss") + ";" + ((m["movimentType"] as Guid?).IsEntryMovement() ? "E" : "S")));
+                Logic.DbMethods.UpdateMovimentsExported(Ids(movements, "idMoviments"));
+                Log.Info(Prefix + " SAP folder: " + movements.Rows.Count + " movements exported");
             }
-            File.WriteAllLines(Path.Combine(folder, "movements_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".csv"),
-                movements.AsEnumerable().Select(m => m["number"] + ";" + ((DateTime)m["date"]).ToString("yyyy-MM-dd HH:mm:ss") + ";" + ((m["movimentType"] as Guid?).IsEntryMovement() ? "E" : "S")));
-            Logic.DbMethods.UpdateMovimentsExported(Ids(movements, "idMoviments"));
-            Log.Info(Prefix + " SAP folder: " + movements.Rows.Count + " movements exported");
+            catch (Exception exc)
+            {
+                Log.Error(Prefix + " Error writing movements to SAP's folder: " + exc.Message, exc);
+            }
         }
 
         /// <summary>
@@ -88,19 +95,26 @@ namespace time.track
         /// </summary>
         internal void CheckAlerts()
         {
-            foreach (DataRow alert in Logic.DbMethods.GetAlertsToRun().Rows)
+            try
             {
-                DateTime from = alert["lastRun"] == DBNull.Value ? DateTime.Today.AddDays(-1) : (DateTime)alert["lastRun"];
-                DataTable absences = Logic.DbMethods.GetAbsencesSetBySoftware(from.Date, DateTime.Today.AddSeconds(-1));
-                if (absences.Rows.Count > 0)
+                foreach (DataRow alert in Logic.DbMethods.GetAlertsToRun().Rows)
                 {
-                    string text = string.Join("\n", absences.AsEnumerable().Select(a => $"{a["employeeName"]} {(DateTime)a["dateOfProccess"]:yyyy-MM-dd} {a["reasonName"]} {a["hours"]:00}:{a["minutes"]:00}"));
-                    if (!string.IsNullOrEmpty(alert["email"].ToString()))
-                        Logic.DbMethods.AddEmailToSend(alert["email"].ToString(), "time.track: " + alert["name"], text);
-                    if (!string.IsNullOrEmpty(alert["phone"].ToString()))
-                        Logic.DbMethods.AddSmsToSend(alert["phone"].ToString(), text);
+                    DateTime from = alert["lastRun"] == DBNull.Value ? DateTime.Today.AddDays(-1) : (DateTime)alert["lastRun"];
+                    DataTable absences = Logic.DbMethods.GetAbsencesSetBySoftware(from.Date, DateTime.Today.AddSeconds(-1));
+                    if (absences.Rows.Count > 0)
+                    {
+                        string text = string.Join("\n", absences.AsEnumerable().Select(a => $"{a["employeeName"]} {(DateTime)a["dateOfProccess"]:yyyy-MM-dd} {a["reasonName"]} {a["hours"]:00}:{a["minutes"]:00}"));
+                        if (!string.IsNullOrEmpty(alert["email"].ToString()))
+                            Logic.DbMethods.AddEmailToSend(alert["email"].ToString(), "time.track: " + alert["name"], text);
+                        if (!string.IsNullOrEmpty(alert["phone"].ToString()))
+                            Logic.DbMethods.AddSmsToSend(alert["phone"].ToString(), text);
+                    }
+                    Logic.DbMethods.UpdateAlertLastRun(alert["idAlerts"].ToString(), DateTime.Today);
                 }
-                Logic.DbMethods.UpdateAlertLastRun(alert["idAlerts"].ToString(), DateTime.Today);
+            }
+            catch (Exception exc)
+            {
+                Log.Error(Prefix + " Error running the alerts: " + exc.Message, exc);
             }
         }
 
@@ -109,29 +123,36 @@ namespace time.track
         /// </summary>
         internal void CheckEmails()
         {
-            DataTable emails = Logic.DbMethods.GetEmailsToSend();
-            if (emails.Rows.Count == 0)
-                return;
-            string host = ConfigurationManager.AppSettings["SmtpHost"], pickup = ConfigurationManager.AppSettings["MailPickupDirectory"];
-            if (string.IsNullOrEmpty(host) && string.IsNullOrEmpty(pickup))
+            try
             {
-                Log.Debug(Prefix + " E-mails skipped: no SmtpHost nor MailPickupDirectory");
-                return;
-            }
-            using (SmtpClient smtp = string.IsNullOrEmpty(pickup) ? new SmtpClient(host, int.Parse(ConfigurationManager.AppSettings["SmtpPort"] ?? "25"))
-                : new SmtpClient { DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory, PickupDirectoryLocation = pickup })
-            {
-                foreach (DataRow email in emails.Rows)
+                DataTable emails = Logic.DbMethods.GetEmailsToSend();
+                if (emails.Rows.Count == 0)
+                    return;
+                string host = ConfigurationManager.AppSettings["SmtpHost"], pickup = ConfigurationManager.AppSettings["MailPickupDirectory"];
+                if (string.IsNullOrEmpty(host) && string.IsNullOrEmpty(pickup))
                 {
-                    smtp.Send(new MailMessage(ConfigurationManager.AppSettings["MailFrom"] ?? "timetrack@localhost", email["toAddress"].ToString(), email["subject"].ToString(), email["body"].ToString())
-                    {
-                        BodyEncoding = Encoding.UTF8,
-                        SubjectEncoding = Encoding.UTF8
-                    });
-                    Logic.DbMethods.UpdateEmailSent(email["idEmailsToSend"].ToString());
+                    Log.Debug(Prefix + " E-mails skipped: no SmtpHost nor MailPickupDirectory");
+                    return;
                 }
+                using (SmtpClient smtp = string.IsNullOrEmpty(pickup) ? new SmtpClient(host, int.Parse(ConfigurationManager.AppSettings["SmtpPort"] ?? "25"))
+                    : new SmtpClient { DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory, PickupDirectoryLocation = pickup })
+                {
+                    foreach (DataRow email in emails.Rows)
+                    {
+                        smtp.Send(new MailMessage(ConfigurationManager.AppSettings["MailFrom"] ?? "timetrack@localhost", email["toAddress"].ToString(), email["subject"].ToString(), email["body"].ToString())
+                        {
+                            BodyEncoding = Encoding.UTF8,
+                            SubjectEncoding = Encoding.UTF8
+                        });
+                        Logic.DbMethods.UpdateEmailSent(email["idEmailsToSend"].ToString());
+                    }
+                }
+                Log.Info(Prefix + " E-mails sent: " + emails.Rows.Count);
             }
-            Log.Info(Prefix + " E-mails sent: " + emails.Rows.Count);
+            catch (Exception exc)
+            {
+                Log.Error(Prefix + " Error sending e-mails: " + exc.Message, exc);
+            }
         }
 
         /// <summary>
@@ -139,25 +160,32 @@ namespace time.track
         /// </summary>
         internal void CheckSMS()
         {
-            DataTable messages = Logic.DbMethods.GetSmsToSend();
-            if (messages.Rows.Count == 0)
-                return;
-            string url = ConfigurationManager.AppSettings["SmsGatewayUrl"];
-            if (string.IsNullOrEmpty(url))
+            try
             {
-                Log.Debug(Prefix + " SMS skipped: no SmsGatewayUrl");
-                return;
-            }
-            using (var client = new HttpClient())
-            {
-                foreach (DataRow sms in messages.Rows)
+                DataTable messages = Logic.DbMethods.GetSmsToSend();
+                if (messages.Rows.Count == 0)
+                    return;
+                string url = ConfigurationManager.AppSettings["SmsGatewayUrl"];
+                if (string.IsNullOrEmpty(url))
                 {
-                    string json = JsonConvert.SerializeObject(new { phone = sms["phone"], text = sms["text"] });
-                    if (client.PostAsync(url, new StringContent(json, Encoding.UTF8, "application/json")).Result.IsSuccessStatusCode)
-                        Logic.DbMethods.UpdateSmsSent(sms["idSmsToSend"].ToString());
+                    Log.Debug(Prefix + " SMS skipped: no SmsGatewayUrl");
+                    return;
                 }
+                using (var client = new HttpClient())
+                {
+                    foreach (DataRow sms in messages.Rows)
+                    {
+                        string json = JsonConvert.SerializeObject(new { phone = sms["phone"], text = sms["text"] });
+                        if (client.PostAsync(url, new StringContent(json, Encoding.UTF8, "application/json")).Result.IsSuccessStatusCode)
+                            Logic.DbMethods.UpdateSmsSent(sms["idSmsToSend"].ToString());
+                    }
+                }
+                Log.Info(Prefix + " SMS sent: " + messages.Rows.Count);
             }
-            Log.Info(Prefix + " SMS sent: " + messages.Rows.Count);
+            catch (Exception exc)
+            {
+                Log.Error(Prefix + " Error sending SMS: " + exc.Message, exc);
+            }
         }
 
         #endregion
@@ -169,27 +197,34 @@ namespace time.track
         /// </summary>
         internal void CheckEmployeesDeleted()
         {
-            DataTable employees = Logic.DbMethods.GetEmployeesDeletedNotRemovedFromDevices();
-            if (employees.Rows.Count == 0)
-                return;
-            bool allConnected = true;
-            foreach (DeviceConnection device in Logic.Parameters.AllDevices)
+            try
             {
-                device.ConnectEthernet();
-                if (!device.Connected)
+                DataTable employees = Logic.DbMethods.GetEmployeesDeletedNotRemovedFromDevices();
+                if (employees.Rows.Count == 0)
+                    return;
+                bool allConnected = true;
+                foreach (DeviceConnection device in Logic.Parameters.AllDevices)
                 {
-                    allConnected = false;
-                    continue;
+                    device.ConnectEthernet();
+                    if (!device.Connected)
+                    {
+                        allConnected = false;
+                        continue;
+                    }
+                    foreach (DataRow employee in employees.Rows)
+                        device.DeleteUser(Convert.ToInt32(employee["number"]));
+                    device.Disconnect();
                 }
+                if (!allConnected)
+                    return;
                 foreach (DataRow employee in employees.Rows)
-                    device.DeleteUser(Convert.ToInt32(employee["number"]));
-                device.Disconnect();
+                    Logic.DbMethods.UpdateEmployeeRemovedFromDevices(employee["idEmployees"].ToString());
+                Log.Info(Prefix + " Deleted employees removed from the devices: " + employees.Rows.Count);
             }
-            if (!allConnected)
-                return;
-            foreach (DataRow employee in employees.Rows)
-                Logic.DbMethods.UpdateEmployeeRemovedFromDevices(employee["idEmployees"].ToString());
-            Log.Info(Prefix + " Deleted employees removed from the devices: " + employees.Rows.Count);
+            catch (Exception exc)
+            {
+                Log.Error(Prefix + " Error removing deleted employees from the devices: " + exc.Message, exc);
+            }
         }
 
         /// <summary>
@@ -197,10 +232,17 @@ namespace time.track
         /// </summary>
         internal void CheckNotTratedMovements()
         {
-            foreach (DataRow movement in Logic.DbMethods.GetNotTreatedMoviments().Rows)
+            try
             {
-                string error = AddMovementOfNumber(Convert.ToInt32(movement["employeeNumber"]), (DateTime)movement["date"], movement["idDevice"] as Guid?);
-                Logic.DbMethods.UpdateNotTreatedMoviment(movement["idNotTreatedMoviments"].ToString(), error);
+                foreach (DataRow movement in Logic.DbMethods.GetNotTreatedMoviments().Rows)
+                {
+                    string error = AddMovementOfNumber(Convert.ToInt32(movement["employeeNumber"]), (DateTime)movement["date"], movement["idDevice"] as Guid?);
+                    Logic.DbMethods.UpdateNotTreatedMoviment(movement["idNotTreatedMoviments"].ToString(), error);
+                }
+            }
+            catch (Exception exc)
+            {
+                Log.Error(Prefix + " Error adding the movements of the devices: " + exc.Message, exc);
             }
         }
 
@@ -220,26 +262,33 @@ namespace time.track
         /// </summary>
         internal void CheckRensanexExcel()
         {
-            string folder = ConfigurationManager.AppSettings["RensanexExcelFolder"];
-            if (string.IsNullOrEmpty(folder))
+            try
             {
-                Log.Debug(Prefix + " Rensanex Excel skipped: no RensanexExcelFolder");
-                return;
-            }
-            foreach (string file in Directory.GetFiles(folder, "*.xlsx"))
-            {
-                using (var workbook = new XLWorkbook(file))
+                string folder = ConfigurationManager.AppSettings["RensanexExcelFolder"];
+                if (string.IsNullOrEmpty(folder))
                 {
-                    foreach (IXLRow row in workbook.Worksheet(1).RowsUsed().Skip(1))
-                    {
-                        string error = AddMovementOfNumber(row.Cell(1).GetValue<int>(), row.Cell(2).GetDateTime(), null);
-                        if (error != "")
-                            Log.Error(Prefix + " Rensanex Excel " + Path.GetFileName(file) + ", row " + row.RowNumber() + ": " + error);
-                    }
+                    Log.Debug(Prefix + " Rensanex Excel skipped: no RensanexExcelFolder");
+                    return;
                 }
-                Directory.CreateDirectory(Path.Combine(folder, "Processed"));
-                File.Move(file, Path.Combine(folder, "Processed", Path.GetFileName(file)));
-                Log.Info(Prefix + " Rensanex Excel imported: " + Path.GetFileName(file));
+                foreach (string file in Directory.GetFiles(folder, "*.xlsx"))
+                {
+                    using (var workbook = new XLWorkbook(file))
+                    {
+                        foreach (IXLRow row in workbook.Worksheet(1).RowsUsed().Skip(1))
+                        {
+                            string error = AddMovementOfNumber(row.Cell(1).GetValue<int>(), row.Cell(2).GetDateTime(), null);
+                            if (error != "")
+                                Log.Error(Prefix + " Rensanex Excel " + Path.GetFileName(file) + ", row " + row.RowNumber() + ": " + error);
+                        }
+                    }
+                    Directory.CreateDirectory(Path.Combine(folder, "Processed"));
+                    File.Move(file, Path.Combine(folder, "Processed", Path.GetFileName(file)));
+                    Log.Info(Prefix + " Rensanex Excel imported: " + Path.GetFileName(file));
+                }
+            }
+            catch (Exception exc)
+            {
+                Log.Error(Prefix + " Error importing Rensanex Excel: " + exc.Message, exc);
             }
         }
 
@@ -252,21 +301,35 @@ namespace time.track
         /// </summary>
         internal void CheckNotTratedTaskMovements()
         {
-            foreach (DataRow movement in Logic.DbMethods.GetNotTreatedTaskMoviments().Rows)
+            try
             {
-                if ((Guid)movement["movimentType"] == logic.Oids.idMovimentsTypeTaskStart)
-                    Logic.DbMethods.StartTaskManagementMovement(movement["idTaskManagement"].ToString(), movement["idEmployee"].ToString(), (DateTime)movement["date"]);
-                else
-                    Logic.DbMethods.StopTaskManagementMovement(movement["idTaskManagement"].ToString(), movement["idEmployee"].ToString(), (DateTime)movement["date"]);
-                Logic.DbMethods.UpdateMovimentTaskTreated(movement["idMoviments"].ToString());
+                foreach (DataRow movement in Logic.DbMethods.GetNotTreatedTaskMoviments().Rows)
+                {
+                    if ((Guid)movement["movimentType"] == logic.Oids.idMovimentsTypeTaskStart)
+                        Logic.DbMethods.StartTaskManagementMovement(movement["idTaskManagement"].ToString(), movement["idEmployee"].ToString(), (DateTime)movement["date"]);
+                    else
+                        Logic.DbMethods.StopTaskManagementMovement(movement["idTaskManagement"].ToString(), movement["idEmployee"].ToString(), (DateTime)movement["date"]);
+                    Logic.DbMethods.UpdateMovimentTaskTreated(movement["idMoviments"].ToString());
+                }
+            }
+            catch (Exception exc)
+            {
+                Log.Error(Prefix + " Error recording task movements: " + exc.Message, exc);
             }
         }
 
         internal void CheckAutomaticalyAppovedTaskMovements()
         {
-            int approved = Logic.DbMethods.ApproveTaskManagementMovementsAutomatically();
-            if (approved > 0)
-                Log.Info(Prefix + " Task records approved automatically: " + approved);
+            try
+            {
+                int approved = Logic.DbMethods.ApproveTaskManagementMovementsAutomatically();
+                if (approved > 0)
+                    Log.Info(Prefix + " Task records approved automatically: " + approved);
+            }
+            catch (Exception exc)
+            {
+                Log.Error(Prefix + " Error approving task records automatically: " + exc.Message, exc);
+            }
         }
 
         /// <summary>
