@@ -128,19 +128,9 @@ namespace DevExpress.Web
         }
 
         /// <summary>
-        ///     The number of rows that the grid shows: those that HtmlRowPrepared leaves visible.
+        ///     The rows that the grid shows: those that HtmlRowPrepared leaves visible.
         /// </summary>
-        public int VisibleRowCount => ShownRows().Count;
-
-        /// <summary>
-        ///     The text that the grid shows in the column of a row that it shows.
-        /// </summary>
-        public string GetRowDisplayText(int visibleIndex, GridViewColumn column)
-        {
-            return DisplayText(column, Field(ShownRows()[visibleIndex], column.FieldName));
-        }
-
-        private List<object> ShownRows()
+        public List<object> GetVisibleRows()
         {
             return Rows.Where(r =>
             {
@@ -148,6 +138,14 @@ namespace DevExpress.Web
                 HtmlRowPrepared?.Invoke(this, new ASPxGridViewTableRowEventArgs { RowType = GridViewRowType.Data, KeyValue = Field(r, KeyFieldName), Row = tableRow });
                 return tableRow.Visible;
             }).ToList();
+        }
+
+        /// <summary>
+        ///     The text that the grid shows in the column of a row.
+        /// </summary>
+        public string GetRowDisplayText(object row, GridViewColumn column)
+        {
+            return DisplayText(column, Field(row, column.FieldName));
         }
 
         public void CancelEdit()

@@ -23,8 +23,8 @@ public class GenericExport : UserControl
         ASPxGridView grid = FindGrid(Page);
         var csv = new StringBuilder();
         csv.AppendLine(string.Join(",", grid.Columns.Select(c => Quote(c.Caption ?? c.FieldName))));
-        for (int i = 0; i < grid.VisibleRowCount; i++)
-            csv.AppendLine(string.Join(",", grid.Columns.Select(c => Quote(grid.GetRowDisplayText(i, c)))));
+        foreach (object row in grid.GetVisibleRows())
+            csv.AppendLine(string.Join(",", grid.Columns.Select(c => Quote(grid.GetRowDisplayText(row, c)))));
 
         Response.Clear();
         Response.ContentType = "text/csv";
