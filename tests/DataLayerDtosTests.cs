@@ -55,6 +55,11 @@ namespace time.track.tests
             Assert.Equal(pending.IdAbsences, logic.Datatabase.GetAbsencesWithReasonListDtoNotApproved(list, Day, Day.AddDays(2)).Single().Absence.IdAbsences);
             Assert.Single(logic.Datatabase.GetVacationListDto(list, Day, Day.AddDays(2)));
             Assert.Single(logic.Datatabase.GetVacationListDtoNotApproved(list, Day, Day.AddDays(2)));
+            // A period inside the absence or the vacation
+            Assert.Single(logic.Datatabase.GetAbsencesWithReasonListDto(list, Day.AddHours(9.25), Day.AddHours(9.75)));
+            Assert.Single(logic.Datatabase.GetAbsencesWithReasonListDtoNotApproved(list, Day.AddHours(11.25), Day.AddHours(11.75)));
+            Assert.Single(logic.Datatabase.GetVacationListDto(list, Day.AddHours(1), Day.AddHours(2)));
+            Assert.Single(logic.Datatabase.GetVacationListDtoNotApproved(list, Day.AddDays(1).AddHours(1), Day.AddDays(1).AddHours(2)));
 
             Assert.True(logic.Datatabase.DeleteAllEmployeesSystemFaultsDto(list, Day, Day.AddDays(1)));
             Assert.Empty(logic.Datatabase.GetAbsencesWithReasonListDto(list, Day, Day.AddDays(2)));
@@ -78,6 +83,9 @@ namespace time.track.tests
             Assert.Equal(Guid.Empty, schedules.Schedule[Day.AddDays(-1)]);
             Assert.Equal(schedule, schedules.Schedule[Day]);
             Assert.Equal(changed, logic.Datatabase.GetScheduleChangeListDto(list, Day, Day.AddDays(2)).Single().IdScheduleAfter);
+            // From a time of day across the month's end
+            var acrossMonthEnd = logic.Datatabase.GetEmployeeProfileSchedulesListDto(list, new DateTime(2024, 1, 31, 10, 0, 0), new DateTime(2024, 2, 1, 10, 0, 0)).Single();
+            Assert.Equal(new[] { new DateTime(2024, 1, 31), new DateTime(2024, 2, 1) }, acrossMonthEnd.Schedule.Keys);
         }
 
         [Fact]
@@ -106,6 +114,11 @@ namespace time.track.tests
             logic.Datatabase.DeleteSkillDto(skill.IdSkill);
             Assert.Empty(logic.Datatabase.GetAllSkillDto());
             Assert.Equal(new[] { "Add", "Update", "Delete" }.Select(a => a + " " + skill.IdSkill), logic.Datatabase.GetAuditLogDto().Select(a => a.Action + " " + a.RecordId));
+
+            // A key whose column has another name
+            var value = new EmployeeContingentValueDto { BalanceDays = 2 };
+            logic.Datatabase.AddEmployeeContingentValueDto(value);
+            Assert.Equal(2, logic.Datatabase.GenericRepository.Get<EmployeeContingentValueDto>(value.IdEmployeeContingentValues).BalanceDays);
         }
     }
 }

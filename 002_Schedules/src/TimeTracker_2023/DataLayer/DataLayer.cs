@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.Common;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace DataLayer
 {
@@ -440,6 +441,8 @@ namespace DataLayer
         /// </summary>
         public DataTable GetEmployeesWithNewExitTaskMovsOnPeriod(string taskCode, DateTime startDate, DateTime endDate, bool byCreated, bool onlyNotSent, string taskCodes)
         {
+            // Each quoted code of the list ('a', 'b''c') is given as a parameter
+            object[] codes = Regex.Matches(taskCodes, "'((?:[^']|'')*)'").Cast<Match>().SelectMany((m, i) => new object[] { "@Code" + i, m.Groups[1].Value.Replace("''", "'") }).ToArray();
             return GetDataTable(@"
                 SET DATEFORMAT ymd;
                 SELECT m.*
@@ -447,8 +450,8 @@ namespace DataLayer
                 WHERE m.deletedAt IS NULL AND m.movimentType = @TaskStop"
                 + (byCreated ? " AND m.dateAdd BETWEEN @Start AND @End" : " AND m.date BETWEEN @Start AND @End")
                 + (onlyNotSent ? " AND m.sentToEticadata = 0" : "")
-                + (taskCode != "" ? " AND m.workCode = @TaskCode" : " AND m.workCode IN (" + taskCodes + ")")
-                + " ORDER BY m.date", "@TaskStop", time.track.logic.Oids.idMovimentsTypeTaskStop, "@Start", startDate, "@End", endDate, "@TaskCode", taskCode);
+                + (taskCode != "" ? " AND m.workCode = @TaskCode" : " AND m.workCode IN (" + string.Join(", ", codes.Where((c, i) => i % 2 == 0)) + ")")
+                + " ORDER BY m.date", new object[] { "@TaskStop", time.track.logic.Oids.idMovimentsTypeTaskStop, "@Start", startDate, "@End", endDate, "@TaskCode", taskCode }.Concat(codes).ToArray());
         }
 
         /// <summary>

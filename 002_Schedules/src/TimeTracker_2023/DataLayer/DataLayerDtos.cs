@@ -174,6 +174,7 @@ namespace DataLayer
                   AND (
                       a.startDate BETWEEN '{SharedUtils.DateTimeToString(startDate, "yyyy-MM-dd HH:mm:ss")}' AND '{SharedUtils.DateTimeToString(endDate, "yyyy-MM-dd HH:mm:ss")}'
                       OR a.endDate BETWEEN '{SharedUtils.DateTimeToString(startDate, "yyyy-MM-dd HH:mm:ss")}' AND '{SharedUtils.DateTimeToString(endDate, "yyyy-MM-dd HH:mm:ss")}'
+                      OR (a.startDate < '{SharedUtils.DateTimeToString(startDate, "yyyy-MM-dd HH:mm:ss")}' AND a.endDate > '{SharedUtils.DateTimeToString(endDate, "yyyy-MM-dd HH:mm:ss")}')
                   )
                 ORDER BY a.idEmployees, a.startDate";
             return GenericRepository.QueryCustom<AbsenceDto>(sql).ToList();
@@ -189,6 +190,7 @@ namespace DataLayer
                   AND (
                       v.startDate BETWEEN '{SharedUtils.DateTimeToString(startDate, "yyyy-MM-dd HH:mm:ss")}' AND '{SharedUtils.DateTimeToString(endDate, "yyyy-MM-dd HH:mm:ss")}'
                       OR v.endDate BETWEEN '{SharedUtils.DateTimeToString(startDate, "yyyy-MM-dd HH:mm:ss")}' AND '{SharedUtils.DateTimeToString(endDate, "yyyy-MM-dd HH:mm:ss")}'
+                      OR (v.startDate < '{SharedUtils.DateTimeToString(startDate, "yyyy-MM-dd HH:mm:ss")}' AND v.endDate > '{SharedUtils.DateTimeToString(endDate, "yyyy-MM-dd HH:mm:ss")}')
                   )
                   AND v.approved = 1
                   AND v.approvedBySuperior = 1
@@ -206,6 +208,7 @@ namespace DataLayer
                   AND (
                       v.startDate BETWEEN '{SharedUtils.DateTimeToString(startDate, "yyyy-MM-dd HH:mm:ss")}' AND '{SharedUtils.DateTimeToString(endDate, "yyyy-MM-dd HH:mm:ss")}'
                       OR v.endDate BETWEEN '{SharedUtils.DateTimeToString(startDate, "yyyy-MM-dd HH:mm:ss")}' AND '{SharedUtils.DateTimeToString(endDate, "yyyy-MM-dd HH:mm:ss")}'
+                      OR (v.startDate < '{SharedUtils.DateTimeToString(startDate, "yyyy-MM-dd HH:mm:ss")}' AND v.endDate > '{SharedUtils.DateTimeToString(endDate, "yyyy-MM-dd HH:mm:ss")}')
                       OR v.dateOfProccess BETWEEN '{SharedUtils.DateTimeToString(startDate, "yyyy-MM-dd HH:mm:ss")}' AND '{SharedUtils.DateTimeToString(endDate, "yyyy-MM-dd HH:mm:ss")}'
                   )
                   AND (v.approved = 0 OR v.approvedBySuperior = 0)
@@ -233,7 +236,7 @@ namespace DataLayer
                         var idProfile = profileForDay.IdProfile;
                         DateTime profileEndDate = profileForDay.DataEnd;
                         var endOfMonth = new DateTime(day.Year, day.Month, 1).AddMonths(1);
-                        var monthEndDate = endOfMonth <= endDate ? endOfMonth.AddDays(-1) : endDate;
+                        var monthEndDate = endOfMonth <= endDate ? endOfMonth.AddSeconds(-1) : endDate;
                         if (monthEndDate > profileEndDate) monthEndDate = profileEndDate;
 
                         // Adicionar joins únicos

@@ -59,7 +59,7 @@ namespace DataLayer.Repositories
 
         public T Get<T>(Guid id)
         {
-            return QueryCustom<T>($"SELECT * FROM {TableName(typeof(T))} WHERE {Key(typeof(T)).Name} = @Id", new { Id = id }).FirstOrDefault();
+            return QueryCustom<T>($"SELECT * FROM {TableName(typeof(T))} WHERE {ColumnName(Key(typeof(T)))} = @Id", new { Id = id }).FirstOrDefault();
         }
 
         #endregion
