@@ -72,6 +72,17 @@ namespace time.track.tests
         }
 
         [Fact]
+        public void ToleranceIsTakenFromExtraHoursOnceADay()
+        {
+            logic.Parameters.ParametersDto.RemoveToleranceTimeFromExtraHours = true;
+            Day(Monday, In(9), Out(19, 15), (19, 30, Oids.idMovimentsTypeEntryExtraHours), (20, 30, Oids.idMovimentsTypeExitExtraHours));
+            Day(Monday.AddDays(1), (6, 0, Oids.idMovimentsTypeEntryExtraHours), (7, 0, Oids.idMovimentsTypeExitExtraHours), In(7, 45), Out(18));
+
+            Assert.Equal(75, Recalc(Monday).ExtraHoursTimeSpan.TotalMinutes);
+            Assert.Equal(75, Recalc(Monday.AddDays(1)).ExtraHoursTimeSpan.TotalMinutes);
+        }
+
+        [Fact]
         public void SchedulesDictionaryGivesEachDayItsTimes()
         {
             var schedules = logic.Core.GetSchedulesDictionary(employee, Monday, Monday.AddDays(1), false);

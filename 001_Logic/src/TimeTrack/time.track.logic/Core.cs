@@ -427,12 +427,12 @@ namespace time.track.logic
                     {
                         DateTime movementDate = SharedUtils.GetCorrectMovementDate(_logic.Parameters.ParametersDto.IgnoreSecondsOfMovements, movement);
 
-                        if (movementDate <= schedule.StartEntryHourDate)
+                        if (movement == todayTimeMovementsList[0] && movementDate <= schedule.StartEntryHourDate)//Uma vez por dia: o primeiro movimento
                         {
                             workResume.ExtraHoursTimeSpan = workResume.ExtraHoursTimeSpan.Subtract(schedule.EntryHourDate - schedule.StartEntryHourDate);
                         }
 
-                        if (movementDate >= schedule.StopExitHourDate)
+                        if (movement == todayTimeMovementsList[todayTimeMovementsList.Count - 1] && movementDate >= schedule.StopExitHourDate)//Uma vez por dia: o último movimento
                         {
                             workResume.ExtraHoursTimeSpan = workResume.ExtraHoursTimeSpan.Subtract(schedule.StopExitHourDate - schedule.ExitHourDate);
                         }
@@ -452,7 +452,7 @@ namespace time.track.logic
                 {
                     if (_logic.Parameters.ParametersDto.AddFullDayAbsenceOnMaxLate)
                     {
-                        if (sumOfLate - workResume.LateTimeTimeSpan.TotalMinutes < _logic.Parameters.ParametersDto.MaxLateMonth)
+                        if (sumOfLate - workResume.LateTimeTimeSpan.TotalMinutes <= _logic.Parameters.ParametersDto.MaxLateMonth)
                         {
                             addFaultToAbsences(idEmployees, date, true, schedule.TsExpectedWorkHours, todayTimeMovementsList, schedule, listAbsencesOfDay, ref tsTotalAbsences);
                         }
