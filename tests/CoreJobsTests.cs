@@ -36,6 +36,16 @@ namespace time.track.tests
             }
         }
 
+        private void PackageEmployee(string settings)
+        {
+            TestDatabase.Execute(logic, "UPDATE Employees SET hoursPackage = 1, hoursPackageAutomaticallyApproved = 1, " + settings + " WHERE idEmployees = @E", new { E = employee });
+        }
+
+        private IEnumerable<int> PackageMinutes()
+        {
+            return Scalar<string>("SELECT group_concat(minutes) FROM (SELECT minutes FROM HoursPackageResume WHERE deletedAt IS NULL ORDER BY date)").Split(',').Select(int.Parse);
+        }
+
         [Fact]
         public void MovementsTooCloseOrDuplicatedAreRefused()
         {
@@ -104,6 +114,70 @@ namespace time.track.tests
             Assert.Equal(new[] { 150, -20 }, Scalar<string>("SELECT group_concat(minutes) FROM (SELECT minutes FROM HoursPackageResume WHERE deletedAt IS NULL ORDER BY date)").Split(',').Select(int.Parse));
             Assert.Equal(Oids.idReasonsHoursPackage, logic.Datatabase.GetAbsencesWithReasonListDto(new List<Guid> { employee }, Monday.AddDays(1), Monday.AddDays(1).GetEndDay()).Single().Absence.Reason);
             Assert.Equal(130, logic.Core.getTotalHourPackage(employee.ToString(), 0, false, false, 0));
+        }
+
+        [Fact]
+        public void HoursPackageHoldsTheMonthNegativeLimit()
+        {
+            PackageEmployee("hoursPackageNegativeValues = 1, hourPackageDayToUseNegative = '234567', hourPackageUseAutomaticallyAbsences = 1, hourPackageMaxMonthMinutesNegative = 30");
+            TestDatabase.AddSchedule(logic, employee, Monday.AddDays(-1), 4);
+            logic.Parameters.ParametersDto.UseHourPackage = true;
+            for (int day = 0; day < 2; day++)
+            {
+                logic.Core.AddMovementDto(Monday.AddDays(day).AddHours(9), employee, Oids.idMovimentsTypeEntryWork);
+                logic.Core.AddMovementDto(Monday.AddDays(day).AddHours(17).AddMinutes(30), employee, Oids.idMovimentsTypeExitWork);
+            }
+
+            logic.Core.RecalcData(null, employee.ToString(), Monday, Monday.AddDays(1), true, null);
+
+            Assert.Equal(new[] { -20, -10 }, PackageMinutes());
+        }
+
+        [Fact]
+        public void HoursPackageOfAWeekScheduleTakesTheWeekendWork()
+        {
+            PackageEmployee("hourPackageDayToUse = '23456'");
+            Guid schedule = TestDatabase.AddSchedule(logic, employee, Monday, 5);
+            TestDatabase.Execute(logic, "UPDATE Schedules SET weekSchedule = 1 WHERE idSchedules = @S", new { S = schedule });
+            logic.LoadParameters("");
+            logic.Parameters.ParametersDto.UseHourPackage = true;
+            DateTime saturday = Monday.AddDays(5);
+            logic.Core.AddMovementDto(saturday.AddHours(9), employee, Oids.idMovimentsTypeEntryWork);
+            logic.Core.AddMovementDto(saturday.AddHours(11), employee, Oids.idMovimentsTypeExitWork);
+
+            logic.Core.RecalcData(null, employee.ToString(), saturday, saturday, true, null);
+
+            Assert.Equal(new[] { 120 }, PackageMinutes());
+        }
+
+        [Fact]
+        public void HoursPackageGivenTheDaysScheduleAndResumeCountsAsWhenItReadsThem()
+        {
+            PackageEmployee("hourPackageDayToUseNegative = '234567', hourPackagePermitDiscountEffectiveWorkLessThanExpectedWork = 1");
+            TestDatabase.AddSchedule(logic, employee, Monday.AddDays(-1), 4);
+            logic.Parameters.ParametersDto.UseHourPackage = true;
+            logic.Core.AddMovementDto(Monday.AddHours(9), employee, Oids.idMovimentsTypeEntryWork);
+            logic.Core.AddMovementDto(Monday.AddHours(17).AddMinutes(30), employee, Oids.idMovimentsTypeExitWork);
+            logic.Core.RecalcData(null, employee.ToString(), Monday, Monday, true, null);
+            Assert.Equal(new[] { -30 }, PackageMinutes());
+
+            logic.Core.ResumePackageHours(employee.ToString(), Monday, null, logic.Core.GetSchedulesDictionary(employee, Monday, Monday, false)[Monday],
+                logic.Datatabase.GetWorkResumeListDto(new List<Guid> { employee }, Monday, Monday.GetEndDay()).Single());
+
+            Assert.Equal(new[] { -30 }, PackageMinutes());
+        }
+
+        [Fact]
+        public void HoursPackageTakesAnAbsenceOfADayNotYetResumed()
+        {
+            PackageEmployee("hoursPackageNegativeValues = 1, hourPackageDayToUseNegative = '234567', hourPackageUseAutomaticallyAbsences = 1");
+            TestDatabase.AddSchedule(logic, employee, Monday.AddDays(-1), 4);
+            logic.Parameters.ParametersDto.UseHourPackage = true;
+            logic.Core.AddAbsence(employee, Oids.idReasonsFault, Monday, Monday.AddHours(9), Monday.AddHours(10), TimeSpan.FromHours(1));
+
+            logic.Core.ResumePackageHours(employee.ToString(), Monday, null);
+
+            Assert.Equal(new[] { -60 }, PackageMinutes());
         }
 
         [Fact]

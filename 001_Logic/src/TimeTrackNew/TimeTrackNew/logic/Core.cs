@@ -81,19 +81,22 @@ namespace time.track.logic
                             if (schedule == null)
                             {
                                 schedule = new Schedules(_logic, idEmployee, date).SchedulesDto;
-
+                            }
+                            if (workResume == null)
+                            {
                                 List<Guid> lst = new List<Guid> { Guid.Parse(idEmployee) };
 
                                 workResume = _logic.Datatabase.GetWorkResumeListDto(lst, date.Date, date.Date.AddDays(1).AddSeconds(-1)).FirstOrDefault();
-
-                                if (workResume != null)
-                                {
-                                    spExpectedHours = workResume.FullEfectiveWorkHoursTimeSpan;
-                                    spExtraHours = workResume.MinWorkHoursTimeSpan;
-                                }
-
-                                isHoliday = _logic.Parameters.ParametersDto.HolidayAsNormalDayIfEmployeeHasSchedule && schedule.EmployeeHasSchedule ? false : (workResume != null ? workResume.IsHoliday : VerifyHolidays(date, idEmployee));
                             }
+
+                            if (workResume != null)
+                            {
+                                spExpectedHours = workResume.FullEfectiveWorkHoursTimeSpan;
+                                spExtraHours = workResume.MinWorkHoursTimeSpan;
+                            }
+
+                            isHoliday = _logic.Parameters.ParametersDto.HolidayAsNormalDayIfEmployeeHasSchedule && schedule.EmployeeHasSchedule ? false : (workResume != null ? workResume.IsHoliday : VerifyHolidays(date, idEmployee));
+
                             if (schedule.EmployeeHasSchedule)
                             {
                                 if (schedule.MonthIsento)
@@ -114,11 +117,11 @@ namespace time.track.logic
 
                                     if (scheduleDays.SchedulesDto.EmployeeHasSchedule && (scheduleDays.SchedulesDto.MonthIsento || scheduleDays.SchedulesDto.WeekSchedule))
                                     {
-                                        if (schedule.MonthIsento)
+                                        if (scheduleDays.SchedulesDto.MonthIsento)
                                         {
                                             return ResumePackageHoursMonth(idEmployee, date, schedule, employeeParameters, dtEmployee);
                                         }
-                                        else if (schedule.WeekSchedule)
+                                        else if (scheduleDays.SchedulesDto.WeekSchedule)
                                         {
                                             return ResumePackageHoursWeek(idEmployee, date, schedule, employeeParameters, dtEmployee);
                                         }
@@ -379,7 +382,7 @@ namespace time.track.logic
                                                     {
                                                         Shared.Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "Discount hours for the absence");
 
-                                                        if ((int)workResume.MinWorkHoursTimeSpan.TotalMinutes <= minutesAbsence)
+                                                        if (workResume != null && (int)workResume.MinWorkHoursTimeSpan.TotalMinutes <= minutesAbsence)
                                                         {
                                                             if (employeeParameters.HourPackagePermitDiscountFullDayOfAbsence)
                                                             {
@@ -637,10 +640,10 @@ namespace time.track.logic
                                         Shared.Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "Minutes to discount greater than the defined for the day!:   " + minutesToUpdate + "  <  " + maxMinutesDayPositive);
                                         minutesToUpdate = maxMinutesDayPositive;
                                     }
-                                    if (minutesToUpdate + monthValue < employeeParameters.HourPackageMaxMonthMinutesNegative && employeeParameters.HourPackageMaxMonthMinutesNegative < 0)
+                                    if (minutesToUpdate + monthValue < maxMinutesMonthPositive && maxMinutesMonthPositive < 0)
                                     {
-                                        Shared.Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "Minutes to discount greater than the defined to the max of the month, valueToUpdate: " + minutesToUpdate + " + monthValue: " + monthValue + "  >  " + employeeParameters.HourPackageMaxMonthMinutesNegative);
-                                        minutesToUpdate = employeeParameters.HourPackageMaxMonthMinutesNegative - monthValue;
+                                        Shared.Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "Minutes to discount greater than the defined to the max of the month, valueToUpdate: " + minutesToUpdate + " + monthValue: " + monthValue + "  >  " + maxMinutesMonthPositive);
+                                        minutesToUpdate = maxMinutesMonthPositive - monthValue;
                                     }
                                 }
                                 else if (minutesToUpdate >= employeeParameters.HourPackageMinDayMinutes)
