@@ -622,7 +622,7 @@ namespace time.track.logic
                                             minutesFirstHour = minutesFirstHour * employeeParameters.HourPackageFirstHourPercentage / 100;
                                         }
 
-                                        minutesToUpdate = minutesFirstHour + minutesSecondHour + minutesThirtHour;
+                                        minutesToUpdate = (employeeParameters.HourPackageFirstHourPercentage > 0 ? minutesFirstHour : minutesToUpdate) + minutesSecondHour + minutesThirtHour;
                                     }
                                 }
 
