@@ -228,5 +228,54 @@ namespace time.track.tests
 
             Assert.Equal((1.5, 0.0), (Scalar<double>("SELECT usedHours FROM EmployeesContingentValues"), Scalar<double>("SELECT usedDays FROM EmployeesContingentValues")));
         }
+
+        [Fact]
+        public void NewNinetyDayContingentGetsItsValueOnceAndTheNextContingentsAreCalculated()
+        {
+            TestDatabase.Execute(logic, @"UPDATE Employees SET fixedCostCenter = 1, idCostCenter = @CC WHERE idEmployees = @E;
+                INSERT INTO EmployeesContingent (idEmployeesContingent, idEmployees, idContingent, startDate, endDate, calcValues, fixedValue, period)
+                VALUES (@A, @E, @C, '2024-01-08 00:00:00', '2024-12-31 00:00:00', 6, 5, 6), (@B, @E, @C, '2024-01-09 00:00:00', '2024-12-31 00:00:00', 1, 10, 1)",
+                new { CC = Guid.NewGuid(), E = employee, A = Guid.NewGuid(), B = Guid.NewGuid(), C = Guid.NewGuid() });
+            logic.Core.AddMovementDto(Monday.AddHours(9), employee, Oids.idMovimentsTypeEntryWork);
+
+            logic.Core.RecalcData(null, employee.ToString(), Monday.AddDays(7), Monday.AddDays(8), true, null);
+
+            Assert.Equal("2024-01-15 5.0, 2024-01-15 10.0", Scalar<string>("SELECT group_concat(d, ', ') FROM (SELECT substr(startDate, 1, 10) || ' ' || balanceHours AS d FROM EmployeesContingentValues ORDER BY balanceHours)"));
+        }
+
+        [Fact]
+        public void WorkingDayContingentCountsOnlyTheExtraHoursOfWorkingDays()
+        {
+            TestDatabase.Execute(logic, @"INSERT INTO Holidays (idHolidays, name, day, month, year) VALUES (@H, 'Feriado', 10, 1, 2024);
+                INSERT INTO EmployeesContingent (idEmployeesContingent, idEmployees, idContingent, startDate, endDate, calcValues, period)
+                VALUES (@Id, @E, @C, '2024-01-01 00:00:00', '2024-12-31 00:00:00', 4, 1)", new { H = Guid.NewGuid(), Id = Guid.NewGuid(), E = employee, C = Guid.NewGuid() });
+            TestDatabase.AddSchedule(logic, employee, Monday, 6);
+            foreach (int day in new[] { 0, 2, 5 })
+            {
+                logic.Core.AddMovementDto(Monday.AddDays(day).AddHours(8), employee, Oids.idMovimentsTypeEntryWork);
+                logic.Core.AddMovementDto(Monday.AddDays(day).AddHours(19).AddMinutes(30), employee, Oids.idMovimentsTypeExitWork);
+            }
+
+            logic.Core.RecalcData(null, employee.ToString(), Monday, Monday.AddDays(5), true, null);
+
+            Assert.Equal(2.5, Scalar<double>("SELECT balanceHours FROM EmployeesContingentValues"));
+        }
+
+        [Fact]
+        public void DeletingADaysContingentAbsenceGivesBackEachWorkingDay()
+        {
+            TestDatabase.AddSchedule(logic, employee, Monday, 3);
+            Guid contingent = Guid.NewGuid();
+            TestDatabase.Execute(logic, @"UPDATE Reasons SET needContingent = 1 WHERE idReasons = @R;
+                INSERT INTO Contingent (idContingent, name, daysOrHours) VALUES (@C, 'Licença', 1);
+                INSERT INTO ReasonsContingent (idReasonsContingent, idReasons, idContingent) VALUES (@RC, @R, @C);
+                INSERT INTO EmployeesContingentValues (idEmployeesContingentValues, idEmployees, idContingent, startDate, endDate, usedDays) VALUES (@V, @E, @C, '2024-01-01 00:00:00', '2024-01-31 23:59:59', 5)",
+                new { C = contingent, RC = Guid.NewGuid(), R = Oids.idReasonsFault, V = Guid.NewGuid(), E = employee });
+            logic.LoadParameters("");
+
+            logic.Core.DeleteEmployeeContingent(Oids.idReasonsFault.ToString(), employee.ToString(), Monday, Monday.AddDays(3).AddSeconds(-1), false);
+
+            Assert.Equal(2.0, Scalar<double>("SELECT usedDays FROM EmployeesContingentValues"));
+        }
     }
 }

@@ -422,7 +422,10 @@ namespace time.track.logic
                             {
                                 foreach (WorkResumeDto wrDto in workResumeDtoList)
                                 {
-                                    calculatedValue += (float)wrDto.ExtraHoursTimeSpan.TotalMinutes;
+                                    if (wrDto.Date.DayOfWeek != DayOfWeek.Saturday && wrDto.Date.DayOfWeek != DayOfWeek.Sunday && !wrDto.IsHoliday)
+                                    {
+                                        calculatedValue += (float)wrDto.ExtraHoursTimeSpan.TotalMinutes;
+                                    }
                                 }
                             }
                             if (calculatedValue > 0)
@@ -491,9 +494,9 @@ namespace time.track.logic
                                     {
                                         datePeriod = startDate;
                                     }
-                                    if (employeeContingents.Any(x => x.StartDate >= datePeriod && x.StartDate <= dateCalc))
+                                    if (employeeContingentValueDtoList.Any(x => x.StartDate >= datePeriod && x.StartDate < dateCalc))
                                     {
-                                        return;
+                                        continue;
                                     }
                                     var movs = _logic.Datatabase.GetMovementAggregateListDto(new List<Guid> { employee.IdEmployees }, datePeriod, dateCalc.GetEndDay());
                                     if (movs != null && movs.Count > 0 && movs.Where(m => listCostCenters.Contains(m.Device.IdCostCenterAffectation)).ToList().Count == 0 && movs[0].Movement.Date < datePeriod.AddDays(1))
@@ -577,7 +580,15 @@ namespace time.track.logic
                             {
                                 if (drValue["daysOrHours"].ToString() == "1")
                                 {
-                                    _logic.DbMethods.updateEmployeeContingentValues(drValue["idEmployeesContingentValues"].ToString(), drValue["usedDays"].GetDouble() - 1);
+                                    double daysToAdd = 0;
+                                    for (DateTime currentDate = startDate; currentDate <= endDate; currentDate = currentDate.AddDays(1))
+                                    {
+                                        if (diasSeguidos || (new Schedules(_logic, idEmployee, currentDate).SchedulesDto.EmployeeHasSchedule && !VerifyHolidays(currentDate, idEmployee)))
+                                        {
+                                            daysToAdd++;
+                                        }
+                                    }
+                                    _logic.DbMethods.updateEmployeeContingentValues(drValue["idEmployeesContingentValues"].ToString(), drValue["usedDays"].GetDouble() - daysToAdd);
                                 }
                                 else
                                 {
