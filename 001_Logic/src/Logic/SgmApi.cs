@@ -91,7 +91,7 @@ namespace time.track.logic
                         for (int i = 0; i < dtMoves.Rows.Count; i++)
                         {
                             string taskCode = dtMoves.Rows[i]["workcode"].ToString();
-                            DataRow[] ra = dtTaskManagemnet.Select("code = '" + taskCode + "'");
+                            DataRow[] ra = dtTaskManagemnet.Select("code = '" + taskCode.Replace("'", "''") + "'");
                             if (ra != null && ra.Length > 0)
                             {
                                 string idTaskManagement = ra[0]["idTaskManagement"].ToString();

@@ -67,7 +67,7 @@ public static class SharedUtils
 
         TimeSpan every = repeatTime ? GetTimeSpanFromString(timeToRepeat) : TimeSpan.Zero;
         TimeSpan until = repeatTime ? at + GetTimeSpanFromString(repeatDuration) : at;
-        for (DateTime day = now.Date > date.Date ? now.Date : date.Date; day <= now.Date.AddDays(62); day = day.AddDays(1))
+        for (DateTime day = now.Date > date.Date ? now.Date : date.Date; day <= (now.Date > date.Date ? now.Date : date.Date).AddDays(62); day = day.AddDays(1))
         {
             if (oneTimePerMonth ? day.Day != dayOfMonth : !daysToRepeat.Contains(((int)day.DayOfWeek + 1).ToString()))
                 continue;

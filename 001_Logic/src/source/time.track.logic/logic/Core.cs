@@ -162,6 +162,7 @@ namespace time.track.logic
             catch (Exception exc)
             {
                 Shared.Log.Error((_logic.UseCloud ? _logic.ClientId + " " : "") + "verifyAutomaticInsOuts error ", exc);
+                return false;
             }
             return true;
         }
@@ -196,7 +197,7 @@ namespace time.track.logic
                     manualy = Convert.ToBoolean(dt.Rows[0]["manualyClassified"]);
                     if (manualy)
                     {
-                        total = Convert.ToInt32(dt.Rows[0]["total"]);
+                        total = dt.Rows[0]["total"].GetDouble();
                     }
                 }
                 if (!manualy)
