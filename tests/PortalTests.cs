@@ -76,9 +76,13 @@ namespace time.track.tests
         }
 
         [Fact]
-        public void ProfessionalCategories()
+        public void ProfessionalCategoriesKeepTheirEditedCode()
         {
-            KeepTable("/src/ObvorixAuxTables/ProfessionalCategory.aspx", "Categorias profissionais: eliminado com sucesso.", ("Code", "C1"), ("Name", "Primeira"));
+            Browser browser = KeepTable("/src/ObvorixAuxTables/ProfessionalCategory.aspx", "Categorias profissionais: eliminado com sucesso.", ("Code", "C1"), ("Name", "Primeira"));
+            Save(browser, "New", ("Code", "C1"), ("Name", "Primeira"));
+            Save(browser, "Edit:" + Keys(browser).Single(), ("Code", "C2"), ("Name", "Primeira"));
+            Assert.Contains("<td>C2</td>", browser.Html);
+            Assert.Equal("C2", host.Database().AuxiliarTables.CareerFunctions.Single().Code);
         }
 
         [Fact]

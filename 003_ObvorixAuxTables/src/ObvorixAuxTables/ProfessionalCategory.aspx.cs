@@ -86,6 +86,7 @@ public partial class AuxiliaryTables_ProfessionalCategory : BasePageExtended
         if (auxTableEntry != null)
         {
             auxTableEntry.Name = e.NewValues["Name"].ToString();
+            auxTableEntry.Code = e.NewValues["Code"] == null ? string.Empty : e.NewValues["Code"].ToString();
 
             TimeTrackLogic.Logic.Datatabase.UpdateCareerFunctionDto(auxTableEntry);
         }
