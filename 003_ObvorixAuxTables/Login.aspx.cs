@@ -29,7 +29,8 @@ public partial class Login : System.Web.UI.Page
         Session["TimeTrackLogic"] = new TimeTrackLogic { Logic = logic };
 
         string returnUrl = Request.QueryString["ReturnUrl"];
-        if (string.IsNullOrEmpty(returnUrl))
+        // Returns only to a path on this site: "/page", not "//host/page" nor "/\host/page"
+        if (string.IsNullOrEmpty(returnUrl) || returnUrl[0] != '/' || returnUrl.Length > 1 && (returnUrl[1] == '/' || returnUrl[1] == '\\'))
             LabelMessage.Text = logic.EmployeeDetails.HeaderName;
         else
             Response.Redirect(returnUrl);

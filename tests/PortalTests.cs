@@ -144,6 +144,14 @@ namespace time.track.tests
         }
 
         [Fact]
+        public void SignInReturnsOnlyToAPageOfThePortal()
+        {
+            Browser browser = new Browser().SignIn("/Login.aspx?ReturnUrl=" + WebUtility.UrlEncode("http://example.org/"), "admin", "admin");
+            Assert.StartsWith(PortalHost.Url + "/Login.aspx", browser.Response.RequestMessage.RequestUri.ToString());
+            Assert.Contains(Grid, browser.Get("/src/ObvorixAuxTables/Skills.aspx").Html);
+        }
+
+        [Fact]
         public void UserGetsOnlyThePagesAndCommandsOfItsRole()
         {
             Logic database = host.Database();
