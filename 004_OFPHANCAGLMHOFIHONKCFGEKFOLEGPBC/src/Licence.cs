@@ -2,6 +2,8 @@ using System;
 using System.Data;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.ComTypes;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
@@ -92,6 +94,46 @@ namespace time.track.framework
 			if (!string.IsNullOrEmpty(iconPath))
 				shortcutType.InvokeMember("IconLocation", BindingFlags.SetProperty, null, shortcut, new object[] { iconPath });
 			shortcutType.InvokeMember("Save", BindingFlags.InvokeMethod, null, shortcut, null);
+			// The shell's shortcut object has no application id: it goes into the saved shortcut's property store (System.AppUserModel.ID, a VT_LPWSTR)
+			object link = Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("00021401-0000-0000-C000-000000000046")));
+			((IPersistFile)link).Load(ShortcutPath(appName), 2); // STGM_READWRITE
+			PropertyKey appIdKey = new PropertyKey { FormatId = new Guid("9F4C2855-9F79-4B39-A8D0-E1D42DE1D5F3"), PropertyId = 5 };
+			PropVariant appIdValue = new PropVariant { Type = 31, Value = Marshal.StringToCoTaskMemUni(appId) };
+			try
+			{
+				((IPropertyStore)link).SetValue(ref appIdKey, ref appIdValue);
+				((IPropertyStore)link).Commit();
+				((IPersistFile)link).Save(ShortcutPath(appName), true);
+			}
+			finally
+			{
+				Marshal.FreeCoTaskMem(appIdValue.Value);
+			}
+		}
+
+		[ComImport, Guid("886D8EEB-8CF2-4446-8D02-CDBA1DBDCF99"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+		private interface IPropertyStore
+		{
+			void GetCount(out uint count);
+			void GetAt(uint index, out PropertyKey key);
+			void GetValue(ref PropertyKey key, out PropVariant value);
+			void SetValue(ref PropertyKey key, ref PropVariant value);
+			void Commit();
+		}
+
+		private struct PropertyKey
+		{
+			public Guid FormatId;
+			public uint PropertyId;
+		}
+
+		[StructLayout(LayoutKind.Sequential)]
+		private struct PropVariant
+		{
+			public ushort Type;
+			public ushort Reserved1, Reserved2, Reserved3;
+			public IntPtr Value;
+			public IntPtr Value2;
 		}
 	}
 
