@@ -71,6 +71,7 @@ namespace time.track
 		public void FixSize(int width, int height)
 		{
 			FormBorderStyle = FormBorderStyle.FixedDialog;
+			ClientSize = new Size(width, height);
 			MinimumSize = MaximumSize = Size;
 		}
 
