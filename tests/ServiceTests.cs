@@ -215,6 +215,27 @@ namespace time.track.tests
         }
 
         [Fact]
+        public void RensanexFileOfANameAlreadyProcessedIsMovedBesideTheOther()
+        {
+            Directory.CreateDirectory(Path.Combine(Folder, "rensanex", "Processed"));
+            using (var workbook = new XLWorkbook())
+            {
+                IXLWorksheet sheet = workbook.AddWorksheet("Marcações");
+                sheet.Cell(1, 1).Value = "Número";
+                sheet.Cell(2, 1).Value = 1;
+                sheet.Cell(2, 2).Value = new DateTime(2024, 1, 10, 18, 0, 0);
+                workbook.SaveAs(Path.Combine(Folder, "rensanex", "Processed", "janeiro.xlsx"));
+                workbook.SaveAs(Path.Combine(Folder, "rensanex", "janeiro.xlsx"));
+                workbook.SaveAs(Path.Combine(Folder, "rensanex", "fevereiro.xlsx"));
+            }
+
+            service.CheckRensanexExcel();
+
+            Assert.Empty(Directory.GetFiles(Path.Combine(Folder, "rensanex"), "*.xlsx"));
+            Assert.Equal(3, Directory.GetFiles(Path.Combine(Folder, "rensanex", "Processed")).Length);
+        }
+
+        [Fact]
         public void TaskRecordsAreKeptApprovedAndImported()
         {
             Guid employee = TestDatabase.AddEmployee(logic, "Ana");

@@ -282,7 +282,10 @@ namespace time.track
                         }
                     }
                     Directory.CreateDirectory(Path.Combine(folder, "Processed"));
-                    File.Move(file, Path.Combine(folder, "Processed", Path.GetFileName(file)));
+                    string processed = Path.Combine(folder, "Processed", Path.GetFileName(file));
+                    if (File.Exists(processed))
+                        processed = Path.Combine(folder, "Processed", Path.GetFileNameWithoutExtension(file) + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + Path.GetExtension(file));
+                    File.Move(file, processed);
                     Log.Info(Prefix + " Rensanex Excel imported: " + Path.GetFileName(file));
                 }
             }
