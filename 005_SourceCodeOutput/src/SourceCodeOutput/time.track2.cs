@@ -531,10 +531,10 @@ namespace time.track
             }
             else
             {
-                m_shutdownEvent = new ManualResetEvent(false);
+                ManualResetEvent shutdownEvent = m_shutdownEvent = new ManualResetEvent(false);
                 workerThread = new Thread(() =>
                 {
-                    ExecuteTasks();
+                    ExecuteTasks(shutdownEvent);
                 });
                 workerThread.IsBackground = true;
                 workerThread.Start();
@@ -542,7 +542,7 @@ namespace time.track
             }
         }
 
-        private void ExecuteTasks()
+        private void ExecuteTasks(ManualResetEvent shutdownEvent)
         {
             CheckFolderSAP();
 
@@ -571,7 +571,7 @@ namespace time.track
 
             CheckExportTaksSGM();
 
-            m_shutdownEvent.Set();
+            shutdownEvent.Set();
             Log.Debug((this.UseCloud ? ClientId : "") + " End running thread: " + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
         }
         #endregion
