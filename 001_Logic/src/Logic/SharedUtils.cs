@@ -67,7 +67,8 @@ public static class SharedUtils
 
         TimeSpan every = repeatTime ? GetTimeSpanFromString(timeToRepeat) : TimeSpan.Zero;
         TimeSpan until = repeatTime ? at + GetTimeSpanFromString(repeatDuration) : at;
-        for (DateTime day = now.Date > date.Date ? now.Date : date.Date; day <= (now.Date > date.Date ? now.Date : date.Date).AddDays(62); day = day.AddDays(1))
+        DateTime first = now.Date > date.Date ? now.Date : date.Date;
+        for (DateTime day = first; day <= first.AddDays(62); day = day.AddDays(1))
         {
             if (oneTimePerMonth ? day.Day != dayOfMonth : !daysToRepeat.Contains(((int)day.DayOfWeek + 1).ToString()))
                 continue;
