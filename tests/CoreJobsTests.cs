@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data.Common;
 using System.IO;
 using System.Linq;
@@ -185,7 +186,7 @@ namespace time.track.tests
         {
             string joinDate;
             using (var md5 = MD5.Create())
-            using (var des = new TripleDESCryptoServiceProvider { Key = md5.ComputeHash(Encoding.UTF8.GetBytes("time.track")), Mode = CipherMode.ECB, Padding = PaddingMode.PKCS7 })
+            using (var des = new TripleDESCryptoServiceProvider { Key = md5.ComputeHash(Encoding.UTF8.GetBytes(ConfigurationManager.AppSettings["SecurityKey"])), Mode = CipherMode.ECB, Padding = PaddingMode.PKCS7 })
             {
                 byte[] plain = Encoding.UTF8.GetBytes("2010-03-01");
                 joinDate = Convert.ToBase64String(des.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length));

@@ -1,15 +1,16 @@
 using System;
+using System.Configuration;
 using System.Security.Cryptography;
 using System.Text;
 
 namespace time.track.utils
 {
     /// <summary>
-    ///     The product's encryption of the employees' private fields (Triple DES, Base64 text).
+    ///     The product's encryption of the employees' private fields (Triple DES, Base64 text), with the key of the program's SecurityKey setting.
     /// </summary>
     public static class CryptorEngine
     {
-        private const string SecurityKey = "time.track";
+        private static readonly string SecurityKey = ConfigurationManager.AppSettings["SecurityKey"];
 
         public static string Decrypt(string text)
         {
