@@ -1,17 +1,5 @@
-using DataLayer;
-using log4net;
-using Newtonsoft.Json;
 using System;
 using System.Collections;
-using System.Collections.Concurrent;
-using System.Collections.Generic;
-using System.Data.SqlClient;
-using System.Linq;
-using System.Net.Http;
-using System.Timers;
-using System.Xml.Serialization;
-using time.track.logic.Dtos;
-using time.track.utils;
 
 namespace time.track.logic
 {

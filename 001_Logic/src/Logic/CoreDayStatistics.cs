@@ -1,8 +1,6 @@
-using DataLayer;
 using System;
 using System.Collections;
 using System.Data;
-using System.Linq;
 using time.track.utils.Shared;
 
 namespace time.track.logic

@@ -1,10 +1,8 @@
-using DataLayer;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using time.track.logic.Dtos;
-using time.track.utils;
 
 namespace time.track.logic
 {

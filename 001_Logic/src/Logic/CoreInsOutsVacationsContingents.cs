@@ -6,7 +6,6 @@ namespace time.track.logic
     using System.Linq;
     using time.track.logic.Dtos;
     using time.track.utils;
-    using DataLayer;
     using Newtonsoft.Json;
     using Shared = utils.Shared;
 

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using time.track.logic.Dtos;
-using time.track.utils;
 
 namespace time.track.logic {
     public partial class Core {

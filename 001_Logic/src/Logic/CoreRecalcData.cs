@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using time.track.logic.Dtos;
-using time.track.utils;
 
 namespace time.track.logic;
 
