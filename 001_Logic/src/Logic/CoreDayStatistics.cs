@@ -26,7 +26,7 @@ namespace time.track.logic
             {
                 string idSchedule = dateSchedulesProfiles.Rows[j]["idSchedule"].ToString();
 
-                if(idSchedule == "0c4ee874-5dfc-4f9d-8b8f-be71e65fb8af")
+                if(idSchedule == Oids.idSchedules.ToString())
                     continue; //Se o horário é o default, então nao tem de se carregar a info
 
                 bool isento = false;
@@ -100,7 +100,7 @@ namespace time.track.logic
                                     startEntranceLowerLimit_ = startEntranceLowerLimit_.AddHours(-startEntranceLowerLimit.Hour);
                                     startEntranceLowerLimit_ = startEntranceLowerLimit_.AddMinutes(-startEntranceLowerLimit.Minute);
                                     startEntranceLowerLimit_ = startEntranceLowerLimit_.AddSeconds(-startEntranceLowerLimit.Second);
-                                    CoreOperations startIn = new(startEntranceLowerLimit_, 3, idCoreSchedulesCount);
+                                    CoreOperations startIn = new(startEntranceLowerLimit_, Operation.OpOut, idCoreSchedulesCount);
                                     operations.Add(startIn);
 
                                     DateTime stopEntranceUpperLimit = Convert.ToDateTime(s.Rows[0]["stopEntryHour"]);
@@ -136,7 +136,7 @@ namespace time.track.logic
                                     stopExitUpperLimit_ = stopExitUpperLimit_.AddHours(stopExitUpperLimit.Hour);
                                     stopExitUpperLimit_ = stopExitUpperLimit_.AddMinutes(stopExitUpperLimit.Minute);
                                     stopExitUpperLimit_ = stopExitUpperLimit_.AddSeconds(stopExitUpperLimit.Second);
-                                    CoreOperations stopExit = new(stopExitUpperLimit_, 2, idCoreSchedulesCount);
+                                    CoreOperations stopExit = new(stopExitUpperLimit_, Operation.OpAb, idCoreSchedulesCount);
                                     operations.Add(stopExit);
                                 }
                                 cs.Operations = operations;
@@ -239,7 +239,7 @@ namespace time.track.logic
                                     stopExitUpperLimit_ = stopExitUpperLimit_.AddHours(stopExitUpperLimit.Hour);
                                     stopExitUpperLimit_ = stopExitUpperLimit_.AddMinutes(stopExitUpperLimit.Minute);
                                     stopExitUpperLimit_ = stopExitUpperLimit_.AddSeconds(stopExitUpperLimit.Second);
-                                    CoreOperations stopExit = new(stopExitUpperLimit_, 2, idCoreSchedulesCount);
+                                    CoreOperations stopExit = new(stopExitUpperLimit_, Operation.OpAb, idCoreSchedulesCount);
                                     operations.Add(stopExit);
                                 }
                                 cs.Operations = operations;
@@ -393,7 +393,7 @@ namespace time.track.logic
                                     //tem de carregar activamente parta caso faça uma saida só no dia seguinte, não pôr isto como ausente inadverticamente
                                     var dateOfLastMovLoadActive = Convert.ToDateTime(movs.Rows[movs.Rows.Count - 1]["date"]);
 
-                                    if (movTypeLast == "47dbbf47-5a16-4c7b-85eb-f85f88e83cce" || movTypeLast == "e1129b5a-e175-4e50-8a4c-01a4f89d5a53")
+                                    if (movTypeLast == Oids.idMovimentsTypeEntryWork.ToString() || movTypeLast == Oids.idMovimentsTypeEntryAfterBreak.ToString())
                                     {
                                         if (dateOfLastMovLoadActive.Date == dateToday.Date)
                                         {
@@ -473,7 +473,7 @@ namespace time.track.logic
                                         }
                                         else
                                         {
-                                            if (movTypeLast == "47dbbf47-5a16-4c7b-85eb-f85f88e83cce" || movTypeLast == "e1129b5a-e175-4e50-8a4c-01a4f89d5a53")
+                                            if (movTypeLast == Oids.idMovimentsTypeEntryWork.ToString() || movTypeLast == Oids.idMovimentsTypeEntryAfterBreak.ToString())
                                             {
                                                 employeesIN.Add(idEmployee);
                                                 tardio = true;
@@ -484,7 +484,7 @@ namespace time.track.logic
                                                     employeesFAULTS.Remove(idEmployee);
                                                 }
                                             }
-                                            else if (movTypeLast == "0570cc01-35b1-4060-a64b-dc047fcb5276")
+                                            else if (movTypeLast == Oids.idMovimentsTypeExitForBreak.ToString())
                                             {
                                                 employeesONBREAK.Add(idEmployee);
                                                 tardio = true;
@@ -494,7 +494,7 @@ namespace time.track.logic
                                                     employeesFAULTS.Remove(idEmployee);
                                                 }
                                             }
-                                            else if (movTypeLast == "efbee471-0088-4938-b963-2d3ef7b63a55")
+                                            else if (movTypeLast == Oids.idMovimentsTypeEntryExtraHours.ToString())
                                             {
                                                 extraHours = true;
                                                 employeesEXTRAHOURS.Add(idEmployee);
@@ -504,7 +504,7 @@ namespace time.track.logic
                                                     employeesFAULTS.Remove(idEmployee);
                                                 }
                                             }
-                                            else if (movTypeLast == "15fdeb65-f005-4af2-bce3-b65007b2044a" || movTypeLast == "537680e4-965b-4464-a75d-9571fca36bb5")
+                                            else if (movTypeLast == Oids.idMovimentsTypeExitWork.ToString() || movTypeLast == Oids.idMovimentsTypeExitExtraHours.ToString())
                                             {
                                                 inverifications = true;
                                             }
@@ -558,7 +558,7 @@ namespace time.track.logic
                         {
                             employeesOthers.Add(idEmployee);
                         }
-                        else if (movTypeLast == "47dbbf47-5a16-4c7b-85eb-f85f88e83cce" || movTypeLast == "e1129b5a-e175-4e50-8a4c-01a4f89d5a53")
+                        else if (movTypeLast == Oids.idMovimentsTypeEntryWork.ToString() || movTypeLast == Oids.idMovimentsTypeEntryAfterBreak.ToString())
                         {
                             employeesIN.Add(idEmployee);
                             if (employeesFAULTS.Contains(idEmployee))
@@ -566,11 +566,11 @@ namespace time.track.logic
                                 employeesFAULTS.Remove(idEmployee);
                             }
                         }
-                        else if (movTypeLast == "0570cc01-35b1-4060-a64b-dc047fcb5276")
+                        else if (movTypeLast == Oids.idMovimentsTypeExitForBreak.ToString())
                         {
                             employeesONBREAK.Add(idEmployee);
                         }
-                        else if (movTypeLast == "efbee471-0088-4938-b963-2d3ef7b63a55")
+                        else if (movTypeLast == Oids.idMovimentsTypeEntryExtraHours.ToString())
                         {
                             employeesEXTRAHOURS.Add(idEmployee);
                             if (employeesFAULTS.Contains(idEmployee))

@@ -373,8 +373,8 @@ namespace time.track.logic
 
                                                 int minutesAbsence = Convert.ToInt32(dtAbsences.Rows[i]["hours"]) * 60 + Convert.ToInt32(dtAbsences.Rows[i]["minutes"]);
 
-                                                if (dtAbsences.Rows[i]["idReason"].ToString() == "64696ecc-4ffd-4e76-b646-67b947444cbb"
-                                                    || dtAbsences.Rows[i]["idReason"].ToString() == "64696ecc-4ffd-4e76-b646-67b947444cbe")   //Is absence
+                                                if (dtAbsences.Rows[i]["idReason"].ToString() == Oids.idReasonsFault.ToString()
+                                                    || dtAbsences.Rows[i]["idReason"].ToString() == Oids.idReasonsEarlyExit.ToString())   //Is absence
                                                 {
                                                     if (employeeParameters.HourPackageUseAutomaticallyAbsences)
                                                     {
@@ -417,7 +417,7 @@ namespace time.track.logic
                                                         Shared.Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "Not allow to automatic discount on absences");
                                                     }
                                                 }
-                                                else if (dtAbsences.Rows[i]["idReason"].ToString() == "de0032ab-357b-42e9-9188-d61592dbe2c5")   //Is lates
+                                                else if (dtAbsences.Rows[i]["idReason"].ToString() == Oids.idReasonsLate.ToString())   //Is lates
                                                 {
                                                     if (employeeParameters.HourPackageUseAutomaticallyDelays)
                                                     {
@@ -477,7 +477,7 @@ namespace time.track.logic
 
                                                     minutesToUpdate -= (Convert.ToInt32(dtAbsences.Rows[i]["hours"]) * 60 + Convert.ToInt32(dtAbsences.Rows[i]["minutes"]));
 
-                                                    _logic.DbMethods.updateAbsencesReason(dtAbsences.Rows[i]["idAbsences"].ToString(), "ecc9338f-64ed-4ce0-84df-4be195cd4757");
+                                                    _logic.DbMethods.updateAbsencesReason(dtAbsences.Rows[i]["idAbsences"].ToString(), Oids.idReasonsHoursPackage.ToString());
                                                     UpdateAbsencesInfo(idEmployee, date);
                                                 }
                                             }
@@ -706,7 +706,7 @@ namespace time.track.logic
                                 if (minutesToUpdate != 0)
                                 {
                                     _logic.DbMethods.InsertHoursPackageResume(idEmployee, minutesToUpdate, date, employeeParameters.HoursPackageAutomaticallyApproved,
-                                                                              "28e78659-e182-484f-9a16-3db0aaffd012", !employeeParameters.HourPackageNeedEmployeeJustification);
+                                                                              Oids.idReasonsPackageExtraHours.ToString(), !employeeParameters.HourPackageNeedEmployeeJustification);
                                 }
                             }
                             else //Update

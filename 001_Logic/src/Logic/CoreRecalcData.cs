@@ -68,7 +68,7 @@ public partial class Core
             schedule = GetSchedule(scheduleId);
             schedule.IdEmployees = idEmployees;
             schedule.Date = currentDateTime;
-            schedule.EmployeeHasSchedule = schedule.IdSchedules == Guid.Parse("0c4ee874-5dfc-4f9d-8b8f-be71e65fb8af") ? false : true;
+            schedule.EmployeeHasSchedule = schedule.IdSchedules != Oids.idSchedules;
             schedule.IsEmpty = !schedule.EmployeeHasSchedule;
             schedule.TsExpectedWorkHours = schedule.MinWorkHours.TimeOfDay;
             schedule.TsIsentoBreakTime = schedule.IsentoBreakTime.TimeOfDay;

@@ -104,7 +104,7 @@ namespace time.track.logic
                                 DataTable dt2 = _logic.DbMethods.GetLastEmployeeMovimentsFromintervalWithWorkCode(idEmp, exitDate.AddDays(-1), exitDate.AddSeconds(-1), taskCode);
                                 if (dt2 != null && dt2.Rows.Count > 0)
                                 {
-                                    if (dt2.Rows[dt2.Rows.Count - 1]["workCode"].ToString() == dtMoves.Rows[i]["workCode"].ToString() && dt2.Rows[dt2.Rows.Count - 1]["movimentType"].ToString() == "84d060d0-e5a8-45f9-b867-5f3553d9418c")
+                                    if (dt2.Rows[dt2.Rows.Count - 1]["workCode"].ToString() == dtMoves.Rows[i]["workCode"].ToString() && dt2.Rows[dt2.Rows.Count - 1]["movimentType"].ToString() == Oids.idMovimentsTypeTaskStart.ToString())
                                     {
                                         DateTime dtAux = Convert.ToDateTime(dt2.Rows[dt2.Rows.Count - 1]["date"]);
                                         string entryIdMoves = dt2.Rows[dt2.Rows.Count - 1]["idMoviments"].ToString();
@@ -144,7 +144,7 @@ namespace time.track.logic
                                 DataTable dt2 = _logic.DbMethods.GetLastEmployeeMovimentsFromintervalWithWorkCode(idEmp, exitDate.AddDays(-1), exitDate.AddSeconds(-1), code);
                                 if (dt2 != null && dt2.Rows.Count > 0)
                                 {
-                                    if (dt2.Rows[dt2.Rows.Count - 1]["workCode"].ToString() == dtMoves.Rows[i]["workCode"].ToString() && dt2.Rows[dt2.Rows.Count - 1]["movimentType"].ToString() == "84d060d0-e5a8-45f9-b867-5f3553d9418c")
+                                    if (dt2.Rows[dt2.Rows.Count - 1]["workCode"].ToString() == dtMoves.Rows[i]["workCode"].ToString() && dt2.Rows[dt2.Rows.Count - 1]["movimentType"].ToString() == Oids.idMovimentsTypeTaskStart.ToString())
                                     {
                                         DateTime dtAux = Convert.ToDateTime(dt2.Rows[dt2.Rows.Count - 1]["date"]);
                                         string entryIdMoves = dt2.Rows[dt2.Rows.Count - 1]["idMoviments"].ToString();
