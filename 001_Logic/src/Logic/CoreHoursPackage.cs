@@ -33,22 +33,22 @@ namespace time.track.logic
                     {
                         if (employeeParameters.HoursPackage)
                         {
-                            TimeSpan spExtraHours = TimeSpan.Zero;
                             TimeSpan spExpectedHours = TimeSpan.Zero;
+                            TimeSpan spEffectiveHours = TimeSpan.Zero;
 
                             bool isHoliday = false;
                             DataTable dtAbsences = null;
 
-                            int maxMinutesDayPositive = employeeParameters.HourPackageMaxDayMinutesNegative;
-                            int maxMinutesMonthPositive = employeeParameters.HourPackageMaxMonthMinutesNegative;
+                            int maxMinutesDayNegative = employeeParameters.HourPackageMaxDayMinutesNegative;
+                            int maxMinutesMonthNegative = employeeParameters.HourPackageMaxMonthMinutesNegative;
 
-                            if (maxMinutesDayPositive > 0)
+                            if (maxMinutesDayNegative > 0)
                             {
-                                maxMinutesDayPositive = maxMinutesDayPositive * -1; //convert to negative value
+                                maxMinutesDayNegative = maxMinutesDayNegative * -1; //convert to negative value
                             }
-                            if (maxMinutesMonthPositive > 0)
+                            if (maxMinutesMonthNegative > 0)
                             {
-                                maxMinutesMonthPositive = maxMinutesMonthPositive * -1; //convert to negative value
+                                maxMinutesMonthNegative = maxMinutesMonthNegative * -1; //convert to negative value
                             }
 
                             //First check if day is locked
@@ -89,8 +89,8 @@ namespace time.track.logic
 
                             if (workResume != null)
                             {
-                                spExpectedHours = workResume.FullEfectiveWorkHoursTimeSpan;
-                                spExtraHours = workResume.MinWorkHoursTimeSpan;
+                                spEffectiveHours = workResume.FullEfectiveWorkHoursTimeSpan;
+                                spExpectedHours = workResume.MinWorkHoursTimeSpan;
                             }
 
                             isHoliday = _logic.Parameters.ParametersDto.HolidayAsNormalDayIfEmployeeHasSchedule && schedule.EmployeeHasSchedule ? false : (workResume != null ? workResume.IsHoliday : VerifyHolidays(date, idEmployee));
@@ -348,7 +348,7 @@ namespace time.track.logic
 
                                     if (schedule.EmployeeHasSchedule)
                                     {
-                                        int totalHoursPackage = getTotalHourPackage(idEmployee, employeeParameters.HourPackageMaxMonthMinutes, employeeParameters.HourPackageMaxMonthPass, employeeParameters.HourPackageMaxQuarterPass, maxMinutesMonthPositive);
+                                        int totalHoursPackage = getTotalHourPackage(idEmployee, employeeParameters.HourPackageMaxMonthMinutes, employeeParameters.HourPackageMaxMonthPass, employeeParameters.HourPackageMaxQuarterPass, maxMinutesMonthNegative);
 
                                         bool alreadyCountToPackageHoursReason = false;
                                         dtAbsences = _logic.DbMethods.GetEmployeeAbsencesFromDate(idEmployee, schedule.StartOfDay, schedule.EndOfDay, date, schedule.Isento);
@@ -458,7 +458,7 @@ namespace time.track.logic
 
                                                     if (addToEffectiveHours)
                                                     {
-                                                        spExpectedHours = spExpectedHours.Add(new TimeSpan(Convert.ToInt32(dtAbsences.Rows[i]["hours"]), Convert.ToInt32(dtAbsences.Rows[i]["minutes"]), 0));
+                                                        spEffectiveHours = spEffectiveHours.Add(new TimeSpan(Convert.ToInt32(dtAbsences.Rows[i]["hours"]), Convert.ToInt32(dtAbsences.Rows[i]["minutes"]), 0));
                                                     }
                                                 }
                                                 else
@@ -467,7 +467,7 @@ namespace time.track.logic
 
                                                     if (addToEffectiveHours)
                                                     {
-                                                        spExpectedHours = spExpectedHours.Add(new TimeSpan(Convert.ToInt32(dtAbsences.Rows[i]["hours"]), Convert.ToInt32(dtAbsences.Rows[i]["minutes"]), 0));
+                                                        spEffectiveHours = spEffectiveHours.Add(new TimeSpan(Convert.ToInt32(dtAbsences.Rows[i]["hours"]), Convert.ToInt32(dtAbsences.Rows[i]["minutes"]), 0));
                                                     }
                                                 }
 
@@ -491,16 +491,13 @@ namespace time.track.logic
                                         {
                                             Shared.Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "Check if employee work less than expected");
 
-                                            TimeSpan tsExpected = spExtraHours;
-                                            TimeSpan tsEffective = spExpectedHours;
+                                            Shared.Log.Debug(string.Format("tsExpected: {0}, tsEffective: {1}", spExpectedHours.ToString("hh\\:mm"), spEffectiveHours.ToString("hh\\:mm")));
 
-                                            Shared.Log.Debug(string.Format("tsExpected: {0}, tsEffective: {1}", tsExpected.ToString("hh\\:mm"), tsEffective.ToString("hh\\:mm")));
-
-                                            if (tsExpected > tsEffective)
+                                            if (spExpectedHours > spEffectiveHours)
                                             {
                                                 Shared.Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "Employee work less than expected, discount from package hours");
 
-                                                TimeSpan totalTimeSpan = tsExpected - tsEffective;
+                                                TimeSpan totalTimeSpan = spExpectedHours - spEffectiveHours;
 
                                                 bool discountHours = true;
 
@@ -533,9 +530,7 @@ namespace time.track.logic
                                 //HourPackageHolidayFixedValue
                                 if (isHoliday && employeeParameters.HourPackageHolidayFixedValue > 0)
                                 {
-                                    TimeSpan ts = spExpectedHours;
-
-                                    if (ts.TotalMinutes >= employeeParameters.HourPackageHolidayMinTimeToUseFixedValue && minutesToUpdate < employeeParameters.HourPackageHolidayFixedValue)
+                                    if (spEffectiveHours.TotalMinutes >= employeeParameters.HourPackageHolidayMinTimeToUseFixedValue && minutesToUpdate < employeeParameters.HourPackageHolidayFixedValue)
                                         minutesToUpdate = employeeParameters.HourPackageHolidayFixedValue;
                                 }
 
@@ -633,15 +628,15 @@ namespace time.track.logic
                                 {
                                     Shared.Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "Negative value, has to discount");
 
-                                    if (minutesToUpdate < maxMinutesDayPositive && maxMinutesDayPositive < 0)
+                                    if (minutesToUpdate < maxMinutesDayNegative && maxMinutesDayNegative < 0)
                                     {
-                                        Shared.Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "Minutes to discount greater than the defined for the day!:   " + minutesToUpdate + "  <  " + maxMinutesDayPositive);
-                                        minutesToUpdate = maxMinutesDayPositive;
+                                        Shared.Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "Minutes to discount greater than the defined for the day!:   " + minutesToUpdate + "  <  " + maxMinutesDayNegative);
+                                        minutesToUpdate = maxMinutesDayNegative;
                                     }
-                                    if (minutesToUpdate + monthValue < maxMinutesMonthPositive && maxMinutesMonthPositive < 0)
+                                    if (minutesToUpdate + monthValue < maxMinutesMonthNegative && maxMinutesMonthNegative < 0)
                                     {
-                                        Shared.Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "Minutes to discount greater than the defined to the max of the month, valueToUpdate: " + minutesToUpdate + " + monthValue: " + monthValue + "  >  " + maxMinutesMonthPositive);
-                                        minutesToUpdate = maxMinutesMonthPositive - monthValue;
+                                        Shared.Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "Minutes to discount greater than the defined to the max of the month, valueToUpdate: " + minutesToUpdate + " + monthValue: " + monthValue + "  >  " + maxMinutesMonthNegative);
+                                        minutesToUpdate = maxMinutesMonthNegative - monthValue;
                                     }
                                 }
                                 else if (minutesToUpdate >= employeeParameters.HourPackageMinDayMinutes)
