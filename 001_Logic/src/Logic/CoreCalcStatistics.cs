@@ -24,7 +24,7 @@ namespace time.track.logic
                     _logic.Core.EmployeesEXTRAHOURS = new ArrayList();
                     _logic.Core.EmployeesVACANCIES = new ArrayList();
                     _logic.Core.EmployeesABCENSES = new ArrayList();
-                    _logic.Core.EmployeesOthers = new System.Collections.ArrayList();
+                    _logic.Core.EmployeesOthers = new ArrayList();
 
                     ArrayList idInABCENSE = new ArrayList();
                     ArrayList idOUT = new ArrayList();
@@ -325,10 +325,8 @@ namespace time.track.logic
                     _logic.Core.EmployeesEXTRAHOURS = emEXTRAHOURS;
                     _logic.Core.EmployeesOthers = emOthers;
 
-                    var localClock = string.Empty;
-
                     _logic.Core.addStatisticsToDB(_logic.Core.EmployeesIN, _logic.Core.EmployeesLATE, _logic.Core.EmployeesLATEOUT,
-                        _logic.Core.EmployeesFAULTS, _logic.Core.EmployeesONBREAK, _logic.Core.EmployeesVACANCIES, _logic.Core.EmployeesABCENSES, _logic.Core.EmployeesEXTRAHOURS, localClock, _logic.Core.EmployeesOthers);
+                        _logic.Core.EmployeesFAULTS, _logic.Core.EmployeesONBREAK, _logic.Core.EmployeesVACANCIES, _logic.Core.EmployeesABCENSES, _logic.Core.EmployeesEXTRAHOURS, string.Empty, _logic.Core.EmployeesOthers);
 
                 }
             }

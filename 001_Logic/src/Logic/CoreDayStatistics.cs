@@ -41,7 +41,7 @@ namespace time.track.logic
 
                 string idProfile = dateSchedulesProfiles.Rows[j]["idProfile"].ToString();
                 //Get the employees that have that profile
-                System.Data.DataTable employees = _logic.DbMethods.GetAllProfileEmployees(idProfile, _logic.EmployeeDetails.User.IdUsers.ToString(), data);
+                DataTable employees = _logic.DbMethods.GetAllProfileEmployees(idProfile, _logic.EmployeeDetails.User.IdUsers.ToString(), data);
 
                 if (employees != null)
                 {
@@ -76,7 +76,7 @@ namespace time.track.logic
                         CoreSchedules cs = new CoreSchedules(idCoreSchedulesCount, res.Date, idSchedule, employeesWithoutAbsences);
 
                         //Load schedule info
-                        System.Data.DataTable s = _logic.DbMethods.GetSchedule(idSchedule);
+                        DataTable s = _logic.DbMethods.GetSchedule(idSchedule);
                         if(s != null)
                         {
                             if(s.Rows.Count > 0)
@@ -179,7 +179,7 @@ namespace time.track.logic
                         CoreSchedules cs = new CoreSchedules(idCoreSchedulesCount, res.Date, idSchedule, empls);
 
                         //Load schedule info
-                        System.Data.DataTable s = _logic.DbMethods.GetSchedule(idSchedule);
+                        DataTable s = _logic.DbMethods.GetSchedule(idSchedule);
                         if (s != null)
                         {
                             if (s.Rows.Count > 0)
@@ -289,19 +289,18 @@ namespace time.track.logic
             string strEmployeesOthers = Utils.putIdEmployessOnString(EmployeesOthers);
 
             //obter se já existe um estatistica para hoje
-            DataLayer.DataLayer dataLayer = _logic.DbMethods;
-            System.Data.DataTable statisticsDataTable = dataLayer.GetStatisticsFromDate(System.DateTime.Now);
+            DataTable statisticsDataTable = _logic.DbMethods.GetStatisticsFromDate(DateTime.Now);
 
             if (statisticsDataTable == null || statisticsDataTable.Rows.Count == 0)
             {
-                _logic.DbMethods.addStatistic(System.DateTime.Now, strEmployeesIN, strEmployeesLATE, strEmployeesLATEOUT,
+                _logic.DbMethods.addStatistic(DateTime.Now, strEmployeesIN, strEmployeesLATE, strEmployeesLATEOUT,
                             strEmployeesONBREAK, strEmployeesFAULTS, strEmployeesVACANCIES,
                             strEmployeesABCENSES, strEmployeesEXTRAHOURS, strConnectedDevices, strEmployeesOthers);
             }
             else //Já existe no dia de hoje, então, alterar
             {
                 string idStatistics = statisticsDataTable.Rows[0]["idStatistics"].ToString();
-                _logic.DbMethods.changeStatistics(idStatistics, System.DateTime.Now, strEmployeesIN, strEmployeesLATE, strEmployeesLATEOUT,
+                _logic.DbMethods.changeStatistics(idStatistics, DateTime.Now, strEmployeesIN, strEmployeesLATE, strEmployeesLATEOUT,
                     strEmployeesONBREAK, strEmployeesFAULTS, strEmployeesVACANCIES,
                     strEmployeesABCENSES, strEmployeesEXTRAHOURS, strConnectedDevices, strEmployeesOthers);
             }
@@ -386,7 +385,7 @@ namespace time.track.logic
                                 employeesToAdd.Remove(idEmployee); //Remove da lista actual para não aparecer na lista outros
                                 bool processed = true;
                                 //Está em falta?
-                                System.Data.DataTable movs = _logic.DbMethods.GetLastEmployeeMovimentsWithoutWorkCodeFrominterval(idEmployee, hourToChangeOfDay, DateTime.Now, false);
+                                DataTable movs = _logic.DbMethods.GetLastEmployeeMovimentsWithoutWorkCodeFrominterval(idEmployee, hourToChangeOfDay, DateTime.Now, false);
                                 if (movs != null && movs.Rows.Count != 0)
                                 {
                                     string movTypeLast = movs.Rows[movs.Rows.Count - 1]["movimentType"].ToString();
@@ -455,7 +454,7 @@ namespace time.track.logic
                                 {
                                     employeesToAdd.Remove(idEmployee); //Remove da lista actual para não aparecer na lista outros
                                     //Está lista de presenças? ou de avisos?
-                                    System.Data.DataTable movs = _logic.DbMethods.GetLastEmployeeMovimentsWithoutWorkCodeFrominterval(idEmployee, hourToChangeOfDay, DateTime.Now, false);
+                                    DataTable movs = _logic.DbMethods.GetLastEmployeeMovimentsWithoutWorkCodeFrominterval(idEmployee, hourToChangeOfDay, DateTime.Now, false);
                                     bool inverifications = false, tardio = false, extraHours = false, toIgnore = false;
 
                                     if (movs != null && movs.Rows.Count != 0)
@@ -517,7 +516,7 @@ namespace time.track.logic
                                         if (tardio)
                                         {
                                             //se nao tive um mov in dentro da janela de entrada então tem um aviso
-                                            System.Data.DataTable movsIn = _logic.DbMethods.GetLastEmployeeMovimentsWithoutWorkCodeFrominterval(idEmployee, hourToChangeOfDay, stopEntranceUpperLimit_, false);
+                                            DataTable movsIn = _logic.DbMethods.GetLastEmployeeMovimentsWithoutWorkCodeFrominterval(idEmployee, hourToChangeOfDay, stopEntranceUpperLimit_, false);
                                             if (movsIn == null || movsIn.Rows.Count == 0)
                                             {
                                                 employeesLATE.Add(idEmployee);
@@ -546,7 +545,7 @@ namespace time.track.logic
             //Limpeza
             foreach (string idEmployee in employeesToAdd)
             {
-                System.Data.DataTable movs = _logic.DbMethods.GetLastEmployeeMovimentsWithoutWorkCodeFrominterval(idEmployee, DateTime.Now.Date, DateTime.Now, false);
+                DataTable movs = _logic.DbMethods.GetLastEmployeeMovimentsWithoutWorkCodeFrominterval(idEmployee, DateTime.Now.Date, DateTime.Now, false);
                 if (movs != null)
                 {
                     if (movs.Rows.Count != 0)
@@ -605,9 +604,8 @@ namespace time.track.logic
             {
                 string idEmployee = employees.Rows[j]["idEmployees"].ToString();
 
-                TimeSpan time; int dataAbsenceStatus;
-                if (!isEmployeeOnAbcence(idEmployee, date, out time, new DateTime(date.Year, date.Month, date.Day, 0, 0, 0), new DateTime(date.Year, date.Month, date.Day, 23, 59, 59), isento) &&
-                    !IsEmployeeOnVacations(idEmployee, date, out dataAbsenceStatus))
+                if (!isEmployeeOnAbcence(idEmployee, date, out TimeSpan _, new DateTime(date.Year, date.Month, date.Day, 0, 0, 0), new DateTime(date.Year, date.Month, date.Day, 23, 59, 59), isento) &&
+                    !IsEmployeeOnVacations(idEmployee, date, out int _))
                 {
                     res.Add(idEmployee);
                 }
@@ -627,7 +625,7 @@ namespace time.track.logic
             DateTime stopDateTime_ = stop;
             timeOfAbsenceBlock = new TimeSpan(0, 0, 0);
 
-            System.Data.DataTable absenceProfilesForThatDay = _logic.DbMethods.GetEmployeeAbsencesFromDate(idEmployee, startDateTime_, stopDateTime_, date, isento);
+            DataTable absenceProfilesForThatDay = _logic.DbMethods.GetEmployeeAbsencesFromDate(idEmployee, startDateTime_, stopDateTime_, date, isento);
             if (absenceProfilesForThatDay != null)
             {
                 if (absenceProfilesForThatDay.Rows.Count == 0)
@@ -641,7 +639,7 @@ namespace time.track.logic
                     if (SharedUtils.IsSystemFault(absenceProfilesForThatDay.Rows[c]["idReason"].ToString(), false))
                         continue;
 
-                    System.Data.DataRow dataA = absenceProfilesForThatDay.Rows[c];
+                    DataRow dataA = absenceProfilesForThatDay.Rows[c];
 
                     startDateTime_ = Convert.ToDateTime(dataA["startDate"]);
                     stopDateTime_ = Convert.ToDateTime(dataA["endDate"]);
@@ -653,7 +651,7 @@ namespace time.track.logic
                 }
                 return resFinal;
             }
-            time.track.utils.Shared.Log.Error((_logic.UseCloud ? _logic.ClientId : "") + " Error quering database for the absences of the employee: " + idEmployee + " for " + date.ToString() + "!");
+            Log.Error((_logic.UseCloud ? _logic.ClientId : "") + " Error quering database for the absences of the employee: " + idEmployee + " for " + date.ToString() + "!");
             return false;
         }
 

@@ -82,9 +82,7 @@ namespace time.track.logic
                             }
                             if (workResume == null)
                             {
-                                List<Guid> lst = new List<Guid> { Guid.Parse(idEmployee) };
-
-                                workResume = _logic.Datatabase.GetWorkResumeListDto(lst, date.Date, date.Date.AddDays(1).AddSeconds(-1)).FirstOrDefault();
+                                workResume = _logic.Datatabase.GetWorkResumeListDto(new List<Guid> { Guid.Parse(idEmployee) }, date.Date, date.Date.AddDays(1).AddSeconds(-1)).FirstOrDefault();
                             }
 
                             if (workResume != null)
@@ -205,7 +203,7 @@ namespace time.track.logic
                                                         minutesToUpdate = totalMinutesToProccess;
 
                                                         //Recert value to Extra hours
-                                                        TimeSpan newExtraHoursTimeSpan = TimeSpan.FromMinutes((double)employeeParameters.HourPackageFirstToExtraHours);
+                                                        TimeSpan newExtraHoursTimeSpan = TimeSpan.FromMinutes(employeeParameters.HourPackageFirstToExtraHours);
 
                                                         //Update work resume
                                                         workResume.ExtraHoursTimeSpan = newExtraHoursTimeSpan;
@@ -232,7 +230,7 @@ namespace time.track.logic
                                                         minutesToUpdate = employeeParameters.HourPackageFirstToPackageHours;
 
                                                         //Recert value to Extra hours
-                                                        TimeSpan newExtraHoursTimeSpan = TimeSpan.FromMinutes((double)totalMinutesToProccess);
+                                                        TimeSpan newExtraHoursTimeSpan = TimeSpan.FromMinutes(totalMinutesToProccess);
 
                                                         //Update work resume
                                                         workResume.ExtraHoursTimeSpan = newExtraHoursTimeSpan;
@@ -264,7 +262,7 @@ namespace time.track.logic
 
                                                     Shared.Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "Value of packageHours: " + employeeParameters.HoursPackagePercent + ", value of extra hours: " + totalMinutesToProccess);
 
-                                                    TimeSpan newExtraHoursTimeSpan = TimeSpan.FromMinutes((double)totalMinutesToProccess);
+                                                    TimeSpan newExtraHoursTimeSpan = TimeSpan.FromMinutes(totalMinutesToProccess);
 
                                                     //Update work resume
                                                     workResume.ExtraHoursTimeSpan = newExtraHoursTimeSpan;
@@ -305,9 +303,7 @@ namespace time.track.logic
                                                             {
                                                                 if (totalDate.Minute > (timeToRound * i) && totalDate.Minute < timeToRound * (i + 1))
                                                                 {
-                                                                    int minutesTododDiscount = totalDate.Minute;
-
-                                                                    totalDate = totalDate.AddMinutes((timeToRound * i) - minutesTododDiscount);
+                                                                    totalDate = totalDate.AddMinutes((timeToRound * i) - totalDate.Minute);
                                                                     totalDate = totalDate.AddSeconds(-totalDate.Second);
                                                                 }
                                                             }
@@ -454,7 +450,7 @@ namespace time.track.logic
                                                 {
                                                     Shared.Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "Employees have package hours absence that discount");
 
-                                                    minutesToUpdate -= (Convert.ToInt32(dtAbsences.Rows[i]["hours"]) * 60 + Convert.ToInt32(dtAbsences.Rows[i]["minutes"]));
+                                                    minutesToUpdate -= minutesAbsence;
 
                                                     if (addToEffectiveHours)
                                                     {
@@ -475,7 +471,7 @@ namespace time.track.logic
                                                 {
                                                     Shared.Log.Debug((_logic.UseCloud ? _logic.ClientId + " " : "") + "Discount hours for the delay : " + minutesAbsence);
 
-                                                    minutesToUpdate -= (Convert.ToInt32(dtAbsences.Rows[i]["hours"]) * 60 + Convert.ToInt32(dtAbsences.Rows[i]["minutes"]));
+                                                    minutesToUpdate -= minutesAbsence;
 
                                                     _logic.DbMethods.updateAbsencesReason(dtAbsences.Rows[i]["idAbsences"].ToString(), Oids.idReasonsHoursPackage.ToString());
                                                     UpdateAbsencesInfo(idEmployee, date);

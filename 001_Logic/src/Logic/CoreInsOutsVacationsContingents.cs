@@ -125,8 +125,7 @@ namespace time.track.logic
                                                 }
                                                 if (_logic.Parameters.ParametersDto.AutomaticRecalcData)
                                                 {
-                                                    string sDate = string.Empty;
-                                                    RecalcData(null, sDate, employeeAutomaticInOut.LastRun.Date, employeeAutomaticInOut.LastRun, true, null, new List<Guid> { employeeAutomaticInOut.IdEmployee });
+                                                    RecalcData(null, string.Empty, employeeAutomaticInOut.LastRun.Date, employeeAutomaticInOut.LastRun, true, null, new List<Guid> { employeeAutomaticInOut.IdEmployee });
                                                 }
                                             }
                                         }
@@ -143,8 +142,7 @@ namespace time.track.logic
                                                 CheckAddMovementAutomaticInsOuts(employeeAutomaticInOut.IdEmployee, date, employeeAutomaticInOut.RandomTime, employeeAutomaticInOut.MovimentType, employeeAutomaticInOut.MovimentType.IsEntryMovement(), setAverageWorkSchedule: false);
                                                 if (_logic.Parameters.ParametersDto.AutomaticRecalcData)
                                                 {
-                                                    string sDate = string.Empty;
-                                                    RecalcData(null, sDate, employeeAutomaticInOut.LastRun.Date, employeeAutomaticInOut.LastRun, true, null, new List<Guid> { employeeAutomaticInOut.IdEmployee });
+                                                    RecalcData(null, string.Empty, employeeAutomaticInOut.LastRun.Date, employeeAutomaticInOut.LastRun, true, null, new List<Guid> { employeeAutomaticInOut.IdEmployee });
                                                 }
                                             }
                                         }
@@ -607,12 +605,10 @@ namespace time.track.logic
                                                 currentEndDateTime = currentEndDateTime.AddDays(1);
                                                 continue;
                                             }
-                                            DateTime sDate = startDate;
-                                            DateTime eDate = endDate;
-                                            TimeSpan calcTime = new TimeSpan(0, 0, 0, 0); ;
+                                            TimeSpan calcTime = new TimeSpan(0, 0, 0, 0);
                                             if (!diasSeguidos)
                                             {
-                                                calcTime = CalculateAbsenceTime(schedules.SchedulesDto, currentEndDateTime, sDate, eDate, TimeSpan.FromSeconds(0));
+                                                calcTime = CalculateAbsenceTime(schedules.SchedulesDto, currentEndDateTime, startDate, endDate, TimeSpan.FromSeconds(0));
                                             }
                                             else
                                             {

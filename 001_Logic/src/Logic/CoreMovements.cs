@@ -281,7 +281,7 @@ namespace time.track.logic {
 
                 if (_logic.Parameters.ParametersDto.AutomaticStartAssiduity)
                 {
-                    if (global::SharedUtils.IsWorkCodeMovement(movement.WorkCode))
+                    if (SharedUtils.IsWorkCodeMovement(movement.WorkCode))
                     {
                         List<MovementDto> entriesWork = movementsOfDay.Where(x =>
                         {
@@ -304,22 +304,17 @@ namespace time.track.logic {
 
                             if (lastMovements != null && lastMovements.Count == 0)
                             {
-                                DateTime startMarcation = movement.Date.AddSeconds(-1);
-                                Guid employeeId = movement.IdEmployee;
-                                double latitude = movement.Latitude;
-                                double longitude = movement.Longitude;
-
-                                AddMovementDto(startMarcation, employeeId, null, null, "", false, true, "Inicio de assiduidade automático",
-                                    null, "0", 1, null, "", 0, latitude, longitude, 0, true, "", null, null, -1, true, false,
+                                AddMovementDto(movement.Date.AddSeconds(-1), movement.IdEmployee, null, null, "", false, true, "Inicio de assiduidade automático",
+                                    null, "0", 1, null, "", 0, movement.Latitude, movement.Longitude, 0, true, "", null, null, -1, true, false,
                                     true, -1, "", "", "", "", "", false, "", false, null, false, false, null);
                             }
                         }
                         else
                         {
-                            MovementDto lastlast = entriesWork[entriesWork.Count - 1];
-                            if (global::SharedUtils.IsExitMovement(lastlast.MovimentType))
+                            MovementDto lastWorkMovement = entriesWork[entriesWork.Count - 1];
+                            if (SharedUtils.IsExitMovement(lastWorkMovement.MovimentType))
                             {
-                                var lastMovimentDate = lastlast.Date;
+                                var lastMovimentDate = lastWorkMovement.Date;
                                 List<MovementDto> lastMovements = movementsOfDay.Where(x =>
                                 {
                                     if (int.TryParse(x.WorkCode, out int i))
@@ -329,13 +324,8 @@ namespace time.track.logic {
 
                                 if (lastMovements != null && lastMovements.Count == 0)
                                 {
-                                    DateTime startMarcation = movement.Date.AddSeconds(-1);
-                                    Guid employeeId = movement.IdEmployee;
-                                    double latitude = movement.Latitude;
-                                    double longitude = movement.Longitude;
-
-                                    AddMovementDto(startMarcation, employeeId, null, null, "", false, true, "Inicio de assiduidade automático",
-                                        null, "0", 1, null, "", 0, latitude, longitude, 0, true, "", null, null, -1, true, false,
+                                    AddMovementDto(movement.Date.AddSeconds(-1), movement.IdEmployee, null, null, "", false, true, "Inicio de assiduidade automático",
+                                        null, "0", 1, null, "", 0, movement.Latitude, movement.Longitude, 0, true, "", null, null, -1, true, false,
                                         true, -1, "", "", "", "", "", false, "", false, null, false, false, null);
                                 }
                             }
@@ -345,7 +335,7 @@ namespace time.track.logic {
 
                 if (_logic.Parameters.ParametersDto.AutomaticCloseTask)
                 {
-                    if (!global::SharedUtils.IsWorkCodeMovement(movement.WorkCode))
+                    if (!SharedUtils.IsWorkCodeMovement(movement.WorkCode))
                     {
                         var deviceTimeConfig = _logic.AuxiliarTables.Devices.Where(x => x.IdDevices == movement.Device).FirstOrDefault();
                         if (deviceTimeConfig != null && deviceTimeConfig.IsTimeDevice)
@@ -358,14 +348,8 @@ namespace time.track.logic {
                                 {
                                     Shared.Log.Debug((_logic.ClientId != "" ? _logic.ClientId + " " : "") + "Last employee moviment is entry task, forgot to close task. Automatic close");
 
-                                    DateTime startMarcation = movement.Date.AddSeconds(-1);
-                                    Guid employeeId = movement.IdEmployee;
-                                    Guid? movementType = Oids.idMovimentsTypeTaskStop;
-                                    string workCode = lastMovementOpenedTask.WorkCode;
-                                    double latitude = movement.Latitude;
-                                    double longitude = movement.Longitude;
-                                    AddMovementDto(startMarcation, employeeId, movementType, null, "", false, true, "Fecho de tarefa automático com movimento de assiduidade",
-                                        null, workCode, 1, null, "", 0, latitude, longitude, 0, true, "", null, null, -1, true,
+                                    AddMovementDto(movement.Date.AddSeconds(-1), movement.IdEmployee, Oids.idMovimentsTypeTaskStop, null, "", false, true, "Fecho de tarefa automático com movimento de assiduidade",
+                                        null, lastMovementOpenedTask.WorkCode, 1, null, "", 0, movement.Latitude, movement.Longitude, 0, true, "", null, null, -1, true,
                                         false, true, -1, "", "", "", "", "", false, "", false, null, false, false, null);
                                 }
                             }

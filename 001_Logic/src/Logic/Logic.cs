@@ -218,7 +218,7 @@ namespace time.track.logic
         public EmployeeAggregateDto GetEmployeeAggregateDto(Guid idEmployees)
         {
             EmployeeAggregateDto emp = new EmployeeAggregateDto();
-            List<Guid> auxList = new List<Guid> { (Guid)idEmployees };
+            List<Guid> auxList = new List<Guid> { idEmployees };
             EmployeeDetailsDto employeeDetailsDto = Datatabase.GetEmployeeDetailsDto(idEmployees);
             emp.Employee = employeeDetailsDto.Employee;
             emp.Department = employeeDetailsDto.Department;
