@@ -211,7 +211,7 @@ namespace time.track.tests
 
             logic.Core.CalcEmployeeContingent(new EmployeeDto { IdEmployees = employee }, null, new DateTime(2024, 3, 15));
 
-            var value = logic.Datatabase.GetEmployeeContingentListDto(logic.Datatabase.GetEmployeeContingentListDto(new List<Guid> { employee }).Single().IdEmployeesContingent).Single();
+            var value = logic.Datatabase.GetEmployeeContingentValueListDto(logic.Datatabase.GetEmployeeContingentListDto(new List<Guid> { employee }).Single().IdEmployeesContingent).Single();
             Assert.Equal((10f, new DateTime(2024, 3, 31, 23, 59, 59)), (value.BalanceHours, value.EndDate));
         }
 

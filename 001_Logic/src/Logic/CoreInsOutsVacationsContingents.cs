@@ -304,7 +304,7 @@ namespace time.track.logic
                         EmployeeContingentValueDto employeeContingentValueDto = null;
                         DateTime periodStart = new DateTime();
                         DateTime periodEnd = new DateTime();
-                        List<EmployeeContingentValueDto> employeeContingentValueDtoList = _logic.Datatabase.GetEmployeeContingentListDto(id);
+                        List<EmployeeContingentValueDto> employeeContingentValueDtoList = _logic.Datatabase.GetEmployeeContingentValueListDto(id);
                         if (employeeContingentValueDtoList != null && employeeContingentValueDtoList.Count > 0)
                         {
                             foreach (EmployeeContingentValueDto cvDto in employeeContingentValueDtoList)

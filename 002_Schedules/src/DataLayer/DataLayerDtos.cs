@@ -28,7 +28,7 @@ namespace DataLayer
                 FROM Employees e
                 INNER JOIN Department d ON e.idDepartment = d.idDepartment
                 WHERE e.deletedAt IS NULL AND e.idEmployees = '{idEmployees}' ";
-            var result = GenericRepository.QueryMultipleObjects(sql, new Type[] {
+            return GenericRepository.QueryMultipleObjects(sql, new Type[] {
                     typeof(EmployeeDto),
                     typeof(DepartmentDto)
                 }, objects => {
@@ -41,7 +41,6 @@ namespace DataLayer
                 };
             }, null, "Split1"
             ).FirstOrDefault();
-            return result;
         }
         public UserDto GetUserDto(Guid? idUsers = null, string login = "", string password = "")
         {
@@ -288,24 +287,22 @@ namespace DataLayer
                 dto.Number = int.Parse(row.number.ToString()); // "number" como INT para EmployeeProfileSchedulesDto
                 dto.Name = row.name.ToString(); // "name" como VARCHAR(50) para EmployeeProfileSchedulesDto
 
-                var tempDto = dto;
-
                 foreach (var property in row as IDictionary<string, object>)
                 {
                     if (DateTime.TryParse(property.Key, out DateTime day))
                     {
                         if (property.Value != null && !string.IsNullOrEmpty(property.Value.ToString()) && Guid.TryParse(property.Value.ToString(), out Guid scheduleId))
                         {
-                            tempDto.Schedule[day] = scheduleId;
+                            dto.Schedule[day] = scheduleId;
                         }
                         else
                         {
-                            tempDto.Schedule[day] = Guid.Empty;
+                            dto.Schedule[day] = Guid.Empty;
                         }
                     }
                 }
 
-                result.Add(tempDto);
+                result.Add(dto);
             }
 
             return result;

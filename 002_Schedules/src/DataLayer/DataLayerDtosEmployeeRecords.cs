@@ -219,7 +219,7 @@ namespace DataLayer
                 INNER JOIN Contracts c ON ec.idContract = c.idContract
                 WHERE ec.deletedAt IS NULL AND c.deletedAt IS NULL AND ec.idEmployee = '{0}' ", idEmployees);
 
-            var Result = GenericRepository.QueryMultipleObjects<EmployeeContractAggregateDto>(querySql,
+            return GenericRepository.QueryMultipleObjects<EmployeeContractAggregateDto>(querySql,
             new Type[] { typeof(EmployeeContractDto), typeof(ContractDto) },
             objects =>
             {
@@ -232,8 +232,6 @@ namespace DataLayer
                     Contract = contract
                 };
             }, null, "Split1").ToList();
-
-            return Result;
         }
 
         public bool DeleteAllEmployeesSystemFaultsDto(List<Guid> idEmployeesList, DateTime startDate, DateTime endDate)
@@ -394,7 +392,7 @@ namespace DataLayer
             return GenericRepository.QueryCustom<EmployeeContingentDto>(query).ToList();
         }
 
-        public List<EmployeeContingentValueDto> GetEmployeeContingentListDto(Guid idEmployeesContingent)
+        public List<EmployeeContingentValueDto> GetEmployeeContingentValueListDto(Guid idEmployeesContingent)
         {
             var query = $@"
                 SET DATEFORMAT ymd;
