@@ -64,7 +64,7 @@ namespace time.track.tests
         [Fact]
         public void Skills()
         {
-            Browser browser = KeepTable("/src/ObvorixAuxTables/Skills.aspx", "Competências: eliminado com sucesso.", ("Name", "Primeira"));
+            Browser browser = KeepTable("/AuxiliaryTables/Skills.aspx", "Competências: eliminado com sucesso.", ("Name", "Primeira"));
             Save(browser, "New", ("Name", ""));
             Assert.Contains("O campo 'Nome' é obrigatório.", browser.Html);
         }
@@ -72,13 +72,13 @@ namespace time.track.tests
         [Fact]
         public void OperationalRequirements()
         {
-            KeepTable("/src/ObvorixAuxTables/OperationalRequirements.aspx", "Requisito operacional: eliminado com sucesso.", ("Name", "Primeira"));
+            KeepTable("/AuxiliaryTables/OperationalRequirements.aspx", "Requisito operacional: eliminado com sucesso.", ("Name", "Primeira"));
         }
 
         [Fact]
         public void ProfessionalCategoriesKeepTheirEditedCode()
         {
-            Browser browser = KeepTable("/src/ObvorixAuxTables/ProfessionalCategory.aspx", "Categorias profissionais: eliminado com sucesso.", ("Code", "C1"), ("Name", "Primeira"));
+            Browser browser = KeepTable("/AuxiliaryTables/ProfessionalCategory.aspx", "Categorias profissionais: eliminado com sucesso.", ("Code", "C1"), ("Name", "Primeira"));
             Save(browser, "New", ("Code", "C1"), ("Name", "Primeira"));
             Save(browser, "Edit:" + Keys(browser).Single(), ("Code", "C2"), ("Name", "Primeira"));
             Assert.Contains("<td>C2</td>", browser.Html);
@@ -88,13 +88,13 @@ namespace time.track.tests
         [Fact]
         public void Contracts()
         {
-            KeepTable("/src/Sources/security.portal/AuxiliaryTables_Contracts.aspx", "Contratos: eliminado com sucesso.", ("Name", "Primeira"));
+            KeepTable("/AuxiliaryTables/Contracts.aspx", "Contratos: eliminado com sucesso.", ("Name", "Primeira"));
         }
 
         [Fact]
         public void QualificationsKeepTheDefaultHidden()
         {
-            Browser browser = KeepTable("/src/ObvorixAuxTables/Qualifications.aspx", "Habilitações: eliminado com sucesso.", ("Name", "Primeira"), ("Description", "D"));
+            Browser browser = KeepTable("/AuxiliaryTables/Qualifications.aspx", "Habilitações: eliminado com sucesso.", ("Name", "Primeira"), ("Description", "D"));
             browser.Command("", "", (Grid + "$Select", Oids.idAcademicDegree.ToString()), ("ASPxButtonDelete", "Eliminar selecionados"));
             Assert.DoesNotContain(Oids.idAcademicDegree.ToString(), browser.Html);
             Assert.Contains(host.Database().AuxiliarTables.AcademicDegrees, a => a.IdAcademicDegree == Oids.idAcademicDegree);
@@ -103,21 +103,21 @@ namespace time.track.tests
         [Fact]
         public void CitiesKeepTheDefaultHiddenAlsoInTheirExport()
         {
-            Browser browser = KeepTable("/src/Sources/security.portal/AuxiliaryTables_Cities.aspx", "Cidade de trabalho: eliminado com sucesso.", ("Name", "Primeira"));
+            Browser browser = KeepTable("/AuxiliaryTables/Cities.aspx", "Cidade de trabalho: eliminado com sucesso.", ("Name", "Primeira"));
             browser.Command("", "", (Grid + "$Select", Oids.idCity.ToString()), ("ASPxButtonDelete", "Eliminar selecionados"));
             Assert.DoesNotContain(Oids.idCity.ToString(), browser.Html);
             Assert.Contains(host.Database().AuxiliarTables.Cities, c => c.IdCity == Oids.idCity);
 
             Save(browser, "New", ("Name", "Exportada"));
             browser.Post(new Dictionary<string, string> { ["btnExport$ButtonExport"] = "Exportar" });
-            Assert.Equal("attachment; filename=AuxiliaryTables_Cities.csv", browser.Response.Content.Headers.GetValues("Content-Disposition").Single());
+            Assert.Equal("attachment; filename=Cities.csv", browser.Response.Content.Headers.GetValues("Content-Disposition").Single());
             Assert.Equal(new[] { "\"Nome\"", "\"Exportada\"" }, browser.Html.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
         }
 
         [Fact]
         public void ContingentsAskForTheirRequiredFields()
         {
-            Browser browser = KeepTable("/src/Sources/security.portal/AuxiliaryTables_Contingents.aspx", "Contingentes: eliminado com sucesso.",
+            Browser browser = KeepTable("/AuxiliaryTables/Contingents.aspx", "Contingentes: eliminado com sucesso.",
                 ("Name", "Primeira"), ("FixedValue", "2"), ("CalcValues", "1"), ("DaysOrHours", "1"), ("Period", "1"));
             Save(browser, "New", ("Name", "Sem valores"));
             foreach (string field in new[] { "Valor fixo", "Tipo cálculos", "Dias ou horas", "Periodo" })
@@ -128,8 +128,8 @@ namespace time.track.tests
         [Fact]
         public void VisitorWithoutSessionIsSentToSignIn()
         {
-            Browser browser = new Browser().Get("/src/ObvorixAuxTables/Skills.aspx");
-            Assert.EndsWith("/Login.aspx?ReturnUrl=%2fsrc%2fObvorixAuxTables%2fSkills.aspx", browser.Response.RequestMessage.RequestUri.ToString());
+            Browser browser = new Browser().Get("/AuxiliaryTables/Skills.aspx");
+            Assert.EndsWith("/Login.aspx?ReturnUrl=%2fAuxiliaryTables%2fSkills.aspx", browser.Response.RequestMessage.RequestUri.ToString());
         }
 
         [Fact]
@@ -137,7 +137,7 @@ namespace time.track.tests
         {
             foreach (string password in new[] { "errada", "" })
             {
-                Browser browser = new Browser().SignIn("/src/ObvorixAuxTables/Skills.aspx", "admin", password);
+                Browser browser = new Browser().SignIn("/AuxiliaryTables/Skills.aspx", "admin", password);
                 Assert.Contains("Utilizador ou palavra-passe inválidos.", browser.Html);
                 Assert.Contains("/Login.aspx", browser.Response.RequestMessage.RequestUri.ToString());
             }
@@ -148,7 +148,7 @@ namespace time.track.tests
         {
             Browser browser = new Browser().SignIn("/Login.aspx?ReturnUrl=" + WebUtility.UrlEncode("http://example.org/"), "admin", "admin");
             Assert.StartsWith(PortalHost.Url + "/Login.aspx", browser.Response.RequestMessage.RequestUri.ToString());
-            Assert.Contains(Grid, browser.Get("/src/ObvorixAuxTables/Skills.aspx").Html);
+            Assert.Contains(Grid, browser.Get("/AuxiliaryTables/Skills.aspx").Html);
         }
 
         [Fact]
@@ -163,19 +163,19 @@ namespace time.track.tests
                 new { E = employee, U = Guid.NewGuid(), P = SharedUtils.GetMd5Hash("ana"), UR = Guid.NewGuid(), R = Oids.idRolesEmployee, F1 = Guid.NewGuid(), F2 = Guid.NewGuid(), F3 = Guid.NewGuid(),
                     Read = Oids.idFunctionstimetrackPortalConfigurationsAuxiliaryTablesSkills, Create = Oids.idFunctionstimetrackPortalConfigurationsAuxiliaryTablesSkillsCreate, Update = Oids.idFunctionstimetrackPortalConfigurationsAuxiliaryTablesSkillsUpdate });
 
-            Browser browser = new Browser().SignIn("/src/Sources/security.portal/AuxiliaryTables_Cities.aspx", "ana", "ana");
+            Browser browser = new Browser().SignIn("/AuxiliaryTables/Cities.aspx", "ana", "ana");
 
             Assert.Equal(HttpStatusCode.Forbidden, browser.Response.StatusCode);
             Assert.DoesNotContain(Grid, browser.Html);
 
-            browser = new Browser().SignIn("/src/ObvorixAuxTables/Skills.aspx", "ana", "ana");
+            browser = new Browser().SignIn("/AuxiliaryTables/Skills.aspx", "ana", "ana");
             Save(browser, "New", ("Name", "Da Ana"));
             string key = Keys(browser).Single();
             Save(browser, "Edit:" + key, ("Name", "Editada"));
             Assert.Contains("Editada", browser.Html);
             Assert.DoesNotContain("Eliminar", browser.Html);
             browser.Command(Grid, "Delete:" + key);
-            browser.Get("/src/ObvorixAuxTables/Skills.aspx").Command("", "", (Grid + "$Select", key), ("ASPxButtonDelete", "Eliminar selecionados"));
+            browser.Get("/AuxiliaryTables/Skills.aspx").Command("", "", (Grid + "$Select", key), ("ASPxButtonDelete", "Eliminar selecionados"));
             Assert.Contains(host.Database().AuxiliarTables.Skills, s => s.IdSkill.ToString() == key);
             TestDatabase.Execute(database, "DELETE FROM Skills");
         }
