@@ -5,7 +5,6 @@ using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Resources.Localization;
 using time.track.utils.Shared;
-using DevExpress.Web;
 using DevExpress.Web.Data;
 
 public partial class AuxiliaryTables_Contracts : BasePageExtended

@@ -1,13 +1,7 @@
-using DevExpress.Web;
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Web;
-using System.Web.UI;
-using System.Web.UI.WebControls;
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.utils;
 
 public partial class AuxiliaryTables_OperationalRequirements : BasePageExtended
 {
@@ -123,13 +117,13 @@ public partial class AuxiliaryTables_OperationalRequirements : BasePageExtended
                 {
 
                     Guid idToDelete = Guid.Parse(entityId.ToString());
-                    OperationalRequirementDto liventitystodelete = TimeTrackLogic.Logic.AuxiliarTables.OperationalRequirements.FirstOrDefault(x => x.IdOperationalRequirements == idToDelete);
+                    OperationalRequirementDto entityToDelete = TimeTrackLogic.Logic.AuxiliarTables.OperationalRequirements.FirstOrDefault(x => x.IdOperationalRequirements == idToDelete);
 
 
-                    if (liventitystodelete != null)
+                    if (entityToDelete != null)
                     {
                         TimeTrackLogic.Logic.Datatabase.DeleteOperationalRequirementDto(idToDelete);
-                        TimeTrackLogic.Logic.AuxiliarTables.OperationalRequirements.Remove(liventitystodelete);
+                        TimeTrackLogic.Logic.AuxiliarTables.OperationalRequirements.Remove(entityToDelete);
                     }
 
                 }

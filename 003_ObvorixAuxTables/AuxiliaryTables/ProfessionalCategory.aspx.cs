@@ -1,13 +1,7 @@
-using DevExpress.Web;
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Web;
-using System.Web.UI;
-using System.Web.UI.WebControls;
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.utils;
 
 public partial class AuxiliaryTables_ProfessionalCategory : BasePageExtended
 {
@@ -127,13 +121,13 @@ public partial class AuxiliaryTables_ProfessionalCategory : BasePageExtended
                 {
 
                     Guid idToDelete = Guid.Parse(entityId.ToString());
-                    CareerFunctionDto liventitystodelete = TimeTrackLogic.Logic.AuxiliarTables.CareerFunctions.FirstOrDefault(x => x.IdCareerFunction == idToDelete);
+                    CareerFunctionDto entityToDelete = TimeTrackLogic.Logic.AuxiliarTables.CareerFunctions.FirstOrDefault(x => x.IdCareerFunction == idToDelete);
 
 
-                    if (liventitystodelete != null)
+                    if (entityToDelete != null)
                     {
                         TimeTrackLogic.Logic.Datatabase.DeleteCareerFunctionDto(idToDelete);
-                        TimeTrackLogic.Logic.AuxiliarTables.CareerFunctions.Remove(liventitystodelete);
+                        TimeTrackLogic.Logic.AuxiliarTables.CareerFunctions.Remove(entityToDelete);
                     }
 
                 }

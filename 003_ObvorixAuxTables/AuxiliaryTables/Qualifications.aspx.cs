@@ -1,13 +1,9 @@
 using DevExpress.Web;
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Web;
 using System.Web.UI;
-using System.Web.UI.WebControls;
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.utils;
 
 public partial class AuxiliaryTables_Qualifications : BasePageExtended
 {
@@ -128,12 +124,12 @@ public partial class AuxiliaryTables_Qualifications : BasePageExtended
 
                     if (idToDelete != time.track.logic.Oids.idAcademicDegree)
                     {
-                        AcademicDegreeDto liventitystodelete = TimeTrackLogic.Logic.AuxiliarTables.AcademicDegrees.FirstOrDefault(x => x.IdAcademicDegree == idToDelete);
+                        AcademicDegreeDto entityToDelete = TimeTrackLogic.Logic.AuxiliarTables.AcademicDegrees.FirstOrDefault(x => x.IdAcademicDegree == idToDelete);
                         
-                        if (liventitystodelete != null)
+                        if (entityToDelete != null)
                         {
                             TimeTrackLogic.Logic.Datatabase.DeleteAcademicDegreeDto(idToDelete);
-                            TimeTrackLogic.Logic.AuxiliarTables.AcademicDegrees.Remove(liventitystodelete);
+                            TimeTrackLogic.Logic.AuxiliarTables.AcademicDegrees.Remove(entityToDelete);
                         }
                     }
                     

@@ -1,13 +1,7 @@
-using DevExpress.Web;
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Web;
-using System.Web.UI;
-using System.Web.UI.WebControls;
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.utils;
 
 public partial class AuxiliaryTables_Skills : BasePageExtended
 {
@@ -117,13 +111,13 @@ public partial class AuxiliaryTables_Skills : BasePageExtended
                 {
 
                     Guid idToDelete = Guid.Parse(entityId.ToString());
-                    SkillDto liventitystodelete = TimeTrackLogic.Logic.AuxiliarTables.Skills.FirstOrDefault(x => x.IdSkill == idToDelete);
+                    SkillDto entityToDelete = TimeTrackLogic.Logic.AuxiliarTables.Skills.FirstOrDefault(x => x.IdSkill == idToDelete);
 
 
-                    if (liventitystodelete != null)
+                    if (entityToDelete != null)
                     {
                         TimeTrackLogic.Logic.Datatabase.DeleteSkillDto(idToDelete);
-                        TimeTrackLogic.Logic.AuxiliarTables.Skills.Remove(liventitystodelete);
+                        TimeTrackLogic.Logic.AuxiliarTables.Skills.Remove(entityToDelete);
                     }
 
                 }
