@@ -88,7 +88,7 @@ namespace time.track
 				Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo(appParameters.AppLanguage);
 		}
 
-		public static DialogResult hie(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+		public static DialogResult ShowMessageBox(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
 		{
 			return XtraMessageBox.Show(text, caption, buttons, icon);
 		}

@@ -41,8 +41,7 @@ namespace time.track
 				{
 					try
 					{
-						bool shortcutMissing = !ShellHelper.IsApplicationShortcutExist(Parametro.appParameters.BrandAppName);
-						if (shortcutMissing)
+						if (!ShellHelper.IsApplicationShortcutExist(Parametro.appParameters.BrandAppName))
 						{
 							ShellHelper.TryCreateShortcut(Assembly.GetEntryAssembly().Location, Parametro.appParameters.BrandAppGuid, Parametro.appParameters.BrandAppName, Parametro.appParameters.PathBrandIco);
 							SplashScreenManager.CloseForm();
@@ -57,8 +56,7 @@ namespace time.track
 					}
 					Parametro.appLogic.Logic.Parameters.TimeTrackPermitions = Parametro.appLogic.FLicence.GetLicenceInfo(Parametro.appParameters.BrandConfig ? Parametro.appParameters.ProductName : OFPHANCAGLMHOFIHONKCFGEKFOLEGPBCBDHB.ACAGKODPNDMKBMAAHOGHNMCHKFKAFDFKHBOL.GCDOKJJDMEILBBLJGIDIIJCFDCHPINBPHLHB(624));
 					utils.Shared.Log.Info(OFPHANCAGLMHOFIHONKCFGEKFOLEGPBCBDHB.ACAGKODPNDMKBMAAHOGHNMCHKFKAFDFKHBOL.GCDOKJJDMEILBBLJGIDIIJCFDCHPINBPHLHB(44092));
-					bool parametersLoaded = Parametro.LoadParametro();
-					if (!parametersLoaded)
+					if (!Parametro.LoadParametro())
 					{
 						SplashScreenManager.CloseForm();
 						XtraMessageBox.Show(Resources.Localization.Resx.ErrorConnectingToTheDatabaseCheckTheConnectionAndRestartTheApplication, Resources.Localization.Resx.Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -92,11 +90,9 @@ namespace time.track
 						Shared.Translate = Globals.GetItensToTranslateOnResources();
 						using (SingleProgramInstance singleProgramInstance = new SingleProgramInstance(Parametro.appParameters.AppInstanceName))
 						{
-							bool isSingleInstance = singleProgramInstance.IsSingleInstance;
-							if (isSingleInstance)
+							if (singleProgramInstance.IsSingleInstance)
 							{
-								bool databaseAvailable = TestDatabaseConnection();
-								if (!databaseAvailable)
+								if (!TestDatabaseConnection())
 								{
 									SplashScreenManager.CloseForm();
 									XtraMessageBox.Show(Resources.Localization.Resx.ThereAreProblemsConnectingToTheDatabasePleaseTryAgainLater, Resources.Localization.Resx.Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -441,8 +437,7 @@ namespace time.track
 									return;
 								}
 								DialogResult dialogResult = DialogResult.None;
-								bool showActiveDirectoryLoginPage = Parametro.appLogic.Logic.Parameters.ParametersDto.ShowActiveDirectoryLoginPage;
-								if (showActiveDirectoryLoginPage)
+								if (Parametro.appLogic.Logic.Parameters.ParametersDto.ShowActiveDirectoryLoginPage)
 								{
 									FormLoginActiveDirectory formLoginActiveDirectory = new FormLoginActiveDirectory();
 									dialogResult = formLoginActiveDirectory.ShowDialog();
@@ -489,7 +484,7 @@ namespace time.track
 							else
 							{
 								SplashScreenManager.CloseForm();
-								Parametro.hie(Resources.Localization.Resx.TheApplicationIsAlreadyRunning, Resources.Localization.Resx.Warning, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+								Parametro.ShowMessageBox(Resources.Localization.Resx.TheApplicationIsAlreadyRunning, Resources.Localization.Resx.Warning, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 							}
 						}
 					}
