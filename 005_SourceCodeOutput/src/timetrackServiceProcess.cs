@@ -1,15 +1,12 @@
 using DeviceConnections;
-using log4net;
 using Microsoft.ApplicationBlocks.Data;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
-using System.ServiceProcess;
 using System.Threading;
 using time.track.utils.Shared;
 
@@ -39,7 +36,7 @@ namespace time.track
 
                     string idDevice = devices.Rows[i]["idDevices"].ToString();
 
-                    if (idDevice == "1b427d1e-48e0-43b4-b960-30020af78eaa")
+                    if (idDevice == time.track.logic.Oids.idDevices.ToString())
                     {
                         continue;
                     }
@@ -413,7 +410,7 @@ namespace time.track
                             type == "874a4bb1-4c4b-43e6-8207-e575c8643e44")
                         {
                         }
-                        else if (type == "784a4bb1-4c4b-43e6-8207-e575c8643e54")
+                        else if (type == SapWsDeviceType)
                         {
                         }
                         else
